@@ -1,0 +1,16 @@
+using System.Windows.Controls;
+
+namespace ObleMex.View.Page.SubPage
+{
+    /// <summary>
+    /// AccountingPartnerView.xaml에 대한 상호 작용 논리
+    /// </summary>
+    public partial class AccountingPartnerView : UserControl
+    {
+        public AccountingPartnerView()
+        {
+            // No DataContext is set here, so bindings inherit it from the hosting element.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using System.Windows.Controls;
+
+namespace ObleMex.View.Page.SubPage;
+
+/// <summary>
+/// ExtraChargeOverloadView.xaml에 대한 상호 작용 논리
+/// </summary>
+public partial class ExtraChargeOverloadView : UserControl
+{
+    public ExtraChargeOverloadView()
+    {
+        // No DataContext is set here, so bindings inherit it from the hosting element.
+        InitializeComponent();
+    }
+}

@@ -1,0 +1,15 @@
+using System.Windows.Controls;
+
+namespace ObleMex.View.Page.SubPage;
+
+/// <summary>
+/// ExtraChargeWeatherView.xaml에 대한 상호 작용 논리
+/// </summary>
+public partial class ExtraChargeWeatherView : UserControl
+{
+    public ExtraChargeWeatherView()
+    {
+        // No DataContext is set here, so bindings inherit it from the hosting element.
+        InitializeComponent();
+    }
+}

@@ -1,0 +1,8 @@
+namespace ObleMex.Core.Domain.Model
+{
+    public class DestinationUpdateAvailability
+    {
+        public string Message { get; set; }
+        public bool IsAvailable { get; set; }
+    }
+}

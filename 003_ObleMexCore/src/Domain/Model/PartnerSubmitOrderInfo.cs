@@ -1,0 +1,7 @@
+namespace ObleMex.Core.Domain.Model
+{
+    public class PartnerSubmitOrderInfo
+    {
+        public string RequestUsername { get; set; }
+    }
+}

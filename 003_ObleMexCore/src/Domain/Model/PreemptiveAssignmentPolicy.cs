@@ -1,0 +1,7 @@
+namespace ObleMex.Core.Domain.Model
+{
+    public class PreemptiveAssignmentPolicy
+    {
+        public bool Allowed { get; set; }
+    }
+}

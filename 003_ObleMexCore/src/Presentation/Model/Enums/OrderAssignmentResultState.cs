@@ -1,0 +1,12 @@
+namespace ObleMex.Core.Presentation.Model.Enums
+{
+    /// <summary>
+    /// These are outcomes of an assignment attempt. Canceled is kept apart from Failed.
+    /// </summary>
+    public enum OrderAssignmentResultState
+    {
+        Assigned,
+        Canceled,
+        Failed
+    }
+}
