@@ -1,4 +1,5 @@
 using System.Threading.Tasks;
+using Flurl;
 using Flurl.Http;
 using TorviVex.Api.Interface;
 using TorviVex.Client;

@@ -1,3 +1,4 @@
+using Flurl;
 using Flurl.Http;
 using System.Net.Http;
 using System.Threading.Tasks;

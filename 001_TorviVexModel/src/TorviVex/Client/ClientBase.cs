@@ -1,0 +1,27 @@
+using System.Threading.Tasks;
+using Flurl.Http;
+
+namespace TorviVex.Client
+{
+    /// <summary>
+    /// Base of the back end's HTTP clients. Configuration's error handler reads the failed
+    /// response's body through it.
+    /// </summary>
+    public abstract class ClientBase : FlurlClient
+    {
+        protected ClientBase(string baseUrl) : base(baseUrl)
+        {
+        }
+
+        /// <summary>
+        /// The error response's body as text; null when there is no response.
+        /// </summary>
+        public async Task<string> GetErrorMessageAsync(IFlurlResponse response)
+        {
+            if (response == null)
+                return null;
+
+            return await response.GetStringAsync().ConfigureAwait(false);
+        }
+    }
+}
