@@ -5,7 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
 
-namespace ObleMex.Core.System.Aspect;
+namespace ObleMex.Core;
 
 [AttributeUsage(AttributeTargets.Method | AttributeTargets.Assembly | AttributeTargets.Module | AttributeTargets.Constructor)]
 public class AuthAttribute : Attribute,
