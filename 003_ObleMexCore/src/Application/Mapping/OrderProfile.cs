@@ -80,7 +80,7 @@ namespace ObleMex.Core.Application.Mapping
 
                     // Any channel without its own case, including unknown values, maps to Direct
                     // or Normal from IsDirectDelivery alone.
-                    d.DisplayDeliveryType = d.IsDirectDelivery ? DisplayDeliveryType.Direct : DisplayDeliveryType.Normal;
+                    d.DisplayDeliveryType = d.IsDirectDelivery ? DisplayDeliveryType.DirectDelivery : DisplayDeliveryType.Normal;
                 });
 
             CreateMap<ManagerListPartnerOrdersRes, Orders>()

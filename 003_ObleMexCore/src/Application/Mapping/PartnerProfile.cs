@@ -84,7 +84,7 @@ namespace ObleMex.Core.Application.Mapping
                 .ForMember(d => d.Items, opt => opt.MapFrom(s => s.Announcements));
          
             CreateMap<AgentOrderCountDto, AgentOrderCount>()
-
+                .ForMember(d => d.HasRalvavioExpressDelivery, opt => opt.MapFrom(s => s.HasYogiyoExpressDelivery))
                 .AfterMap((s, d) =>
                 {
                     // The first matching flag wins, so a rider with several kinds of orders shows
@@ -94,7 +94,7 @@ namespace ObleMex.Core.Application.Mapping
                         d.OrderStatus == AgentOrderStatus.OFF_ORDER ? default(DisplayDeliveryType?)
                             : d.HasDirectDelivery == true ? DisplayDeliveryType.DirectDelivery
                             : d.HasRalvavioExpressDelivery == true ? DisplayDeliveryType.RalvavioExpress
-                            : d.HasTallalixOrder == true ? DisplayDeliveryType.Tallalix
+                            : d.HasKnowkOrder == true ? DisplayDeliveryType.Tallalix
                             : d.HasRalnolinOrder == true ? DisplayDeliveryType.Normal
                             : d.HasOptionalOrder == true ? DisplayDeliveryType.JalratoOptional
                             : default(DisplayDeliveryType?);

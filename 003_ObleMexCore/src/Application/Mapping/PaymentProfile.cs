@@ -26,7 +26,7 @@ namespace ObleMex.Core.Application.Mapping
 
             //정산정보 -> McashEntryModel
             CreateMap<McashEntryDto, McashEntry>()
-                .ForMember(d => d.MainCategory, opt => opt.MapFrom(s => Mapper.StringToEnum(s.MainCategory, McashMainCategory.ETC)));
+                .ForMember(d => d.MainCategory, opt => opt.MapFrom(s => Mapper.StringToEnum<McashMainCategory>(s.MainCategory, McashMainCategory.ETC)));
             //정산목록 -> McashEntriesModel
             CreateMap<ManagerFindMcashEntriesRes, McashEntries>();
 
@@ -41,7 +41,7 @@ namespace ObleMex.Core.Application.Mapping
                 .ForMember(d => d.MonthlyInterval, opt => opt.MapFrom(s => s.MonthlyInterval!.Split(',')))
                 .ForMember(d => d.WeeklyInterval, opt => opt.MapFrom(s => s.WeeklyInterval!.Split(',')))
                 .ForMember(d => d.AdjustmentType, opt => opt.MapFrom(s => Mapper.StringToEnum<McashEntryType>(s.AdjustmentType)!))
-                .ForMember(d => d.MainCategory, opt => opt.MapFrom(s => Mapper.StringToEnum(s.MainCategory, McashMainCategory.ETC)))
+                .ForMember(d => d.MainCategory, opt => opt.MapFrom(s => Mapper.StringToEnum<McashMainCategory>(s.MainCategory, McashMainCategory.ETC)))
                 .ForMember(d => d.SchedulerStatus, opt => opt.MapFrom(s => Mapper.StringToEnum<McashAdjustmentStatus>(s.SchedulerStatus)!));
 
             //정산스케줄 정보 -> McashAdjustmentSchedulerContentModel

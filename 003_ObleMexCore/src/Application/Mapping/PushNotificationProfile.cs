@@ -3,6 +3,7 @@ using TorviVex.Model.Partner;
 using TorviVex.Model.PushNotification;
 using ObleMex.Core.Domain.Model;
 using ObleMex.Core.Domain.Model.PushNotification;
+using ObleMex.Core.Presentation.Model;
 
 namespace ObleMex.Core.Application.Mapping
 {

@@ -10,6 +10,7 @@ namespace ObleMex.Core.Domain.Enums
         /// </summary>
         ON_ORDER,
         OFF_ORDER,
-        EMPTY
+        EMPTY,
+        ASSIGNABLE    // 배정 가능 (클라이언트 표시용)
     }
 }

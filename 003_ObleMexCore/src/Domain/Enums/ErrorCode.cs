@@ -130,8 +130,13 @@ namespace ObleMex.Core.Domain.Enums
         PRIME_API_EXCEPTION = 92,
         CRIMINAL_RECORD_CHECK_INVALID_STATUS_CHANGE = 93,
         /// <summary>
-        /// The last value is 94; a new code takes the next free number.
+        /// Codes follow in order; a new code takes the next free number after the last one.
         /// </summary>
         OVERLOAD_CANCELED_BY_AGENT = 94,
+        CAN_ONLY_UPDATE_OWN_AGENT = 95,
+        AGENT_DOES_NOT_ALLOW_OPERATOR = 96,
+        AGENT_DOES_NOT_EXIST = 97,
+        CAN_NOT_MODIFY_PERFORMANCE_DEPOSIT = 98,
+        DISABLED_USING_PERFORMANCE_DEPOSIT = 99,
     }
 }

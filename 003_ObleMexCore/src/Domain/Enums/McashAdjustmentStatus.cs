@@ -25,6 +25,11 @@ namespace ObleMex.Core.Domain.Enums
         STOPPED,
 
         [LocalizedEnum("decline", NameResourceType = typeof(Resources))]
-        DECLINED
+        DECLINED,
+
+        /// <summary>
+        /// Sent in the push message when a scheduler is created and awaits the receiver.
+        /// </summary>
+        REQUESTED
     }
 }

@@ -24,5 +24,9 @@ namespace ObleMex.Core.Domain.Enums
         [LocalizedEnum("cancel", NameResourceType = typeof(Resources))]
         [EnumMember(Value = "CANCELED")]
         Canceled,
+
+        [LocalizedEnum("paymentmade", NameResourceType = typeof(Resources))]
+        [EnumMember(Value = "PAID")]
+        Paid,
     }
 }
