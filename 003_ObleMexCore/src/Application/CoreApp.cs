@@ -104,9 +104,9 @@ namespace ObleMex.Core.Application
             }
             catch (Exception ex)
             {
-                // This resolves the alert service through the locator, so the locator must already
-                // be usable when this method runs.
-                ViewModelLocator.GetInstance<IAlertService>().ShowError(ex);
+                // The container is not built yet, so the alert service comes from the registrations
+                // made so far (the app registers IAlertService before calling this method).
+                services.BuildServiceProvider().GetService<IAlertService>().ShowError(ex);
                 _logger.Error(ex);
             }
 

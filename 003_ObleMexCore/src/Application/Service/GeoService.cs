@@ -26,13 +26,13 @@ namespace ObleMex.Core.Application.Service
             // Coordinates are sent as strings formatted with the current culture; a missing point
             // or component becomes a null argument rather than an exception.
             var response = await _geoApi.CheckDistanceAsync(
-                curr: distance,
-                sLat: from?.Latitude?.ToString(),
-                sLong: from?.Longitude?.ToString(),
-                dLat: to?.Latitude?.ToString(),
-                dLong: to?.Longitude?.ToString());
+                distance: distance,
+                fromLatitude: from?.Latitude?.ToString(),
+                fromLongitude: from?.Longitude?.ToString(),
+                toLatitude: to?.Latitude?.ToString(),
+                toLongitude: to?.Longitude?.ToString());
 
-            return ApiHelper.CreateApiResponse(response, response?.DistanceWithin);
+            return ApiHelper.CreateApiResponse<bool?>(response, response?.DistanceWithin);
         }
 
         [Auth]
@@ -41,10 +41,10 @@ namespace ObleMex.Core.Application.Service
             // latLng is dereferenced without a null check, so a null point throws here, unlike
             // CheckDistanceAsync and SearchAddressAsync, which pass null coordinates through.
             var response = await _geoApi.ReverseGeocodeAsync(
-                lat: latLng.Latitude?.ToString(),
-                lng: latLng.Longitude?.ToString());
+                latitude: latLng.Latitude?.ToString(),
+                longitude: latLng.Longitude?.ToString());
 
-            var responseObj = ApiHelper.CreateApiResponse(response, response?.Address);
+            var responseObj = ApiHelper.CreateApiResponse<GeoAddress>(response, response?.Address);
             // The tag is set only when an address came back, so a failed or empty lookup yields
             // null Data with no search type.
             if (responseObj.Data != null)
@@ -60,14 +60,14 @@ namespace ObleMex.Core.Application.Service
             var response = await _geoApi.SearchAddressAsync(
                 query: query,
                 allowRawTypeAddress: allowRawTypeAddress,
-                lat: centerLatLng?.Latitude?.ToString(),
-                lng: centerLatLng?.Longitude?.ToString(),
+                latitude: centerLatLng?.Latitude?.ToString(),
+                longitude: centerLatLng?.Longitude?.ToString(),
                 radius: radius,
                 page: page,
                 size: size);
             // The whole response is the payload here, unlike the other calls, which unwrap one
             // field.
-            var responseObj = ApiHelper.CreateApiResponse(response, response);
+            var responseObj = ApiHelper.CreateApiResponse<ItemList<GeoAddress>>(response, response);
             // Every returned item is tagged as a POI search; a null list is left as is.
             responseObj.Data?.Items?.ForEach(e => e.SearchType = GeoAddressSearchType.PoiSearch);
             return responseObj;

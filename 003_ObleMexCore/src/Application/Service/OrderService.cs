@@ -21,10 +21,12 @@ namespace ObleMex.Core.Application.Service
     public class OrderService : IOrderService
     {
         readonly IOrderApi _orderApi;
+        readonly IUserSettingsService _userSettingsService;
 
-        public OrderService(IOrderApi orderApi)
+        public OrderService(IOrderApi orderApi, IUserSettingsService userSettingsService)
         {
             _orderApi = orderApi;
+            _userSettingsService = userSettingsService;
         }
 
         [Auth]
@@ -36,7 +38,8 @@ namespace ObleMex.Core.Application.Service
                 Notes = new TorviVex.Model.Emptiable<string>(notes),
             };
 
-            var res = await _orderApi.UpdateOrderAsync(req);
+            // The signed-in user's id goes out as the Requested-By header of the update.
+            var res = await _orderApi.UpdateOrderAsync(req, _userSettingsService.User.CurrentUser.UserId);
             return ApiHelper.CreateApiResponse(res);
         }
 
@@ -52,7 +55,7 @@ namespace ObleMex.Core.Application.Service
                 })
             };
 
-            var res = await _orderApi.UpdateOrderAsync(req);
+            var res = await _orderApi.UpdateOrderAsync(req, _userSettingsService.User.CurrentUser.UserId);
             return ApiHelper.CreateApiResponse(res);
         }
 
@@ -145,10 +148,10 @@ namespace ObleMex.Core.Application.Service
         [Auth]
         public async Task<IApiResponse<IEnumerable<PaymentHistory>>> GetOrderPayHistoryAppendResultAsync(long orderId)
         {
-            // Offset 0 and limit int.MaxValue fetch the whole history in one call, since
+            // Page 0 of size int.MaxValue fetches the whole history in one call, since
             // ArrangePaymentHistory needs every record of an Id to pick between CANCELED and
             // APPROVED.
-            var res = await _orderApi.GetOrderPayHistoryAppendResultAsync(orderId, offset:0, limit: int.MaxValue);
+            var res = await _orderApi.GetOrderPayHistoryAppendResultAsync(orderId, page: 0, size: int.MaxValue);
             return ApiHelper.CreateApiResponse<PaymentHistory>(res, ArrangePaymentHistory(res?.History));
         }
 
@@ -168,7 +171,7 @@ namespace ObleMex.Core.Application.Service
             var data = await _orderApi.GetExcelFindOrdersAsync(Mapper.Map<TorviVex.Model.Order.ManagerFindOrdersReq>(filter), TimeSpan.FromMinutes(60));
 
             // Success here means only that a stream came back, not that the API reported success.
-            return ApiHelper.CreateApiResponse<Stream>(data != null, data);
+            return ApiHelper.CreateApiResponse<Stream>(data != null, data, null);
         }
 
         /// <summary>

@@ -49,7 +49,7 @@ public class OverloadService : IOverloadService
     {
         var req = Mapper.Map<TorviVex.Model.Overload.FindOverloadRequestListReq>(filter);
         var res = await _partnerApi.FindOverloadRequestListAsync(req);
-        return ApiHelper.CreateApiResponse(res, res);
+        return ApiHelper.CreateApiResponse<ItemList<OverloadRequest>>(res, res);
     }
 
     [Auth]
@@ -57,7 +57,7 @@ public class OverloadService : IOverloadService
     {
         var res = await _partnerApi.GetOverloadRequestAsync(requestId);
         // Assumes a non-null response, because Data is read before the helper sees it.
-        return ApiHelper.CreateApiResponse(res, res.Data);
+        return ApiHelper.CreateApiResponse<OverloadRequestDetail>(res, res.Data);
     }
    
     [Auth]

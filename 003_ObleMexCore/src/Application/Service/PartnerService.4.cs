@@ -21,67 +21,6 @@ namespace ObleMex.Core.Application.Service
     public partial class PartnerService : IPartnerService
     {
         [Auth]
-        public async Task<IApiResponse<DomainAgent>> AddAgentAsync(DomainAgentCreateInfo newAgent)
-        {
-            var res = await _partnerApi.AddAgentAsync(newAgent.Map<ManagerAddAgentReq>());
-            // res?.Agent keeps a null response from throwing before CreateApiResponse builds the
-            // result from it.
-            return res.CreateApiResponse(res?.Agent);
-        }
-
-        [Auth]
-        public async Task<IApiResponse<DomainOperator>> AddOperatorAsync(DomainOperatorUpdateInfo newOperator)
-        {
-            var res = await _partnerApi.AddOperatorAsync(newOperator.Map<ManagerAddOperatorReq>());
-            return res.CreateApiResponse(res?.Operator);
-        }
-
-        [Auth]
-        public async Task<IApiResponse<User>> ChangePasswordAsync(string currentPassword, string newPassword, string userId=null)
-        {
-            var req = new ManagerChangePasswordReq
-            {
-                CurrentPassword = currentPassword
-                , NewPassword = newPassword
-                , Username = userId
-            };
-            var res = await _partnerApi.ChangePasswordAsync(req);
-            return res.CreateApiResponse(res?.User);
-        }
-
-        /// <summary>
-        /// This is the only call here without the Auth attribute.
-        /// </summary>
-        public async Task<IApiResponse<bool?>> CheckMultiPartnerActivatedAsync(long partnerId)
-        {
-            var res = await _partnerApi.CheckMultiPartnerActivatedAsync(partnerId);
-            return res.CreateApiResponse(res?.IsActivated);
-        }
-
-        [Auth]
-        public async Task<IApiResponse<bool?>> CheckUsernameAsync(string username)
-        {
-            var req = new ManagerCheckUsernameReq { Username = username };
-            var res = await _partnerApi.CheckUsernameAsync(req);
-            return res.CreateApiResponse(res?.CanUse);
-        }
-
-        [Auth]
-        public async Task<IApiResponse> DisableWeatherExtraChargeAsync(long? partnerId=null)
-        {
-            // A null partnerId is sent as is; the request carries no partner in that case.
-            var res = await _partnerApi.DisableWeatherExtraChargeAsync(new ManagerDisableWeatherExtraChargeReq { PartnerId = partnerId });
-            return res.CreateApiResponse();
-        }
-
-        [Auth]
-        public async Task<IApiResponse> EnableWeatherExtraChargeAsync(long? partnerId=null)
-        {
-            var res = await _partnerApi.EnableWeatherExtraChargeAsync(new ManagerEnableWeatherExtraChargeReq { PartnerId = partnerId });
-            return res.CreateApiResponse();
-        }
-
-        [Auth]
         public async Task<IApiResponse> GetCheckAddibleExtraChargeAsync(long partnerId, long orderId)
         {
             var res = await _partnerApi.CheckAddibleExtraChargeAsync(new ManagerCheckAddibleExtraChargeReq { PartnerId = partnerId, OrderId = orderId });
@@ -151,6 +90,33 @@ namespace ObleMex.Core.Application.Service
             // A missing MetaData yields a null payload while the response status from res is still
             // passed on.
             return res.CreateApiResponse(res?.MetaData != null ? new MetaData(res.MetaData, inspectable) : null);
+        }
+
+        /// <summary>
+        /// Enum values are sent by name through ToString, so renaming an AgentStatus or
+        /// AgentOrderStatus member changes what the back end receives. Both lists must be non-null,
+        /// because Select throws on null.
+        /// </summary>
+        public async Task<IApiResponse<IEnumerable<AgentOrderCount>>> FindPartnerAgentsWithOrderCountAsync(IEnumerable<long> monitoringPartnerIds, List<AgentOrderStatus> agentOrderStatuses, List<AgentStatus> agentStatuses, long? partnerId, string agentName, bool otherPartnerAgent)
+        {
+            var res = await _partnerApi.FindPartnerAgentsWithOrderCountAsync(new PartnerAgentsWithOrderCountReq
+            {
+                AgentStatuses = agentStatuses.Select(x => x.ToString()),
+                AgentOrderStatuses = agentOrderStatuses.Select(x => x.ToString()),
+                MonitoringPartnerIds = monitoringPartnerIds,
+                PartnerId = partnerId,
+                AgentName = agentName,
+                Size = 999,
+                OtherPartnerAgent = otherPartnerAgent
+            });
+            return ApiHelper.CreateApiResponse<IEnumerable<AgentOrderCount>>(res, res);
+        }
+
+        public async Task<IApiResponse<Agent>> UpdateAgent(AgentUpdateInfo updateInfo)
+        {
+            var response = await _partnerApi.UpdateAgentAsync(Mapper.Map<ManagerUpdateAgentReq>(updateInfo));
+
+            return ApiHelper.CreateApiResponse<Agent>(response, response?.Agent);
         }
     }
 }

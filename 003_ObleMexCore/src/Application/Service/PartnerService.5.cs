@@ -9,17 +9,13 @@ using ObleMex.Core.Application.Service.Interface;
 using ObleMex.Core.Application.Util;
 using ObleMex.Core.Domain.Enums;
 using ObleMex.Core.Domain.Model;
-using ObleMex.Core.Domain.Model.Interface;
-using ObleMex.Core.Domain.Util;
-using ObleMex.Core.Infra.Api.Interface;
-using ObleMex.Core.Infra.Pubnub.Interface;
-using TorviVex.DTO;
 using TorviVex.Model.Partner;
 
 namespace ObleMex.Core.Application.Service
 {
     public partial class PartnerService : IPartnerService
     {
+        [Auth]
         public async Task<IApiResponse<ItemList<Domain.Model.Agent>>> FindAgentsAsync(AgentFilter filter)
         {
             // An empty response is returned without calling the back end when multi-partner
@@ -37,12 +33,14 @@ namespace ObleMex.Core.Application.Service
         }
 
   
+        [Auth]
         public async Task<IApiResponse<ItemList<Announcement>>> FindAnnouncementsAsync(int page, int size)
         {
             ManagerFindAnnouncementsRes res = await _partnerApi.FindAnnouncementsAsync(page, size);
             return ApiHelper.CreateApiResponse<ItemList<Announcement>>(res, res);
         }
 
+        [Auth]
         public async Task<IApiResponse<ItemList<ObleMex.Core.Domain.Model.Operator>>> FindOperatorsAsync(OperatorFilter filter)
         {
             // This uses the same empty-result rule as FindAgentsAsync, so operator and agent lists
@@ -56,7 +54,8 @@ namespace ObleMex.Core.Application.Service
         }
         
 
-        public async Task<IApiResponse<OrderFiltering>> FindOrderFilteringPolicy()
+        [Auth]
+        public async Task<IApiResponse<OrderFiltering>> FindOrderFilteringPolicyAsync()
         {
             // The current partner comes from the user settings, so a user with no current partner
             // makes this throw before any request is sent.
@@ -64,12 +63,14 @@ namespace ObleMex.Core.Application.Service
             return ApiHelper.CreateApiResponse<OrderFiltering>(res, res);
         }
 
+        [Auth]
         public async Task<IApiResponse<ItemList<Domain.Model.Partner>>> FindPartnersAsync(PartnerFilter filter)
         {
             var res = await _partnerApi.FindPartnersAsync(Mapper.Map<ManagerFindPartnersReq>(filter));
             return ApiHelper.CreateApiResponse<ItemList<Domain.Model.Partner>>(res, res);
         }
 
+        [Auth]
         public async Task<IApiResponse<ItemList<WeatherExtraCharge>>> FindWeatherExtraChargeHistoryAsync(DateTime? fromDate, DateTime? toDate, long? partnerId, int? page, int? size)
         {
             // Null arguments are passed through unchanged, and the back end decides what a missing
@@ -86,6 +87,7 @@ namespace ObleMex.Core.Application.Service
             return ApiHelper.CreateApiResponse<ItemList<WeatherExtraCharge>>(res, res);
         }
 
+        [Auth]
         public async Task<IApiResponse<IEnumerable<PartnerAgentGiveUpPolicy>>> GetAgentGiveUpPolicyAsync(long partnerId)
         {
             var res = await _partnerApi.GetAgentGiveUpPolicyAsync(partnerId);
@@ -94,42 +96,25 @@ namespace ObleMex.Core.Application.Service
             return ApiHelper.CreateApiResponse<PartnerAgentGiveUpPolicy>(res, res?.Data);
         }
 
+        [Auth]
         public async Task<IApiResponse<AgentPerformanceDeposit>> GetAgentPerformanceDepositAsync(long agentId)
         {
             var res = await _partnerApi.GetAgentPerformanceDepositAsync(agentId);
             return ApiHelper.CreateApiResponse<AgentPerformanceDeposit>(res, res);
         }
 
+        [Auth]
         public async Task<IApiResponse<AgentPurchasePermissionEditPolicy>> GetAgentPurchasePermissionEditPolicyAsync(long partnerId)
         {
             var res = await _partnerApi.GetAgentPurchasePermissionEditPolicyAsync(partnerId);
             return ApiHelper.CreateApiResponse<AgentPurchasePermissionEditPolicy>(res, res);
         }
 
+        [Auth]
         public async Task<IApiResponse<UnsharedStores>> GetAgentUnsharedStoresAsync(long agentId)
         {
             var res = await _partnerApi.GetAgentUnsharedStoresAsync(agentId);
             return ApiHelper.CreateApiResponse<UnsharedStores>(res, res);
-        }
-
-        /// <summary>
-        /// Enum values are sent by name through ToString, so renaming an AgentStatus or
-        /// AgentOrderStatus member changes what the back end receives. Both lists must be non-null,
-        /// because Select throws on null.
-        /// </summary>
-        public async Task<IApiResponse<IEnumerable<AgentOrderCount>>> FindPartnerAgentsWithOrderCountAsync(IEnumerable<long> monitoringPartnerIds, List<AgentOrderStatus> agentOrderStatuses, List<AgentStatus> agentStatuses, long? partnerId, string agentName, bool otherPartnerAgent)
-        {
-            var res = await _partnerApi.FindPartnerAgentsWithOrderCountAsync(new PartnerAgentsWithOrderCountReq
-            {
-                AgentStatuses = agentStatuses.Select(x => x.ToString()),
-                AgentOrderStatuses = agentOrderStatuses.Select(x => x.ToString()),
-                MonitoringPartnerIds = monitoringPartnerIds,
-                PartnerId = partnerId,
-                AgentName = agentName,
-                Size = 999,
-                OtherPartnerAgent = otherPartnerAgent
-            });
-            return ApiHelper.CreateApiResponse<IEnumerable<AgentOrderCount>>(res, res);
         }
     }
 }

@@ -16,7 +16,8 @@ namespace ObleMex.Core.Application.Service
         /// Queries couriers with their open order counts, filtered by order status, courier status,
         /// partner and name.
         /// </summary>
-        public async Task<IApiResponse<System.Collections.Generic.IEnumerable<ObleMex.Core.Domain.Model.AgentOrderCount>>> AgentListAsync(System.Collections.Generic.IEnumerable<long> monitoringPartnerIds, System.Collections.Generic.List<ObleMex.Core.Domain.Enums.AgentOrderStatus> agentOrderStatuses, System.Collections.Generic.List<ObleMex.Core.Domain.Enums.AgentStatus> agentStatuses, System.Nullable<long> partnerId, string agentName, bool otherPartnerAgent)
+        [Auth]
+        public async Task<IApiResponse<System.Collections.Generic.IEnumerable<ObleMex.Core.Domain.Model.AgentOrderCount>>> GetAgentsWithOrderCountAsync(System.Nullable<long> partnerId, string agentName, System.Collections.Generic.List<ObleMex.Core.Domain.Enums.AgentOrderStatus> agentOrderStatuses, System.Collections.Generic.List<ObleMex.Core.Domain.Enums.AgentStatus> agentStatuses, bool otherPartnerAgent, System.Collections.Generic.IEnumerable<long> monitoringPartnerIds)
         {
             // With multi-partner monitoring on and no monitored partners selected, an empty
             // response is returned without calling the API.
@@ -46,24 +47,28 @@ namespace ObleMex.Core.Application.Service
             // payload that CreateApiResponse must handle.
             return ApiHelper.CreateApiResponse<ObleMex.Core.Domain.Model.AgentOrderCount>(res, res?.Agents);
         }
-        public async Task<IApiResponse<System.Collections.Generic.IEnumerable<ObleMex.Core.Domain.Model.Bank>>> BanksAsync()
+        [Auth]
+        public async Task<IApiResponse<System.Collections.Generic.IEnumerable<ObleMex.Core.Domain.Model.Bank>>> GetBanksAsync()
         {
             var res = await _partnerApi.GetBanksAsync();
             return ApiHelper.CreateApiResponse<ObleMex.Core.Domain.Model.Bank>(res, res?.Banks);
         }
-        public async Task<IApiResponse> CheckAddibleExtraChargeAsync(long partnerId, long orderId)
+        [Auth]
+        public async Task<IApiResponse> GetCheckAddibleExtraChargeAsync(long partnerId, long orderId)
         {
             var res = await _partnerApi.GetCheckAddibleExtraChargeAsync(partnerId, orderId);
             return ApiHelper.CreateApiResponse(res);
         }
-        public async Task<IApiResponse<bool?>> CheckPasswordChangeRequireAsync()
+        [Auth]
+        public async Task<IApiResponse<bool?>> GetInfoAsync()
         {
             var res = await _partnerApi.GetInfoAsync();
             // Only the NeedChangePassword flag from the info result is returned; it is null when
             // the result is null.
             return ApiHelper.CreateApiResponse<bool?>(res, res?.NeedChangePassword);
         }
-        public async Task<IApiResponse<ObleMex.Core.Domain.Model.McashTransfers>> McashListAgentAsync(System.Nullable<long> agentId, System.Nullable<long> partnerId, System.Nullable<int> page, System.Nullable<int> size)
+        [Auth]
+        public async Task<IApiResponse<ObleMex.Core.Domain.Model.McashTransfers>> GetListAgentMcashPendingAsync(System.Nullable<long> agentId, System.Nullable<long> partnerId, System.Nullable<int> page, System.Nullable<int> size)
         {
             var req = new TorviVex.Model.Partner.ManagerListAgentMcashPendingReq() 
             { 
@@ -78,13 +83,15 @@ namespace ObleMex.Core.Application.Service
             // The API result object is itself the payload, so no member is read from it here.
             return ApiHelper.CreateApiResponse<ObleMex.Core.Domain.Model.McashTransfers>(res, res);
         }
-        public async Task<IApiResponse<ObleMex.Core.Domain.Model.McashTransfers>> McashListPartnerAsync(int page, int size)
+        [Auth]
+        public async Task<IApiResponse<ObleMex.Core.Domain.Model.McashTransfers>> GetListPartnerMcashPendingAsync(int page, int size)
         {
             var res = await _partnerApi.ListPartnerMcashPendingAsync(page, size);
 
             return ApiHelper.CreateApiResponse<ObleMex.Core.Domain.Model.McashTransfers>(res, res);
         }
-        public async Task<IApiResponse<ObleMex.Core.Domain.Model.McashTransfers>> McashListAdminAsync(System.Nullable<long> partnerId, int page, int size)
+        [Auth]
+        public async Task<IApiResponse<ObleMex.Core.Domain.Model.McashTransfers>> GetListPartnerMcashPendingAsync(System.Nullable<long> partnerId, int page, int size)
         {
             // The admin view uses the overload that takes a partner id; the partner view above
             // calls it with page and size only.
@@ -92,22 +99,26 @@ namespace ObleMex.Core.Application.Service
 
             return ApiHelper.CreateApiResponse<ObleMex.Core.Domain.Model.McashTransfers>(res, res);
         }
-        public async Task<IApiResponse<ObleMex.Core.Domain.Model.Mcash>> McashAsync()
+        [Auth]
+        public async Task<IApiResponse<ObleMex.Core.Domain.Model.Mcash>> GetMcashAsync()
         {
             var res = await _partnerApi.GetMcashAsync();
             return ApiHelper.CreateApiResponse<ObleMex.Core.Domain.Model.Mcash>(res, res);
         }
-        public async Task<IApiResponse<System.Nullable<ObleMex.Core.Domain.Enums.McashWithdrawAllowStatus>>> McashWithdrawalStatusAsync()
+        [Auth]
+        public async Task<IApiResponse<System.Nullable<ObleMex.Core.Domain.Enums.McashWithdrawAllowStatus>>> GetMcashWithdrawalStatusAsync()
         {
             var res = await _partnerApi.GetMcashWithdrawalStatusAsync();
             return ApiHelper.CreateApiResponse<System.Nullable<ObleMex.Core.Domain.Enums.McashWithdrawAllowStatus>>(res, res?.Status);
         }
-        public async Task<IApiResponse<ObleMex.Core.Domain.Model.MetaData>> MetaDataAsync()
+        [Auth]
+        public async Task<IApiResponse<ObleMex.Core.Domain.Model.MetaData>> GetMetaDataAsync()
         {
             var res = await _partnerApi.GetMetaDataAsync();
             return ApiHelper.CreateApiResponse<ObleMex.Core.Domain.Model.MetaData>(res, res);
         }
-        public async Task<IApiResponse<System.Collections.Generic.IEnumerable<ObleMex.Core.Domain.Model.PartnerInfo>>> MultiPartnersAsync()
+        [Auth]
+        public async Task<IApiResponse<System.Collections.Generic.IEnumerable<ObleMex.Core.Domain.Model.PartnerInfo>>> GetMultiPartnersAsync()
         {
             // The argument true is always passed, so this method has no way to request the other
             // mode.

@@ -3,12 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using TorviVex.Model.Partner;
-using ObleMex.Core.Application.Extension;
 using ObleMex.Core.Application.Mapping;
 using ObleMex.Core.Application.Model;
 using ObleMex.Core.Application.Model.Interface;
 using ObleMex.Core.Application.Service.Interface;
-using ObleMex.Core.Application.Settings.Service.Interface;
 using ObleMex.Core.Application.Util;
 using ObleMex.Core.Domain.Model;
 
@@ -16,6 +14,7 @@ namespace ObleMex.Core.Application.Service
 {
     public partial class PartnerService : IPartnerService
     {
+        [Auth]
         public async Task<IApiResponse<ItemList<Domain.Model.Partner>>> GetMultiPartnersDetailAsync(
             long? basePartnerId,
             IEnumerable<long> monitoringPartnerIds)
@@ -36,6 +35,7 @@ namespace ObleMex.Core.Application.Service
             return ApiHelper.CreateApiResponse<ItemList<Domain.Model.Partner>>(res, res);
         }
 
+        [Auth]
         public async Task<IApiResponse<Operator>> GetOperatorDetailAsync(long? operatorId)
         {
             ManagerGetOperatorDetailRes res = await _partnerApi.GetOperatorDetailAsync(operatorId);
@@ -44,19 +44,22 @@ namespace ObleMex.Core.Application.Service
             return ApiHelper.CreateApiResponse<Operator>(res, res?.Operator);
         }
 
+        [Auth]
         public async Task<IApiResponse<PartnerPerformanceDeposit>> GetPartnerPerformanceDepositAsync(long partnerId)
         {
             ManagerPartnerPerformanceDepositRes res = await _partnerApi.GetPartnerPerformanceDepositAsync(partnerId);
             return ApiHelper.CreateApiResponse<PartnerPerformanceDeposit>(res, res);
         }
 
+        [Auth]
         public async Task<IApiResponse<PaymentDeposit>> GetPaymentDepositAsync(long partnerId)
         {
             ManagerGetPaymentDepositRes res = await _partnerApi.GetPaymentDepositAsync(partnerId);
             return ApiHelper.CreateApiResponse<PaymentDeposit>(res, res);
         }
 
-        public async Task<IApiResponse<PreemptiveAssignment>> GetPreemptAssignmentAsync()
+        [Auth]
+        public async Task<IApiResponse<PreemptiveAssignment>> GetPreemptiveAssignmentAsync()
         {
             // Requires a signed-in user with a current partner whose Id has a value; otherwise
             // this throws before any request is sent.
@@ -64,30 +67,35 @@ namespace ObleMex.Core.Application.Service
             return ApiHelper.CreateApiResponse<PreemptiveAssignment>(res, res?.PreemptAssignment);
         }
 
-        public async Task<IApiResponse<PreemptiveAssignmentPolicy>> GetPreemptAssignmentPolicyAsync()
+        [Auth]
+        public async Task<IApiResponse<PreemptiveAssignmentPolicy>> GetPreemptiveAssignmentPolicyAsync()
         {
             ManagerFindPreemptAssignmentPolicyRes res = await _partnerApi.GetPreemptAssignmentPolicyAsync(_userSettingsService.User.CurrentPartner.Id.Value);
             return ApiHelper.CreateApiResponse<PreemptiveAssignmentPolicy>(res, res?.PreemptAssignmentPolicy);
         }
 
+        [Auth]
         public async Task<IApiResponse<Domain.Model.Pubnub>> GetPubnubAsync()
         {
             ManagerGetPubnubRes res = await _partnerApi.GetPubnubAsync();
             return ApiHelper.CreateApiResponse<Domain.Model.Pubnub>(res, res?.Pubnub);
         }
 
+        [Auth]
         public async Task<IApiResponse<UserInfo>> GetUserAsync()
         {
             ManagerGetUserRes res = await _partnerApi.GetUserAsync();
             return ApiHelper.CreateApiResponse<UserInfo>(res, res);
         }
 
+        [Auth]
         public async Task<IApiResponse<WeatherExtraChargePolicy>> GetWeatherExtraChargePolicyAsync(long? partnerId)
         {
             ManagerGetWeatherExtraChargePolicyRes res = await _partnerApi.GetWeatherExtraChargePolicyAsync(partnerId);
             return ApiHelper.CreateApiResponse<WeatherExtraChargePolicy>(res, res?.WeatherExtraChargePolicy);
         }
 
+        [Auth]
         public async Task<IApiResponse<bool?>> IsWeatherExtraChargeEnabledAsync(long? partnerId)
         {
             ManagerIsWeatherExtraChargeEnabledRes res = await _partnerApi.IsWeatherExtraChargeEnabledAsync(partnerId);
@@ -95,6 +103,7 @@ namespace ObleMex.Core.Application.Service
             return ApiHelper.CreateApiResponse<bool?>(res, res?.Enabled);
         }
 
+        [Auth]
         public async Task<IApiResponse<ItemList<AgentStats>>> ListAgentStatsAsync(AgentStatsFilter filter)
         {
             // Mirrors the partner check above: monitoring on with nothing selected yields an empty

@@ -20,7 +20,8 @@ namespace ObleMex.Core.Application.Service
         /// Represents the filter's monitoring option as absent when it is null, so the API is still
         /// called in that case.
         /// </summary>
-        public async Task<IApiResponse<ItemList<PartnerStats>>> GetPartnerStats(PartnerStatsFilter filter)
+        [Auth]
+        public async Task<IApiResponse<ItemList<PartnerStats>>> ListPartnerStatsAsync(PartnerStatsFilter filter)
         {
             // Always return an empty response if the filter is set to no operator, no zones, or no partners
             if (filter.MultiPartnerMonitoringOption?.IsUsedButNotSelected ?? false) return ApiHelper.CreateEmptyResponse<ItemList<PartnerStats>>();
@@ -32,7 +33,8 @@ namespace ObleMex.Core.Application.Service
             return ApiHelper.CreateApiResponse<ItemList<PartnerStats>>(response, response);
         }
 
-        public async Task<IApiResponse<Announcement>> MarkAnnouncementRead(long? announcementId)
+        [Auth]
+        public async Task<IApiResponse<Announcement>> MarkAnnouncementReadAsync(long? announcementId)
         {
             var response = await _partnerApi.MarkAnnouncementReadAsync(announcementId);
 
@@ -41,42 +43,48 @@ namespace ObleMex.Core.Application.Service
             return ApiHelper.CreateApiResponse<Announcement>(response, response?.Announcement);
         }
 
-        public async Task<IApiResponse> RemoveAgent(long? agentId)
+        [Auth]
+        public async Task<IApiResponse> RemoveAgentAsync(long? agentId)
         {
             var response = await _partnerApi.RemoveAgentAsync(agentId);
 
             return ApiHelper.CreateApiResponse(response);
         }
 
-        public async Task<IApiResponse> RemoveAnnouncement(long? announcementId)
+        [Auth]
+        public async Task<IApiResponse> RemoveAnnouncementAsync(long? announcementId)
         {
             var response = await _partnerApi.RemoveAnnouncementAsync(announcementId);
 
             return ApiHelper.CreateApiResponse(response);
         }
 
-        public async Task<IApiResponse> RemoveOperator(long? operatorId)
+        [Auth]
+        public async Task<IApiResponse> RemoveOperatorAsync(long? operatorId)
         {
             var response = await _partnerApi.RemoveOperatorAsync(operatorId);
 
             return ApiHelper.CreateApiResponse(response);
         }
 
-        public async Task<IApiResponse> RemovePartner(long? partnerId)
+        [Auth]
+        public async Task<IApiResponse> RemovePartnerAsync(long? partnerId)
         {
             var response = await _partnerApi.RemovePartnerAsync(partnerId);
 
             return ApiHelper.CreateApiResponse(response);
         }
 
-        public async Task<IApiResponse<Announcement>> SendAnnouncement(Announcement newAnnouncement)
+        [Auth]
+        public async Task<IApiResponse<Announcement>> SendAnnouncementAsync(Announcement newAnnouncement)
         {
             var response = await _partnerApi.SendAnnouncementAsync(Mapper.Map<ManagerSendAnnouncementReq>(newAnnouncement));
 
             return ApiHelper.CreateApiResponse<Announcement>(response, response?.Announcement);
         }
 
-        public async Task<IApiResponse> SendNoticeToAgent(PartnerToAgentNoticeType noticeType, string content)
+        [Auth]
+        public async Task<IApiResponse> SendNoticeToAgentAsync(PartnerToAgentNoticeType noticeType, string content)
         {
             // Throws when no current partner is set or its Id is null, because .Value is read
             // before the call. Notices always go to the currently selected partner.
@@ -85,7 +93,8 @@ namespace ObleMex.Core.Application.Service
             return ApiHelper.CreateApiResponse(response);
         }
 
-        public async Task<IApiResponse> SendNoticeToStore(string titlePrefix, string title, string content)
+        [Auth]
+        public async Task<IApiResponse> SendNoticeToStoreAsync(string titlePrefix, string title, string content)
         {
             // Uses the same current-partner rule as agent notices, so it throws without a selected
             // partner Id.
@@ -99,7 +108,8 @@ namespace ObleMex.Core.Application.Service
         /// carry their minute values. The reason goes out as its localized description text, or
         /// null when no reason is given.
         /// </summary>
-        public async Task<IApiResponse<long?>> SetPickupDelayTime(PickupDelayTime pickupDelayAtInMinutes, PickupDelayReason? pickupDelayReason)
+        [Auth]
+        public async Task<IApiResponse<long?>> SetPickupDelayTimeAsync(PickupDelayTime pickupDelayAtInMinutes, PickupDelayReason? pickupDelayReason)
         {
             var response = await _partnerApi.SetPickupDelayTimeAsync(new ManagerPickupDelayTimeReq { PickupDelayAtInMinutes = (int?)pickupDelayAtInMinutes, PickupDelayReason = pickupDelayReason?.GetLocalizedDescription() });
 
@@ -109,19 +119,13 @@ namespace ObleMex.Core.Application.Service
             return ApiHelper.CreateApiResponse<long?>(response, response?.Error?.RemainingSeconds);
         }
 
-        public async Task<IApiResponse<long?>> UnsetPickupDelayTime()
+        [Auth]
+        public async Task<IApiResponse<long?>> UnsetPickupDelayTimeAsync()
         {
             var response = await _partnerApi.UnsetPickupDelayTimeAsync();
             // Same payload rule as setting the delay: only an error carrying remaining seconds
             // yields a value.
             return ApiHelper.CreateApiResponse<long?>(response, response?.Error?.RemainingSeconds);
-        }
-
-        public async Task<IApiResponse<Agent>> UpdateAgent(AgentUpdateInfo updateInfo)
-        {
-            var response = await _partnerApi.UpdateAgentAsync(Mapper.Map<ManagerUpdateAgentReq>(updateInfo));
-
-            return ApiHelper.CreateApiResponse<Agent>(response, response?.Agent);
         }
     }
 }

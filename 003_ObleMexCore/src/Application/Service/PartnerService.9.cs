@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using TorviVex.Api.Partner;
 using TorviVex.Model;
 using TorviVex.Model.Partner;
 using ObleMex.Core.Application.Mapping;
@@ -13,7 +12,8 @@ namespace ObleMex.Core.Application.Service
 {
     public partial class PartnerService : IPartnerService
     {
-        public async Task<IApiResponse<long?>> UpdateOrderFilteringPolicy(OrderFiltering orderFiltering)
+        [Auth]
+        public async Task<IApiResponse<long?>> UpdateOrderFilteringPolicyAsync(OrderFiltering orderFiltering)
         {
             // The target partner is always the signed-in user's current partner, not anything
             // carried in orderFiltering.
@@ -25,7 +25,8 @@ namespace ObleMex.Core.Application.Service
             // null when there is no error.
             return ApiHelper.CreateApiResponse<long?>(response, ((TimeLimitResponse)response)?.Error?.RemainingSeconds);
         }
-        public async Task<IApiResponse<Domain.Model.PreemptiveAssignment>> UpdateOrderPreemptiveSettings(Domain.Model.PreemptiveAssignment preemptiveAssignment)
+        [Auth]
+        public async Task<IApiResponse<Domain.Model.PreemptiveAssignment>> UpdatePreemptiveAssignmentAsync(Domain.Model.PreemptiveAssignment preemptiveAssignment)
         {
             var request = Mapper.Map<ManagerEnablePreemptAssignmentReq>(preemptiveAssignment);
             // Value throws if the current partner has no Id, so this call fails before any request
@@ -39,7 +40,8 @@ namespace ObleMex.Core.Application.Service
             // cast to ManagerFindPreemptAssignmentRes.
             return ApiHelper.CreateApiResponse<Domain.Model.PreemptiveAssignment>(response, ((ManagerFindPreemptAssignmentRes)response)?.PreemptAssignment);
         }
-        public async Task<IApiResponse<Domain.Model.Agent>> UpdateAgent(AgentUpdateInfo updateInfo)
+        [Auth]
+        public async Task<IApiResponse<Domain.Model.Agent>> UpdateAgentAsync(AgentUpdateInfo updateInfo)
         {
             var response = await _partnerApi.UpdateAgentAsync(updateInfo.AgentId,
                 Mapper.Map<ManagerUpdateAgentReq>(updateInfo));
@@ -47,7 +49,8 @@ namespace ObleMex.Core.Application.Service
             return ApiHelper.CreateApiResponse<Domain.Model.Agent>(response, response?.Agent);
 
         }
-        public async Task<IApiResponse<bool>> UpdateAgentUnsharedStores(long agentId, List<long> storeIds)
+        [Auth]
+        public async Task<IApiResponse<bool>> UpdateAgentUnsharedStoresAsync(long agentId, List<long> storeIds)
         {
             // The list replaces the agent's hidden stores as sent; storeIds is passed through
             // unchanged, including when it is null or empty.
@@ -61,7 +64,8 @@ namespace ObleMex.Core.Application.Service
 
         }
         // 인증번호 등록, 수정
-        public async Task<IApiResponse<string>> UpdateCertification(string certNum, string recCert)
+        [Auth]
+        public async Task<IApiResponse<string>> UpdateCertificationAsync(string certNum, string recCert)
         {
             var response = await _partnerApi.UpdateCertificationAsync(new ManagerUpdateCertificationReq
             {
@@ -73,13 +77,15 @@ namespace ObleMex.Core.Application.Service
 
         }
 
-        public async Task<IApiResponse<Domain.Model.Partner>> UpdatePartner(PartnerUpdateInfo updateInfo)
+        [Auth]
+        public async Task<IApiResponse<Domain.Model.Partner>> UpdatePartnerAsync(PartnerUpdateInfo updateInfo)
         {
             var response = await _partnerApi.UpdatePartnerAsync(Mapper.Map<ManagerUpdatePartnerReq>(updateInfo));
 
             return ApiHelper.CreateApiResponse<Domain.Model.Partner>(response, response?.Partner);
         }
-        public async Task<IApiResponse<Domain.Model.Operator>> UpdateOperator(OperatorUpdateInfo updateInfo)
+        [Auth]
+        public async Task<IApiResponse<Domain.Model.Operator>> UpdateOperatorAsync(OperatorUpdateInfo updateInfo)
         {
             var response = await _partnerApi.UpdateOperatorAsync(Mapper.Map<ManagerUpdateOperatorReq>(updateInfo));
 

@@ -5,7 +5,6 @@ using TorviVex.Api.Interface.Store;
 using TorviVex.Model;
 using TorviVex.Model.Store;
 using TorviVex.Model.Store.DeliveryRequest;
-using ObleMex.Core.Application.Aspect;
 using ObleMex.Core.Application.Mapping;
 using ObleMex.Core.Application.Model;
 using ObleMex.Core.Application.Model.Interface;
@@ -55,7 +54,7 @@ namespace ObleMex.Core.Application.Service
         {
             var response = await _storeApi.FindStoreDetailAsync(storeId);
             // The response is used for the status, and its Store is returned as the data.
-            return ApiHelper.CreateApiResponse(response, response.Store);
+            return ApiHelper.CreateApiResponse<StoreDetail>(response, response.Store);
         }
 
         /// <summary>
@@ -103,7 +102,7 @@ namespace ObleMex.Core.Application.Service
         public async Task<IApiResponse<StoreExtraFees>> FindStoreExtraFeesAsync(long storeId, int page, int size)
         {
             var response = await _storeApi.FindStoreExtraFeesAsync(storeId, page, size);
-            return ApiHelper.CreateApiResponse(response, response);
+            return ApiHelper.CreateApiResponse<StoreExtraFees>(response, response);
         }
 
         /// <summary>
@@ -116,7 +115,7 @@ namespace ObleMex.Core.Application.Service
         {
             var response = await _storeApi.GetStoreSalesRegionAsync(storeId);
             // The response is used for the status, and its SalesRegion is returned as the data.
-            return ApiHelper.CreateApiResponse(response, response.SalesRegion);
+            return ApiHelper.CreateApiResponse<StoreSalesRegion>(response, response.SalesRegion);
         }
 
         /// <summary>
@@ -162,9 +161,9 @@ namespace ObleMex.Core.Application.Service
         private List<StoreOrderExposurePolicyDto> GetStoreOrderExposurePolicies(OrderExposureType exposureType)
         {
             var orderExposurePolicies = new List<StoreOrderExposurePolicyDto>();
-            // Unspecified sends an empty policy list. Any other value becomes a single DENY rule
+            // None sends an empty policy list. Any other value becomes a single DENY rule
             // on EMPLOYMENT_TYPE, using the enum's member value as the rule value.
-            if (exposureType != OrderExposureType.Unspecified)
+            if (exposureType != OrderExposureType.None)
             {
                 orderExposurePolicies.Add(new StoreOrderExposurePolicyDto()
                 {

@@ -36,7 +36,7 @@ namespace ObleMex.Core.Application.Util
                 error = new ApiError
                 (
                     errorCode: Mapper.StringToEnum<ErrorCode>(errorDto.ErrorCode) ?? ErrorCode.FAILED,
-                    errorMessage: string.IsNullOrEmpty(errorDto.DisplayMessage) ? errorDto.Message : errorDto.DisplayMessage
+                    message: string.IsNullOrEmpty(errorDto.DisplayMessage) ? errorDto.Message : errorDto.DisplayMessage
                 );
             }
             return new ApiResponse(isSuccess: isSuccess, error: error);

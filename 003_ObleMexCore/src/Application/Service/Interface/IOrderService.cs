@@ -5,7 +5,6 @@ namespace ObleMex.Core.Application.Service.Interface
 	using System.Threading.Tasks;
 	using Domain.Enums;
 	using Domain.Model;
-	using Domain.Model.ValueExceptions;
 	using Model.Interface;
 
 	/// <summary>
