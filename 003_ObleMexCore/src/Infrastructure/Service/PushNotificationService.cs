@@ -12,6 +12,7 @@ using ObleMex.Core.Domain.Model.PushNotification;
 using ObleMex.Core.Infrastructure.Enums;
 using ObleMex.Core.Infrastructure.Model;
 using ObleMex.Core.Infrastructure.Service.Interface;
+using ObleMex.Core.Presentation.Model;
 using ObleMex.Core.Presentation.Model.Enums;
 
 namespace ObleMex.Core.Infrastructure.Service
