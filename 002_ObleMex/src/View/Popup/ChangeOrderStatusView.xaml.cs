@@ -3,7 +3,7 @@ using System.Windows;
 
 namespace ObleMex.View.Popup
 {
-    [View(ViewType.Popup, ViewModelType.ChangeOrderStatusViewModel)]
+    [View(ViewType.Popup, ViewModelType.ChangeOrderStatus)]
     public partial class ChangeOrderStatusView : Window
     {
         public ChangeOrderStatusView()

@@ -3,7 +3,7 @@ using ObleMex.Core.Presentation.ViewModel;
 
 namespace ObleMex.View.Popup
 {
-    [View(ViewType.Popup, ViewModelType.OrderAssignmentViewModel)]
+    [View(ViewType.Popup, ViewModelType.OrderAssignment)]
     public partial class OrderAssignmentView : Window
     {
         public OrderAssignmentView()

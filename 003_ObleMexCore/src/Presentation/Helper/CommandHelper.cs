@@ -11,7 +11,7 @@ namespace ObleMex.Core.Presentation.Helper
     /// </summary>
     public static class CommandHelper
     {
-        public static void NotifyCanExecuteChanged(ViewModelBase viewModel)
+        public static void NotifyCanExecuteChanged(this ViewModelBase viewModel)
         {
             var properties = viewModel.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public);
             foreach (var property in properties)

@@ -230,7 +230,7 @@ namespace ObleMex.Core.Presentation.Helper
         /// <param name="error">API 오류</param>
         /// <param name="isMultiOrdersAssignment">일괄 배차 여부</param>
         /// <returns>주문 배차 가능 여부에 대한 결괏값</returns>
-        public static OrderAssignmentCheckResult GetOrderAssignmentCheckResult(Domain.Model.Order order, Domain.Model.AgentOrderCount agent, Domain.Model.OrderStatusForAssign result, string partnerName, Application.Model.ApiError error, bool isMultiOrdersAssignment)
+        public static OrderAssignmentCheckResult GetOrderAssignmentCheckResult(Domain.Model.Order order, Domain.Model.AgentOrderCount agent, Domain.Model.OrderStatusForAssign result, string partnerName, Application.Model.ApiError error, bool isMultiOrdersAssignment = false)
         {
             // agent must not be null.
             var currentAgentId = agent.AgentId;

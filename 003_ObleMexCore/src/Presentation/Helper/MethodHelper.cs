@@ -17,6 +17,11 @@ namespace ObleMex.Core.Presentation.Helper
 {
     public static class MethodHelper
     {
+        /// <summary>
+        ///     가게 검색 한 페이지의 항목 수
+        /// </summary>
+        public const int StoreSearchPageSize = 20;
+
         public static List<Partner> DefaultPartnerList()
         {
             var   partnerList = new List<Partner>();
@@ -132,7 +137,7 @@ namespace ObleMex.Core.Presentation.Helper
         /// 
         ///     종료일은 시작일 보다 작을수 없다.
         /// </summary>
-        public static bool VerifySearchDateStartDateGtEndDate(DateTime? startDate, DateTime? endDate)
+        public static bool VerifySearchDateStartDateGtEndDate(this DateTime? startDate, DateTime? endDate)
         {
             if (startDate.Value.Year  >  endDate.Value.Year ||
                 
@@ -157,7 +162,7 @@ namespace ObleMex.Core.Presentation.Helper
         /// <param name="startDate"></param>
         /// <param name="endDate"></param>
         /// <returns></returns>
-        public static bool VerifySearchDatePeriod(DateTime? startDate, DateTime? endDate, int period = 92)
+        public static bool VerifySearchDatePeriod(this DateTime? startDate, DateTime? endDate, int period = 92)
         {
             return VerifySearchDatePeriod(startDate, endDate, period, string.Format(Resources.msg_search_period, period));
         }

@@ -47,7 +47,7 @@ namespace ObleMex.Core.Presentation.Model
         public IDictionary<string, string> GetList(string[] keys) =>
             Intervals.Where(x => keys.Contains(x.Key)).ToDictionary(kvp => kvp.Key, kvp => kvp.Value);
 
-        public abstract (DateTime, DateTime) GetExecutesAt(IList list, DateTime startsAt, int n);
+        public abstract (DateTime FirstExecutesAt, DateTime LastExecutesAt) GetExecutesAt(IList list, DateTime startsAt, int n);
 
         public abstract string[] GetSelectedKey(IList list);
     }

@@ -289,7 +289,7 @@ namespace ObleMex.Core.Presentation.Model
         /// <summary>
         /// 근무 변경 정보.
         /// </summary>
-        private EmploymentStatus? _employmentStatus = EmploymentStatus.Employed;
+        private EmploymentStatus? _employmentStatus = Domain.Enums.EmploymentStatus.Employed;
         /// <summary>
         /// The status starts as Employed, so a new operator passes the Required check without any
         /// choice being made.

@@ -12,7 +12,6 @@ using CommunityToolkit.Mvvm.Messaging;
 using log4net;
 using ObleMex.Core.Application.Service.Interface;
 using ObleMex.Core.Application.Util;
-using ObleMex.Core.Application.ViewModel;
 using ObleMex.Core.Domain.Enums;
 using ObleMex.Core.Domain.Model;
 using ObleMex.Core.Infrastructure.Enums;
@@ -539,7 +538,7 @@ namespace ObleMex.Core.Presentation.ViewModel
                     // refresh in finally.
                     case OrderAssignmentResultState.Canceled:
                         break;
-                    case OrderAssignmentResultState.Success:
+                    case OrderAssignmentResultState.Assigned:
                         // Tells the view registered under "MonitoringViewModel" which order
                         // changed.
                         WeakReferenceMessenger.Default.Send(new IdMessage(order.Id), "MonitoringViewModel");

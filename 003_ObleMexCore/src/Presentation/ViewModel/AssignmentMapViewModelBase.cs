@@ -355,7 +355,7 @@ namespace ObleMex.Core.Presentation.ViewModel
                                 Status = (OrderStatus)(i % 6),
                                 OriginLocation = new Location() { CompanyName = "피자가게삼성점" },
                                 DestLocation = new Location() { Address = new OrderAddress() { BunjiAddress = "강남구 도곡동 200-1", GuGun = "강남구", EupMyunDong = "도곡동" } },
-                                ApplicantOrderChannel = ApplicantOrderChannel.YogiyoExpress
+                                ApplicantOrderChannel = ApplicantOrderChannel.RalvavioExpress
                             }
                         ]
                     });
@@ -780,7 +780,7 @@ namespace ObleMex.Core.Presentation.ViewModel
         {
             var assignResponse = await OrderService.AssignAgentAsync(order.Id!.Value,
                                                                      agent.Agent.AgentId!.Value,
-                                                                     appliedExtraChargeAmount: extraChargeAmount,
+                                                                     extraCharge: extraChargeAmount,
                                                                      extraChargeReason: reason?.ToEnumMember());
 
             if (assignResponse.IsSuccess)

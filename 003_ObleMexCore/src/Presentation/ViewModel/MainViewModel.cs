@@ -25,6 +25,7 @@ using ObleMex.Core.Presentation.Helper;
 using ObleMex.Core.Presentation.Model.Enums;
 using ObleMex.Core.Presentation.Service.Interface;
 using ObleMex.Core.Presentation.ViewModel.Message;
+using ObleMex.Core.Presentation.ViewModel.Page;
 using ObleMex.Core.Presentation.ViewModel.Page.SubPage;
 using ObleMex.Core.Properties;
 
@@ -341,9 +342,9 @@ public class MainViewModel : ManagerViewModelBase
             InitializeServerTimeSyncTimer();
             await InitializeMultiPartnerMonitoringAsync();
 
-            // A manager of type NONE gets no pickup delay, overload, notification or weather data.
+            // A manager of type EMPTY gets no pickup delay, overload, notification or weather data.
             // The only thing applied for it is the Setting page selection below.
-            if (ManagerType != ManagerType.NONE)
+            if (ManagerType != ManagerType.EMPTY)
             {
                 // Pickup delay, order filtering and store notice controls are withheld whenever AI
                 // dispatch is on.
@@ -405,18 +406,17 @@ public class MainViewModel : ManagerViewModelBase
         // An environment not listed here leaves WindowTitle unchanged.
         switch (CoreApp.Environment)
         {
-            case ConfigEnvironment.Development:
-            case ConfigEnvironment.QA:
-            case ConfigEnvironment.Staging:
-            case ConfigEnvironment.LocalDev:
-            case ConfigEnvironment.RnD:
+            case ConfigEnvironment.DEV1:
+            case ConfigEnvironment.QA1:
+            case ConfigEnvironment.QA2:
+            case ConfigEnvironment.QA3:
+            case ConfigEnvironment.QA4:
             {
-                // For example, Development with partner "A" gives "<program title>-Development
-                // (A)".
+                // For example, QA1 with partner "A" gives "<program title>-QA1 (A)".
                 WindowTitle = $"{Resources.program_title}-{CoreApp.Environment} {partnerName}";
                 break;
             }
-            case ConfigEnvironment.Production:
+            case ConfigEnvironment.RELEASE:
             {
                 WindowTitle = Resources.program_title + " " + partnerName;
                 break;
@@ -463,8 +463,8 @@ public class MainViewModel : ManagerViewModelBase
 
     private async Task InitializeMultiPartnerMonitoringAsync()
     {
-        // NONE clears any previous multi-partner list instead of keeping a stale one.
-        if (ManagerType == ManagerType.NONE)
+        // EMPTY clears any previous multi-partner list instead of keeping a stale one.
+        if (ManagerType == ManagerType.EMPTY)
         {
             _userSettingsService.MultiPartners = null;
             return;
@@ -843,7 +843,6 @@ public class MainViewModel : ManagerViewModelBase
             WeakReferenceMessenger.Default.Send(ViewModelMessage.Stop, nameof(MonitoringTabViewModel));
 
             _authService.Logout();
-            ViewModelLocator.Cleanup();
 
             // The Login view is shown before Remove and SingleViewsClear run.
             _navigationService.NavigateTo(ViewModelType.Login);
@@ -949,7 +948,7 @@ public class MainViewModel : ManagerViewModelBase
         if (response.IsSuccess)
         {
             IsEnabledWeatherExtraCharge = true;
-            WeakReferenceMessenger.Default.Send(new AnalyticsSendEventMessage(AnalyticsEvent.WeatherExtraChargeEnabled, value: "적용"));
+            WeakReferenceMessenger.Default.Send(new AnalyticsSendEventMessage(AnalyticsEvent.WeatherExtraChargeEnabled, action: "적용"));
         }
     }
 
@@ -969,7 +968,7 @@ public class MainViewModel : ManagerViewModelBase
         if (response.IsSuccess)
         {
             IsEnabledWeatherExtraCharge = false;
-            WeakReferenceMessenger.Default.Send(new AnalyticsSendEventMessage(AnalyticsEvent.WeatherExtraChargeEnabled, value: "해제"));
+            WeakReferenceMessenger.Default.Send(new AnalyticsSendEventMessage(AnalyticsEvent.WeatherExtraChargeEnabled, action: "해제"));
         }
     }
 

@@ -63,6 +63,11 @@ namespace ObleMex.Core.Presentation.ViewModel
         OverloadRequestDetail,           // 오버로드 요청 상세 정보
         OverloadRejectReasonInput,       // 오버로드 요청 거절 사유 입력
         OverloadPhotos,                  // 오버로드 요청 사진 보기
-        PartnerSelectionForAdmin         // (통합어드민) 파트너 선택
+        PartnerSelectionForAdmin,        // (통합어드민) 파트너 선택
+        /// <summary>
+        /// Names no screen of its own; it marks a view (AgentMonitoringView) in its View attribute.
+        /// </summary>
+        Instance,
+        McashAdjustmentSchedulerCreate   // 플랫폼 추가금 스케줄러 생성
     }
 }

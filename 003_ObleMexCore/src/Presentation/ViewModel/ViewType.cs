@@ -7,6 +7,15 @@ namespace ObleMex.Core.Presentation.ViewModel
         /// </summary>
         Page,
         Popup,
-        Window
+        Window,
+        /// <summary>
+        /// A top-level window shown without blocking; owned by the main window unless HasOwner is
+        /// false.
+        /// </summary>
+        Dialog,
+        /// <summary>
+        /// A modal popup owned by the window that is active when it opens.
+        /// </summary>
+        PopupDependant
     }
 }

@@ -7,6 +7,10 @@ namespace ObleMex.Core.Presentation.Model.Enums
     {
         Assigned,
         Canceled,
-        Failed
+        Failed,
+        /// <summary>
+        /// Assigned, and the order has already been picked up, so nothing is left to assign.
+        /// </summary>
+        AssignedAndPickedUp
     }
 }

@@ -12,10 +12,10 @@ namespace ObleMex.Core.Presentation.Service.Interface
         void ShowError(Exception exception, string additionalInfo = null);
         void ShowMessage(string message);
         /// <summary>
-        /// The defaults give an OK-only box with no icon. The returned MessageBoxResult shows which
-        /// button closed it.
+        /// The defaults give an OK-only box with no title and no icon. The returned MessageBoxResult
+        /// shows which button closed it.
         /// </summary>
-        MessageBoxResult ShowMessage(string message, string title, MessageBoxImage boxImage = MessageBoxImage.None, MessageBoxButton button = MessageBoxButton.OK, bool isMainOwner = false);
+        MessageBoxResult ShowMessage(string message, string title = null, MessageBoxImage image = MessageBoxImage.None, MessageBoxButton button = MessageBoxButton.OK, bool isMainOwner = false);
         /// <summary>
         /// This returns a bool rather than a MessageBoxResult, so only two-way answers fit.
         /// </summary>

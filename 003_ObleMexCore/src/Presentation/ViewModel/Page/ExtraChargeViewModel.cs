@@ -44,7 +44,7 @@ public class ExtraChargeViewModel : ManagerViewModelBase
 		// selected, with the same index mapping as SelectedItemIndex.
 		WeakReferenceMessenger.Default.Register<ViewModelMessage, string>(this, nameof(ExtraChargeViewModel), (r, m) =>
 		{
-			if (m.Type == ViewModelMessage.RefreshType)
+			if (m.Type == ViewModelMessageType.Refresh)
 			{
 				switch (SelectedItemIndex)
 				{

@@ -10,6 +10,7 @@ using log4net;
 using ObleMex.Core.Presentation.Service.Interface;
 using CommunityToolkit.Mvvm.Messaging;
 using ObleMex.Core.Presentation.ViewModel.Message;
+using ObleMex.Core.Presentation.ViewModel.Page;
 
 namespace ObleMex.Core.Presentation.ViewModel.Popup
 {

@@ -9,7 +9,6 @@ using ObleMex.Core.Presentation.Exceptions;
 using ObleMex.Core.Presentation.Model;
 using ObleMex.Core.Presentation.Script;
 using ObleMex.Core.Presentation.Service.Interface;
-using ObleMex.Core.Presentation.ViewModel.Common;
 using ObleMex.Core.Properties;
 
 namespace ObleMex.Core.Presentation.ViewModel.Popup

@@ -7,7 +7,6 @@ using ObleMex.Core.Properties;
 using System.Windows.Input;
 using static log4net.LogManager;
 using ILog = log4net.ILog;
-using Application = System.Windows.Application;
 
 namespace ObleMex.Core.Presentation.ViewModel.Popup
 {
@@ -106,7 +105,7 @@ namespace ObleMex.Core.Presentation.ViewModel.Popup
         {
             if (!_isChanged)
             {
-                Application.Current.Shutdown();
+                System.Windows.Application.Current.Shutdown();
             }
         }
 

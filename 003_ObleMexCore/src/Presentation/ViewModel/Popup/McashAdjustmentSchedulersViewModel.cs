@@ -14,7 +14,6 @@ using ObleMex.Core.Domain.Model;
 using ObleMex.Core.Infrastructure.Enums;
 using ObleMex.Core.Presentation.Helper;
 using ObleMex.Core.Presentation.Model.Enums;
-using ObleMex.Core.Presentation.Model.Option;
 using ObleMex.Core.Presentation.Service;
 using ObleMex.Core.Presentation.Service.Interface;
 using ObleMex.Core.Presentation.ViewModel.Message;

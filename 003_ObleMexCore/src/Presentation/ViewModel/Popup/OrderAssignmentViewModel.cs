@@ -13,7 +13,6 @@ using ObleMex.Core.Presentation.Exceptions;
 using ObleMex.Core.Presentation.Helper;
 using ObleMex.Core.Presentation.Model.Enums;
 using ObleMex.Core.Presentation.Service.Interface;
-using ObleMex.Core.Presentation.ViewModel.Common;
 using ObleMex.Core.Presentation.ViewModel.ItemTemplate;
 using ObleMex.Core.Presentation.ViewModel.Message;
 using ObleMex.Core.Properties;

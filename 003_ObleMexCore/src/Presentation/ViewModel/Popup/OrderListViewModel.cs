@@ -201,7 +201,7 @@ public class OrderListViewModel : ManagerViewModelBase
                     ManagementFee = i * 1000,
                     MonitoringFee = i * 1500,
                     SalesMarginFee = i * 2000,
-                    DisplayDeliveryType = i % 2 == 0 ? DisplayDeliveryType.DIRECT_DELIVERY : DisplayDeliveryType.NODELEV,
+                    DisplayDeliveryType = i % 2 == 0 ? DisplayDeliveryType.DirectDelivery : DisplayDeliveryType.Normal,
                 });
             }
 
@@ -221,15 +221,16 @@ public class OrderListViewModel : ManagerViewModelBase
         if (parameters is null or { Length: 0 })
             return;
 
-        // The first parameter is read dynamically and must expose Id, StartDate, EndDate, Name and
-        // EntityType, or binding fails at runtime.
-        dynamic parameter = parameters[0];
+        // The callers pass one Tuple of entity type, id, name, start date and end date; anything
+        // else leaves the previous filter untouched.
+        if (parameters[0] is not Tuple<EntityType, long?, string, DateTime, DateTime> parameter)
+            return;
 
-        _entityId = parameter.Id;
-        _startDate = parameter.StartDate;
-        _endDate = parameter.EndDate;
-        Name = parameter.Name;
-        CurrentEntityType = parameter.EntityType;
+        CurrentEntityType = parameter.Item1;
+        _entityId = parameter.Item2;
+        Name = parameter.Item3;
+        _startDate = parameter.Item4;
+        _endDate = parameter.Item5;
     }
 
     protected override void OnLoaded()

@@ -6,6 +6,7 @@ using CommunityToolkit.Mvvm.Messaging;
 using ObleMex.Core.Application.Service.Interface;
 using ObleMex.Core.Domain.Enums;
 using ObleMex.Core.Presentation.ViewModel.Message;
+using ObleMex.Core.Presentation.ViewModel.Page.SubPage;
 using ObleMex.Core.Presentation.Service.Interface;
 
 namespace ObleMex.Core.Presentation.ViewModel.Popup

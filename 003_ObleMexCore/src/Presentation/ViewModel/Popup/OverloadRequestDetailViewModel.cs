@@ -13,6 +13,7 @@ using ObleMex.Core.Presentation.Helper;
 using ObleMex.Core.Presentation.Service;
 using ObleMex.Core.Presentation.Service.Interface;
 using ObleMex.Core.Presentation.ViewModel.Message;
+using ObleMex.Core.Presentation.ViewModel.Page.SubPage;
 using ObleMex.Core.Properties;
 
 namespace ObleMex.Core.Presentation.ViewModel.Popup

@@ -392,7 +392,7 @@ namespace ObleMex.Core.Presentation.ViewModel.Popup
             if (Partner.Validate() is false)
             {
                 _alertService.ShowMessage(Partner.GetFirstErrorMessage(),
-                    caption: Properties.Resources.error);
+                    title: Properties.Resources.error);
                 return;
             }
             IsLoading = true;
@@ -429,7 +429,7 @@ namespace ObleMex.Core.Presentation.ViewModel.Popup
                 (Properties.Resources.alert_delete_partner, Partner.Name);
             // Deletion goes ahead only after the user confirms.
             if (_alertService.ShowQuestion(message,
-                    caption: Properties.Resources.delete_partner) is false)
+                    title: Properties.Resources.delete_partner) is false)
             {
                 return;
             }

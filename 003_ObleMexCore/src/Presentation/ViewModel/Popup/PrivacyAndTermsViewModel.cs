@@ -12,6 +12,7 @@ using ObleMex.Core.Presentation.Helper;
 using ObleMex.Core.Presentation.Model;
 using ObleMex.Core.Presentation.Service.Interface;
 using ObleMex.Core.Presentation.ViewModel.Message;
+using ObleMex.Core.Presentation.ViewModel.Page;
 
 namespace ObleMex.Core.Presentation.ViewModel.Popup
 {

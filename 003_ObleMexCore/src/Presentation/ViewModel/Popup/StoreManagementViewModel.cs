@@ -98,9 +98,9 @@ namespace ObleMex.Core.Presentation.ViewModel.Popup
 
             ManagementParts.Add(StoreManagementPart.Basic, new StoreBasicViewModel(_storeService, _userSettingsService, _alertService, _navigationService, _apiErrorService, _authService));
 
-            // The pricing tab exists only for delivery stores, so an initial part of Pricing on
+            // The pricing tab exists only for local stores, so an initial part of Pricing on
             // other stores would fail the dictionary lookup below.
-            if (manageType == StoreManageType.Delivery)
+            if (manageType == StoreManageType.Local)
             {
                 ManagementParts.Add(StoreManagementPart.Pricing, new StorePricingViewModel(_storeService, _userSettingsService, _alertService, _apiErrorService, _authService));
             }

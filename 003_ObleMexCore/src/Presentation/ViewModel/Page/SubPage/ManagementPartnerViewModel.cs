@@ -14,7 +14,6 @@ using ObleMex.Core.Domain.Model;
 using ObleMex.Core.Infrastructure.Enums;
 using ObleMex.Core.Presentation.Exceptions;
 using ObleMex.Core.Presentation.Helper;
-using ObleMex.Core.Presentation.Manager.Base;
 using ObleMex.Core.Presentation.Service.Interface;
 using ObleMex.Core.Presentation.ViewModel.Message; using ObleMex.Core.Properties;
 

@@ -12,7 +12,6 @@ using ObleMex.Core.Presentation.Exceptions;
 using ObleMex.Core.Presentation.Helper;
 using ObleMex.Core.Presentation.Model.Enums;
 using ObleMex.Core.Presentation.Service.Interface;
-using ObleMex.Core.Client.Response;
 using ObleMex.Core.Properties;
 using ObleMex.Core.Presentation.Service;
 using ObleMex.Core.Presentation.ViewModel.Message;
@@ -147,9 +146,9 @@ namespace ObleMex.Core.Presentation.ViewModel.Page.SubPage
 
         private async void SearchStore(bool clear)
         {
-            // Uses the store page size, not DefaultPageSize. It returns false once all pages are
-            // loaded, so scroll-to-end becomes a no-op.
-            if (!MethodHelper.VerifyPage(ref PageCount, ref PageIndex, TotalItemCount, clear, MethodHelper.StoreSearchPageSize))
+            // Store pages start at 1. It returns false once all pages are loaded, so scroll-to-end
+            // becomes a no-op.
+            if (!MethodHelper.VerifyPage(ref PageCount, ref PageIndex, TotalItemCount, clear, 1))
                 return;
 
             Loading(true);

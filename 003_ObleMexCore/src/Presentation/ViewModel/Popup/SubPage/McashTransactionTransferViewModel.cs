@@ -145,7 +145,7 @@ public class McashTransactionTransferViewModel : ViewModelBase, IMcashTransactio
     /// Returns (false, null) when validation fails locally, and the API error code when the server
     /// rejects the transfer.
     /// </summary>
-    public async Task<(bool IsSuccess, ErrorCode? Code)> TransactAsync(string password)
+    public async Task<(bool IsSuccess, ErrorCode? ErrorCode)> TransactAsync(string password)
     {
         // Text that does not parse, zero and negative amounts are rejected before any request is
         // sent.

@@ -356,11 +356,11 @@ public class StoreBasicViewModel : StoreManagementPartViewModelBase, IStoreManag
 
     private void UpdateStoreManagementView()
     {
-        // When the name changed, the store management view is told by token to refresh so it shows
-        // the new name.
+        // When the name changed, the store management view is told by token to reload its list so
+        // it shows the new name; it listens for ClosePopup while this popup is open.
         if (_originStoreDetails?.Name != Store?.Name)
         {
-            WeakReferenceMessenger.Default.Send(ViewModelMessage.Refresh, "ManagementStoreViewModel");
+            WeakReferenceMessenger.Default.Send(ViewModelMessage.ClosePopup, "ManagementStoreViewModel");
         }
     }
 }

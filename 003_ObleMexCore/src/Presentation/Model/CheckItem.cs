@@ -1,6 +1,6 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 
-namespace ObleMex.Core.Presentation.ViewModel.ItemTemplate
+namespace ObleMex.Core.Presentation.Model
 {
     /// <summary>
     /// Wraps an item with checked and enabled state for bindable check lists.

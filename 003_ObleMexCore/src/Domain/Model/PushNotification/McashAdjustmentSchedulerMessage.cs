@@ -1,7 +1,7 @@
 using Newtonsoft.Json;
 using ObleMex.Core.Domain.Enums;
 
-namespace ObleMex.Core.Presentation.Model
+namespace ObleMex.Core.Domain.Model.PushNotification
 {
     /// <summary>
     /// Notification payload; the JSON names are the wire contract and must not change with the C#
