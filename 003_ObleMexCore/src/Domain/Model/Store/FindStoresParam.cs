@@ -8,7 +8,7 @@ namespace ObleMex.Core.Domain.Model.Store
     /// </summary>
     public class FindStoresParam
     {
-        public long MonitoringPartnerId { get; set; }
+        public long? MonitoringPartnerId { get; set; }
         public string Name { get; set; }   // 상점명
         public string Address { get; set; }
         public StoreStatus OperatingStatus { get; set; }
