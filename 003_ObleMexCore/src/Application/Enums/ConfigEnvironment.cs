@@ -1,7 +1,7 @@
 namespace ObleMex.Core.Application.Enums
 {
 	/// <summary>
-	/// Target server environments; RELEASE and Production are the only non-test entries.
+	/// Target server environments; RELEASE is the only non-test entry.
 	/// </summary>
 	public enum ConfigEnvironment
 	{
@@ -11,11 +11,5 @@ namespace ObleMex.Core.Application.Enums
 		QA3,
 		QA4,
 		RELEASE,
-		Development,
-		QA,
-		Staging,
-		LocalDev,
-		RnD,
-		Production,
 	}
 }
