@@ -227,8 +227,8 @@ namespace ObleMex.Core.Presentation.ViewModel.Popup
             // Every status and every listed category starts selected, so the first search is
             // unfiltered by them.
             MethodHelper.CreateEnumList<McashAdjustmentStatus>().ForEach(e => AdjustmentStatuses.Add(e));
-            SelectedStatuses = AdjustmentStatuses;
-            SelectedCategories = Categories;
+            SelectedStatuses = new ObservableCollection<McashAdjustmentStatus>(AdjustmentStatuses);
+            SelectedCategories = new ObservableCollection<McashMainCategory>(Categories);
 
             // Sample rows appear only in the designer. At run time, the list is filled by the
             // search.

@@ -200,8 +200,8 @@ namespace ObleMex.Core.Presentation.ViewModel.Popup
             {
                 // By default every status and every category is selected, so an unfiltered search
                 // returns everything.
-                SelectedStatuses = EntryStatuses;
-                SelectedCategories = McashCategories;
+                SelectedStatuses = new ObservableCollection<McashEntryStatus>(EntryStatuses);
+                SelectedCategories = new ObservableCollection<McashMainCategory>(McashCategories);
             }
         }
 
@@ -221,7 +221,7 @@ namespace ObleMex.Core.Presentation.ViewModel.Popup
                 // Agents have their own category set, so both the list and the default selection
                 // are replaced with it.
                 McashCategories = McashCategoryProvider.GetAgentCategories();
-                SelectedCategories = McashCategories;
+                SelectedCategories = new ObservableCollection<McashMainCategory>(McashCategories);
             }
             else if (parameters[0] is Partner partner)
             {
