@@ -2,6 +2,8 @@ namespace ObleMex.Core.Presentation.Model;
 
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using ObleMex.Core.Application.Util;
 using ObleMex.Core.Domain.Enums;
 using ObleMex.Core.Domain.Model;
 using ObleMex.Core.Presentation.Helper;
@@ -42,6 +44,72 @@ public class MonitoringSearchInfo : IEquatable<MonitoringSearchInfo>
             && IsRealTimeMonitoring == other.IsRealTimeMonitoring
             && IsEnforcedAssignmentNotConfirm == other.IsEnforcedAssignmentNotConfirm
             && SelectedMonitoringPartners.ContainsSameElements(other.SelectedMonitoringPartners);
+    }
+
+    /// <summary>
+    /// Builds the order search request of this search. The keyword goes to the one field its
+    /// search option names; real-time monitoring searches the last day instead of the date range.
+    /// Paging is left to the caller.
+    /// </summary>
+    public OrderFilter ToOrderFilter(MultiPartnerMonitoringOption multiPartnerMonitoringOption)
+    {
+        // A blank keyword is not sent.
+        var keyword = string.IsNullOrWhiteSpace(SearchKeyword) ? null : SearchKeyword.Trim();
+        string KeywordOf(MonitoringSearchOption option) => SearchOption == option ? keyword : null;
+
+        return new OrderFilter
+        {
+            OrderNumber = KeywordOf(MonitoringSearchOption.OrderNumber),
+            ApplicantClientName = KeywordOf(MonitoringSearchOption.ApplicantClientName),
+            ApplicantPhone = KeywordOf(MonitoringSearchOption.ApplicantPhone),
+            ApplicantName = KeywordOf(MonitoringSearchOption.ApplicantName),
+            AgentNumber = KeywordOf(MonitoringSearchOption.AgentNumber),
+            AgentName = KeywordOf(MonitoringSearchOption.AgentName),
+            OriginPhone = KeywordOf(MonitoringSearchOption.OriginPhone),
+            DestPhone = KeywordOf(MonitoringSearchOption.DestPhone),
+            OriginAddress = KeywordOf(MonitoringSearchOption.OriginAddress),
+            DestAddressBunjiNoOrBuildingNo = KeywordOf(MonitoringSearchOption.DestAddressBunjiNoOrBuildingNo),
+            OriginCompanyName = KeywordOf(MonitoringSearchOption.OriginCompanyName),
+            OperatorName = KeywordOf(MonitoringSearchOption.OperatorName),
+            ManagementPartnerName = KeywordOf(MonitoringSearchOption.ManagementPartnerName),
+            MonitoringPartnerName = KeywordOf(MonitoringSearchOption.MonitoringPartnerName),
+            LastDay = IsRealTimeMonitoring ? true : null,
+            StartDate = IsRealTimeMonitoring ? null : StartDate,
+            EndDate = IsRealTimeMonitoring ? null : EndDate?.LastMillisecondsOfDay(),
+            ClientChargePayTime = ClientChargePayTime,
+            PaymentFinished = PaymentFinishedOption == null ? null : PaymentFinishedOption == Enums.PaymentFinishedOption.Finished,
+            ApplicantOrderChannel = OrderTypeSearchOption,
+            DirectDelivery = DeliveryTypeSearchOption == null ? null : DeliveryTypeSearchOption == Enums.DeliveryTypeSearchOption.DirectDelivery,
+            Statuses = CheckedStatuses?.ToList(),
+            // 선택배송 항목을 해제하면 선택배송 주문을 숨긴다.
+            HideOptionalOrder = !SpcOptionalChecked,
+            EnforcedAssignmentNotConfirm = IsEnforcedAssignmentNotConfirm ? true : null,
+            MultiPartnerMonitoringOption = multiPartnerMonitoringOption,
+        };
+    }
+
+    /// <summary>
+    /// The request has no destination address or town field, so those two options are matched
+    /// here against the orders returned; every other option matches all orders.
+    /// </summary>
+    public bool Matches(Order order)
+    {
+        if (string.IsNullOrWhiteSpace(SearchKeyword))
+            return true;
+
+        var keyword = SearchKeyword.Trim();
+        var address = order.DestLocation?.Address;
+
+        switch (SearchOption)
+        {
+            case MonitoringSearchOption.DestAddress:
+                return new[] { address?.BaseAddress, address?.BunjiAddress, address?.RoadAddress }
+                    .Any(text => text?.Contains(keyword) == true);
+            case MonitoringSearchOption.DestEupMyunDong:
+                return address?.EupMyunDong?.Contains(keyword) == true;
+            default:
+                return true;
+        }
     }
 
     public override bool Equals(object obj)
