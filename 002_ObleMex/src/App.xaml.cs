@@ -154,7 +154,7 @@ namespace ObleMex
         {
             _sentryObject = SentrySdk.Init(o =>
             {
-                o.Dsn = "YOUR_SENTRY_DSN";
+                o.Dsn = ConfigurationManager.AppSettings.Get("sentry_dsn");
                 o.Release = CoreApp.Version;
                 o.Environment = CoreApp.Environment.ToString();
             });
@@ -214,7 +214,7 @@ namespace ObleMex
 
             if (currentUser != null)
             {
-                sentryEvent.User = new User
+                sentryEvent.User = new SentryUser
                 {
                     Id = currentUser.UserId,
                     Username = currentUser.Name,
