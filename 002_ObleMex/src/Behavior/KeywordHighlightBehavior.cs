@@ -119,8 +119,8 @@ namespace ObleMex.Behavior
                                 
                 if (textBlock != null && _highlightKeyword == textBlock.Text)
                 {                                        
-                    cell.SetValue(Control.BorderBrushProperty, Brushes.Red);
-                    cell.SetValue(Control.BorderThicknessProperty, new Thickness(1));                    
+                    cell.SetValue(System.Windows.Controls.Control.BorderBrushProperty, Brushes.Red);
+                    cell.SetValue(System.Windows.Controls.Control.BorderThicknessProperty, new Thickness(1));                    
                     _highlightCellList.Add(cell);
                 }                
             }            
@@ -139,7 +139,7 @@ namespace ObleMex.Behavior
 
             foreach (var cell in _highlightCellList)
             {
-                cell?.SetValue(Control.BorderThicknessProperty, new Thickness(0));
+                cell?.SetValue(System.Windows.Controls.Control.BorderThicknessProperty, new Thickness(0));
             }
 
             _highlightCellList.Clear();

@@ -22,7 +22,7 @@ namespace ObleMex.Control
         /// The type is nullable and the metadata gives no default, so this reads null until set.
         /// </summary>
         public static readonly DependencyProperty OrderStatusProperty =
-            DependencyProperty.Register("OrderStatus", typeof(OrderStatus?), typeof(OrderStatusBar), new PropertyMetadata());
+            DependencyProperty.Register("OrderStatus", typeof(OrderStatus?), typeof(OrderStatusBar), new PropertyMetadata(OnOrderStatusChanged));
         public OrderStatus? OrderStatus
         {
             get => (OrderStatus?)GetValue(OrderStatusProperty);
@@ -32,6 +32,19 @@ namespace ObleMex.Control
         public OrderStatusBar()
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// Goes to the visual state named after the status, PICKED_UP to "Pickedup". A null status
+        /// keeps the current state.
+        /// </summary>
+        private static void OnOrderStatusChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            if (d is OrderStatusBar bar && e.NewValue is OrderStatus status)
+            {
+                var name = status.ToString().Replace("_", string.Empty);
+                VisualStateManager.GoToState(bar, name.Substring(0, 1) + name.Substring(1).ToLowerInvariant(), true);
+            }
         }
     }
 }

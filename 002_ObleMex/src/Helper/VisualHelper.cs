@@ -11,7 +11,7 @@ namespace ObleMex.Helper
         /// <typeparam name="T"></typeparam>
         /// <param name="parent"></param>
         /// <returns></returns>
-        public static T GetVisualChild<T>(Visual parent) where T : Visual
+        public static T GetVisualChild<T>(this Visual parent) where T : Visual
         {
             // Depth-first search: each child's subtree is searched before moving to the next
             // sibling, and the first match found is returned; null when no descendant matches.
@@ -42,7 +42,7 @@ namespace ObleMex.Helper
         /// <typeparam name="T"></typeparam>
         /// <param name="element"></param>
         /// <returns></returns>
-        public static T FindVisualParent<T>(UIElement element) where T : UIElement
+        public static T FindVisualParent<T>(this UIElement element) where T : UIElement
         {
             // The element itself is checked first, so a T passed in is returned unchanged. The
             // walk stops and returns null at the first parent that is not a UIElement.
