@@ -1,4 +1,3 @@
-using ObleMex.ViewModel.Popup;
 using System.Windows;
 using System.Windows.Controls;
 using ObleMex.Core.Presentation.ViewModel;

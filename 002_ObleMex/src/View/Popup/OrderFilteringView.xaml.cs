@@ -1,4 +1,3 @@
-using ObleMex.ViewModel.Popup;
 using ObleMex.Core.Presentation.ViewModel;
 using System.Windows;
 using System.Windows.Controls;
