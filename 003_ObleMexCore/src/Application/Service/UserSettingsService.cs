@@ -86,10 +86,11 @@ namespace ObleMex.Core.Application.Service
         {
             ServerUrl = ConfigurationManager.AppSettings.Get("server_url");
             CertificationUrl = ConfigurationManager.AppSettings.Get("certification_url");
-            // Path.Combine joins the configured map location with the HTML file name; a missing
-            // map_url setting makes Path.Combine throw in the constructor.
-            MapUrl = Path.Combine(ConfigurationManager.AppSettings.Get("map_url"), MapFileName);
-            StoreMapUrl = Path.Combine(ConfigurationManager.AppSettings.Get("map_url"), StoreMapFileName);
+            // Path.Combine joins the configured map folder with the HTML file name; a relative folder
+            // is taken from the program's folder. A missing map_url setting makes Path.Combine throw
+            // in the constructor.
+            MapUrl = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings.Get("map_url"), MapFileName);
+            StoreMapUrl = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings.Get("map_url"), StoreMapFileName);
             AnalyticsApiKey = new AnalyticsApiKey(ConfigurationManager.AppSettings.Get("ga_api_secret"), ConfigurationManager.AppSettings.Get("ga_measurement_id"));
             VocUrl = ConfigurationManager.AppSettings.Get("voc_url");
         }
