@@ -3,7 +3,7 @@ using ObleMex.Core.Presentation.ViewModel;
 
 namespace ObleMex.View.Popup
 {
-    [View(ViewType.PopupDependant, HasOwner = true)]
+    [View(ViewType.PopupDependant, ViewModelType.Tip, HasOwner = true)]
     public partial class McashAdjustmentTipView : Window
     {
         public McashAdjustmentTipView()
