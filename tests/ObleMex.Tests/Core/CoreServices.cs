@@ -1,10 +1,12 @@
 using System;
+using System.Windows;
 using CommunityToolkit.Mvvm.DependencyInjection;
 using Microsoft.Extensions.DependencyInjection;
 using ObleMex.Core.Application;
 using ObleMex.Core.Application.Service.Interface;
 using ObleMex.Core.Domain.Enums;
 using ObleMex.Core.Domain.Model;
+using ObleMex.Core.Presentation.Service.Interface;
 
 namespace ObleMex.Tests.Core
 {
@@ -17,6 +19,8 @@ namespace ObleMex.Tests.Core
         private static readonly Lazy<IServiceProvider> _provider = new(() =>
         {
             var services = new ServiceCollection();
+            // App registers its alert service before the core services.
+            services.AddSingleton<IAlertService, AlertRecorder>();
             CoreApp.Current.RegisterCoreServices(services);
             var provider = services.BuildServiceProvider();
             Ioc.Default.ConfigureServices(provider);
@@ -24,6 +28,11 @@ namespace ObleMex.Tests.Core
         });
 
         public static T Get<T>() => _provider.Value.GetRequiredService<T>();
+
+        /// <summary>
+        /// The alert service that the checks reach through the locator.
+        /// </summary>
+        public static AlertRecorder Alerts => (AlertRecorder)Get<IAlertService>();
 
         /// <summary>
         /// Signs in a partner manager of partner 1 with a token valid for an hour.
@@ -40,5 +49,25 @@ namespace ObleMex.Tests.Core
             };
             return settings;
         }
+    }
+
+    /// <summary>
+    /// Keeps the last message instead of showing it.
+    /// </summary>
+    internal sealed class AlertRecorder : IAlertService
+    {
+        public string LastMessage { get; set; }
+
+        public void ShowError(string message) => LastMessage = message;
+        public void ShowError(Exception exception, string additionalInfo = null) => LastMessage = exception.Message;
+        public void ShowMessage(string message) => LastMessage = message;
+        public MessageBoxResult ShowMessage(string message, string title = null, MessageBoxImage image = default, MessageBoxButton button = default, bool isMainOwner = false)
+        {
+            LastMessage = message;
+            return default;
+        }
+        public bool ShowQuestion(string message, bool isMainOwner = false) => false;
+        public bool ShowQuestion(string message, string title, bool isMainOwner = false) => false;
+        public void SendExceptionToGA(Exception exception, string additionalInfo = null) { }
     }
 }
