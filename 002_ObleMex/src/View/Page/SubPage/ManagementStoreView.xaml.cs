@@ -1,4 +1,3 @@
-using ObleMex.ViewModel;
 using System.Windows.Controls;
 
 namespace ObleMex.View.Page.SubPage
