@@ -1,5 +1,3 @@
-using ObleMex.ViewModel;
-using ObleMex.ViewModel.Helpers;
 using System.Windows.Controls;
 
 namespace ObleMex.View.Page.SubPage
