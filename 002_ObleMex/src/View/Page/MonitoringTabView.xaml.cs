@@ -4,6 +4,7 @@ using System.Windows.Controls;
 using ChromeTabs;
 using ObleMex.Core.Presentation.ViewModel;
 using ObleMex.Core.Presentation.ViewModel.Page;
+using ObleMex.Service;
 
 namespace ObleMex.View.Page
 {
@@ -22,32 +23,11 @@ namespace ObleMex.View.Page
         }
 
         /// <summary>
-        /// A tab dragged out of the strip floats in its own window. It is counted as floating before
-        /// its docked copy closes, so closing that copy does not clean it up. When the window closes
-        /// the tab docks again if the window asked for it; otherwise it stops floating and is cleaned up.
+        /// A tab dragged out of the strip floats in its own window.
         /// </summary>
         private void ChromeTabControl_TabTearOff(object sender, TabTearOffEventArgs e)
         {
-            if (DataContext is not MonitoringTabViewModel viewModel || e.Item is not FloatableTabViewModelBase item)
-                return;
-
-            viewModel.FloatItemCommand.Execute(item);
-            viewModel.CloseDockingItemCommand.Execute(item);
-
-            // The event gives device pixels; the window is placed in device-independent units.
-            var position = PresentationSource.FromVisual(this)?.CompositionTarget?.TransformFromDevice.Transform(e.ScreenPosition) ?? e.ScreenPosition;
-            var window = new FloatingWindow { Left = position.X, Top = position.Y };
-            window.contentControl.Content = item;
-            window.Closed += (_, _) =>
-            {
-                // Docked before it leaves the floating list, so the add limit is checked with it docked.
-                if (window.IsDocking)
-                    viewModel.DockItemCommand.Execute(item);
-                viewModel.CloseFloatingItemCommand.Execute(item);
-                if (!window.IsDocking)
-                    item.Cleanup();
-            };
-            window.Show();
+            NavigationService.FloatTab((FrameworkElement)sender, e.Item, e.ScreenPosition);
         }
     }
 }
