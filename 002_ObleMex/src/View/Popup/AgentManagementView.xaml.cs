@@ -1,5 +1,4 @@
 using ObleMex.Core.Presentation.ViewModel;
-using ObleMex.ViewModel.Popup;
 using System.Windows;
 
 namespace ObleMex.View.Popup
