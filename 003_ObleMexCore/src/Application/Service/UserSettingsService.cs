@@ -85,7 +85,8 @@ namespace ObleMex.Core.Application.Service
         public UserSettingsService()
         {
             ServerUrl = ConfigurationManager.AppSettings.Get("server_url");
-            CertificationUrl = ConfigurationManager.AppSettings.Get("certification_url");
+            // A relative address is taken from the program's folder.
+            CertificationUrl = new Uri(new Uri(AppDomain.CurrentDomain.BaseDirectory), ConfigurationManager.AppSettings.Get("certification_url")).AbsoluteUri;
             // Path.Combine joins the configured map folder with the HTML file name; a relative folder
             // is taken from the program's folder. A missing map_url setting makes Path.Combine throw
             // in the constructor.
