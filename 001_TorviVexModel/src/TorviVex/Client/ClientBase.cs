@@ -5,12 +5,18 @@ namespace TorviVex.Client
 {
     /// <summary>
     /// Base of the back end's HTTP clients. Configuration's error handler reads the failed
-    /// response's body through it.
+    /// response's body through it. The default headers are set on every request, so a later
+    /// change to Configuration.AppVersion shows up in the next request.
     /// </summary>
     public abstract class ClientBase : FlurlClient
     {
         protected ClientBase(string baseUrl) : base(baseUrl)
         {
+            Settings.BeforeCall = call =>
+            {
+                foreach (var header in Helper.LastmileDefaultHeaders)
+                    call.Request.WithHeader(header.Key, header.Value);
+            };
         }
 
         /// <summary>
