@@ -10,7 +10,6 @@ namespace ObleMex.Tests.Core
     /// [Auth] is woven into the services at build time: the token is refreshed before the call
     /// when it has ten minutes or less left.
     /// </summary>
-    [Collection("Http")]
     public class AuthWeavingTests
     {
         [Fact]

@@ -15,7 +15,6 @@ namespace ObleMex.Tests.Core
     /// <summary>
     /// The order search that the monitoring tab builds from its inputs, sent through OrderService.
     /// </summary>
-    [Collection("Http")]
     public class MonitoringSearchTests
     {
         [Fact]

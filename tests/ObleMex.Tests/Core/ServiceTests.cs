@@ -16,7 +16,6 @@ namespace ObleMex.Tests.Core
     /// <summary>
     /// 003's services as the program joins them, with 001's clients calling Flurl's HttpTest.
     /// </summary>
-    [Collection("Http")]
     public class ServiceTests
     {
         [Fact]

@@ -14,7 +14,6 @@ namespace ObleMex.Tests.TorviVex
     /// <summary>
     /// 001's REST clients against Flurl's HttpTest, which stands in for the back end.
     /// </summary>
-    [Collection("Http")]
     public class ApiClientTests
     {
         private class Config : IApiConfig
