@@ -198,14 +198,15 @@ namespace ObleMex.Core.Presentation.ViewModel
         /// </summary>
         public ICommand ScrollToEndCommand => _scrollToEndCommand ??= new RelayCommand(async () => await FindOrdersAsync(false));
         public ICommand ExportToExcelCommand => _exportToExcelCommand ??= new RelayCommand(ExportToExcel, () => Orders.Count > 0);
+        // The order commands need an order: a menu opened before any row is selected stays disabled.
         public ICommand SelectOrderCommand => _selectOrderCommand ??= new RelayCommand<Order>(
-            order => _navigationService.NavigateTo(ViewModelType.OrderDetail, order.Id));
+            order => _navigationService.NavigateTo(ViewModelType.OrderDetail, order.Id), order => order != null);
         public ICommand ChangeOrderStatusCommand => _changeOrderStatusCommand ??= new RelayCommand<Order>(
-            order => _navigationService.NavigateTo(ViewModelType.ChangeOrderStatus, order));
+            order => _navigationService.NavigateTo(ViewModelType.ChangeOrderStatus, order), order => order != null);
         public ICommand OrderHistoryCommand => _orderHistoryCommand ??= new RelayCommand<Order>(
-            order => _navigationService.NavigateTo(ViewModelType.OrderHistory, order));
+            order => _navigationService.NavigateTo(ViewModelType.OrderHistory, order), order => order != null);
         public ICommand OrderAssignmentCommand => _orderAssignmentCommand ??= new RelayCommand<Order>(
-            order => _navigationService.NavigateTo(ViewModelType.OrderAssignment, order));
+            order => _navigationService.NavigateTo(ViewModelType.OrderAssignment, order), order => order != null);
         /// <summary>
         /// Opens the agent map; orders are assigned there by dragging them from this list.
         /// </summary>
