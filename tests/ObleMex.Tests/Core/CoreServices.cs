@@ -20,8 +20,11 @@ namespace ObleMex.Tests.Core
         {
             var services = new ServiceCollection();
             // App registers its alert service before the core services.
+            services.AddSingleton<INavigationService, NavigationRecorder>();
             services.AddSingleton<IAlertService, AlertRecorder>();
+            services.AddSingleton<ISoundService, SoundRecorder>();
             CoreApp.Current.RegisterCoreServices(services);
+            CoreApp.Current.RegisterViewModels(services);
             var provider = services.BuildServiceProvider();
             Ioc.Default.ConfigureServices(provider);
             return provider;
@@ -35,10 +38,18 @@ namespace ObleMex.Tests.Core
         public static AlertRecorder Alerts => (AlertRecorder)Get<IAlertService>();
 
         /// <summary>
-        /// Signs in a partner manager of partner 1 with a token valid for an hour.
+        /// The navigation service the view models are given.
+        /// </summary>
+        public static NavigationRecorder Navigation => (NavigationRecorder)Get<INavigationService>();
+
+        /// <summary>
+        /// Signs in a partner manager of partner 1 with a token valid for an hour; forgets the messages
+        /// and screens of the test before.
         /// </summary>
         public static IUserSettingsService SignedIn(DateTime? tokenExpiresAt = null)
         {
+            Alerts.LastMessage = null;
+            Navigation.Opened.Clear();
             var settings = Get<IUserSettingsService>();
             settings.User = new UserInfo(ManagerType.PARTNER, null, null, new Partner { Id = 1 });
             settings.Token = new Token

@@ -243,7 +243,7 @@ namespace ObleMex.Core.Application.Mapping
             // Each of these members is written only when the response carries a value, so a
             // missing field leaves whatever the destination already holds instead of clearing it.
             CreateMap<MetaDataRes, MetaData>()
-                .ForMember(d => d.MaxUnsharedStoreCount, opt => { opt.Condition(s => s.MaxUnsharedStoreCount != null); opt.MapFrom(s => s.MaxUnsharedStoreCount.Value); })
+                .ForMember(d => d.MaxUnsharedStoreCount, opt => { opt.PreCondition(s => s.MaxUnsharedStoreCount != null); opt.MapFrom(s => s.MaxUnsharedStoreCount.Value); })
                 .ForMember(d => d.AgentPersonalExtraChargeMinAmount, opt => { opt.Condition(s => s.AgentPersonalExtraChargeMinAmount?.Amount != null); opt.MapFrom(s => s.AgentPersonalExtraChargeMinAmount.Amount); })
                 .ForMember(d => d.AgentPersonalExtraChargeMaxAmount, opt => { opt.Condition(s => s.AgentPersonalExtraChargeMaxAmount?.Amount != null); opt.MapFrom(s => s.AgentPersonalExtraChargeMaxAmount.Amount); })
 ;
