@@ -49,6 +49,7 @@ namespace ObleMex.Tests.Core
         public static IUserSettingsService SignedIn(DateTime? tokenExpiresAt = null)
         {
             Alerts.LastMessage = null;
+            Alerts.Answer = true;
             Navigation.Opened.Clear();
             var settings = Get<IUserSettingsService>();
             settings.User = new UserInfo(ManagerType.PARTNER, null, null, new Partner { Id = 1 });
@@ -69,6 +70,11 @@ namespace ObleMex.Tests.Core
     {
         public string LastMessage { get; set; }
 
+        /// <summary>
+        /// The answer to every question (a confirmation before a change).
+        /// </summary>
+        public bool Answer { get; set; }
+
         public void ShowError(string message) => LastMessage = message;
         public void ShowError(Exception exception, string additionalInfo = null) => LastMessage = exception.Message;
         public void ShowMessage(string message) => LastMessage = message;
@@ -77,8 +83,14 @@ namespace ObleMex.Tests.Core
             LastMessage = message;
             return default;
         }
-        public bool ShowQuestion(string message, bool isMainOwner = false) => false;
-        public bool ShowQuestion(string message, string title, bool isMainOwner = false) => false;
+        public bool ShowQuestion(string message, bool isMainOwner = false) => Ask(message);
+        public bool ShowQuestion(string message, string title, bool isMainOwner = false) => Ask(message);
+
+        private bool Ask(string message)
+        {
+            LastMessage = message;
+            return Answer;
+        }
         public void SendExceptionToGA(Exception exception, string additionalInfo = null) { }
     }
 }
