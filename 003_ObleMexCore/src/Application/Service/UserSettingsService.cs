@@ -87,11 +87,12 @@ namespace ObleMex.Core.Application.Service
             ServerUrl = ConfigurationManager.AppSettings.Get("server_url");
             // A relative address is taken from the program's folder.
             CertificationUrl = new Uri(new Uri(AppDomain.CurrentDomain.BaseDirectory), ConfigurationManager.AppSettings.Get("certification_url")).AbsoluteUri;
-            // Path.Combine joins the configured map folder with the HTML file name; a relative folder
-            // is taken from the program's folder. A missing map_url setting makes Path.Combine throw
-            // in the constructor.
-            MapUrl = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings.Get("map_url"), MapFileName);
-            StoreMapUrl = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings.Get("map_url"), StoreMapFileName);
+            // Path.Combine joins the configured map location with the HTML file name; a relative
+            // folder is taken from the program's folder, and the result is a URI, so a query the
+            // callers append stays a query. A missing map_url setting makes Path.Combine throw in
+            // the constructor.
+            MapUrl = new Uri(new Uri(AppDomain.CurrentDomain.BaseDirectory), Path.Combine(ConfigurationManager.AppSettings.Get("map_url"), MapFileName)).AbsoluteUri;
+            StoreMapUrl = new Uri(new Uri(AppDomain.CurrentDomain.BaseDirectory), Path.Combine(ConfigurationManager.AppSettings.Get("map_url"), StoreMapFileName)).AbsoluteUri;
             AnalyticsApiKey = new AnalyticsApiKey(ConfigurationManager.AppSettings.Get("ga_api_secret"), ConfigurationManager.AppSettings.Get("ga_measurement_id"));
             VocUrl = ConfigurationManager.AppSettings.Get("voc_url");
         }

@@ -89,6 +89,13 @@ public class MonitoringSearchInfo : IEquatable<MonitoringSearchInfo>
     }
 
     /// <summary>
+    /// A destination address or town keyword is matched here, so the search must fetch all of
+    /// its orders at once: a page could hold few matches and the next would never be asked for.
+    /// </summary>
+    public bool MatchesLocally => !string.IsNullOrWhiteSpace(SearchKeyword)
+        && (SearchOption == MonitoringSearchOption.DestAddress || SearchOption == MonitoringSearchOption.DestEupMyunDong);
+
+    /// <summary>
     /// The request has no destination address or town field, so those two options are matched
     /// here against the orders returned; every other option matches all orders.
     /// </summary>

@@ -408,11 +408,11 @@ namespace ObleMex.Core.Presentation.ViewModel
 
         protected virtual void InitializeProperties()
         {
-            // EMPTY is not offered as a filter, so the status list holds every status except that
-            // one.
+            // EMPTY and ASSIGNABLE (shown only by the assignment screen) are not offered as
+            // filters, so the status list holds every status except those.
             AgentOrderStatusList = new BindingList<AgentOrderStatus?>(
                 MethodHelper.CreateEnumList<AgentOrderStatus?>()
-                            .Where(e => e != AgentOrderStatus.EMPTY)
+                            .Where(e => e != AgentOrderStatus.EMPTY && e != AgentOrderStatus.ASSIGNABLE)
                             .ToList());
 
             AgentName = null;

@@ -426,7 +426,7 @@ namespace ObleMex.Core.Presentation.ViewModel
 
                 var filter = CreateOrderFilter(searchInfo);
                 filter.Page = _pageIndex;
-                filter.Size = DefaultPageSize;
+                filter.Size = searchInfo.MatchesLocally ? int.MaxValue : DefaultPageSize;
 
                 var response = await _orderService.FindOrdersAsync(filter);
                 if (response.IsSuccess)
