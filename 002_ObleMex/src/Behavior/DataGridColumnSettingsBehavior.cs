@@ -317,9 +317,13 @@ public class DataGridColumnSettingsBehavior : Microsoft.Xaml.Behaviors.Behavior<
     {
         Save();
 
-        // Unloaded also detaches every handler, so a grid that is loaded again is not tracked a
-        // second time.
-        CleanUp();
+        // Only this load's width tracking is undone; the grid's handlers and the reload message
+        // stay, so a grid that is loaded again (a tab switched back, a cached page) is tracked
+        // again, once. Detaching removes the rest (CleanUp).
+        foreach (var c in AssociatedObject.Columns)
+        {
+            _columnWidthPropertyDescriptor.RemoveValueChanged(c, _columnPropertyChangedHandler);
+        }
     }
 
     private void AssociatedObject_ColumnDisplayIndexChanged(object sender, DataGridColumnEventArgs e)

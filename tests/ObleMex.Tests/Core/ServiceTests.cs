@@ -6,6 +6,8 @@ using ObleMex.Core.Application.Mapping;
 using ObleMex.Core.Application.Service.Interface;
 using ObleMex.Core.Domain.Enums;
 using ObleMex.Core.Domain.Model;
+using ObleMex.Core.Infrastructure;
+using ObleMex.Core.Infrastructure.Model;
 using ObleMex.Core.Infrastructure.Service.Interface;
 using TorviVex.Model;
 using TorviVex.Model.Order;
@@ -142,6 +144,19 @@ namespace ObleMex.Tests.Core
             notifications.CleanUp();
 
             Assert.Equal(1, raised);
+        }
+    
+        [Fact]
+        public void AddressSearchReplyKeepsRoadNameAndReadsItsKeyFromSettings()
+        {
+            var reply = Newtonsoft.Json.JsonConvert.DeserializeObject<SKAddress>("{\"searchPoiInfo\":{\"pois\":{\"poi\":[" +
+                "{\"upperAddrName\":\"서울\",\"middleAddrName\":\"강남구\",\"lowerAddrName\":\"역삼동\",\"roadName\":\"테헤란로\",\"firstBuildNo\":\"152\",\"noorLat\":\"37.5\",\"noorLon\":\"127.0\"}]}}}");
+
+            var address = Assert.Single(Mapper.ToAddressList(reply));
+
+            Assert.Equal("테헤란로", address.RoadName);
+            Assert.Equal("152", address.BuildingFirstNo);
+            Assert.Equal("test-appkey", InfraVariables.SkApiAppkey);
         }
     }
 }

@@ -60,6 +60,9 @@ namespace ObleMex.Core.Infrastructure.Model
         [JsonProperty("secondNo")]
         public string SecondNo { get; set; }        // 지번2
 
+        [JsonProperty("roadName")]
+        public string RoadName { get; set; }        // 도로명
+
         [JsonProperty("firstBuildNo")]
         public string FirstBuildNo { get; set; }    // 건물1
 

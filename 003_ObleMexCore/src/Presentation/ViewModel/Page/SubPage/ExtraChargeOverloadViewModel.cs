@@ -79,8 +79,9 @@ namespace ObleMex.Core.Presentation.ViewModel.Page.SubPage
             _navigationService = navigationService;
             _alertService = alertService;
             _apiErrorService = apiErrorService;
-            // Starts with every status selected, so the first search covers all statuses.
-            SelectedSearchStatuses = SearchStatuses;
+            // Starts with every status selected, so the first search covers all statuses; a copy,
+            // since the combo removes unticked items from the selection, not from its list.
+            SelectedSearchStatuses = new ObservableCollection<OverloadRequestStatus>(SearchStatuses);
 
             // Messages sent with this class name as the token refresh one row when an Id is given,
             // otherwise rerun the whole search from the first page.
