@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -18,7 +17,10 @@ namespace GongSolutions.Wpf.DragDrop
     /// Attached properties that make an ItemsControl a drag source and/or a drop target, and the
     /// drag and drop behind them. Pressing an item and moving past the system drag distance drags
     /// the item (or the selected items, as an IList&lt;object&gt;, when it was one of several
-    /// selected); a drop target's DropHandler decides on DragOver and receives the Drop.
+    /// selected); a drop target's DropHandler decides on DragOver and receives the Drop. The drag
+    /// preview's properties (DragAdornerTemplate, DragPreviewMaxItemsCount,
+    /// EffectNoneAdornerTemplate) only hold what DataGridDragDropBehavior sets: no view gives it a
+    /// template, and no preview is drawn.
     /// </summary>
     public static class DragDrop
     {
@@ -59,7 +61,6 @@ namespace GongSolutions.Wpf.DragDrop
 
         private static UIElement _dropTarget;
         private static DropTargetAdorner _dropTargetAdorner;
-        private static DragAdorner _dragAdorner;
 
         public static bool GetIsDragSource(UIElement target) => (bool)target.GetValue(IsDragSourceProperty);
 
@@ -94,13 +95,11 @@ namespace GongSolutions.Wpf.DragDrop
 
             element.PreviewMouseLeftButtonDown -= DragSource_PreviewMouseLeftButtonDown;
             element.PreviewMouseMove -= DragSource_PreviewMouseMove;
-            element.GiveFeedback -= DragSource_GiveFeedback;
 
             if ((bool)e.NewValue)
             {
                 element.PreviewMouseLeftButtonDown += DragSource_PreviewMouseLeftButtonDown;
                 element.PreviewMouseMove += DragSource_PreviewMouseMove;
-                element.GiveFeedback += DragSource_GiveFeedback;
             }
         }
 
@@ -203,11 +202,9 @@ namespace GongSolutions.Wpf.DragDrop
             {
                 if (reference.TryGetTarget(out var target))
                 {
-                    GetDropHandler(target)?.DropHint(new DropHintInfo(dragInfo, target));
+                    GetDropHandler(target)?.DropHint(new DropHintInfo(dragInfo));
                 }
             }
-
-            ShowDragAdorner(dragInfo);
 
             try
             {
@@ -218,55 +215,6 @@ namespace GongSolutions.Wpf.DragDrop
                 _dragInfo = null;
                 _dropTarget = null;
                 RemoveDropTargetAdorner();
-                RemoveDragAdorner();
-            }
-        }
-
-        /// <summary>
-        /// Raised on the source after each DragOver: moves the preview to the mouse and switches it
-        /// to the EffectNoneAdornerTemplate while the drop is refused.
-        /// </summary>
-        private static void DragSource_GiveFeedback(object sender, GiveFeedbackEventArgs e)
-        {
-            if (_dragInfo == null || _dragAdorner == null || !GetCursorPos(out var cursor))
-            {
-                return;
-            }
-
-            var effectNoneTemplate = e.Effects == DragDropEffects.None ? GetEffectNoneAdornerTemplate(_dragInfo.VisualSource) : null;
-            var position = _dragAdorner.AdornedElement.PointFromScreen(new Point(cursor.X, cursor.Y));
-            _dragAdorner.Update(_dragInfo.Data, effectNoneTemplate, position);
-        }
-
-        private static void ShowDragAdorner(DragInfo dragInfo)
-        {
-            var source = dragInfo.VisualSource;
-            if (Window.GetWindow(source)?.Content is not UIElement root || AdornerLayer.GetAdornerLayer(root) is not { } adornerLayer)
-            {
-                return;
-            }
-
-            UIElement preview = null;
-            if (GetDragAdornerTemplate(source) is { } template)
-            {
-                var items = dragInfo.Data as IList<object> ?? new List<object> { dragInfo.Data };
-                preview = new ItemsControl
-                {
-                    ItemsSource = items.Take(GetDragPreviewMaxItemsCount(source)).ToList(),
-                    ItemTemplate = template,
-                };
-            }
-
-            _dragAdorner = new DragAdorner(root, preview);
-            adornerLayer.Add(_dragAdorner);
-        }
-
-        private static void RemoveDragAdorner()
-        {
-            if (_dragAdorner != null)
-            {
-                AdornerLayer.GetAdornerLayer(_dragAdorner.AdornedElement)?.Remove(_dragAdorner);
-                _dragAdorner = null;
             }
         }
 
@@ -414,16 +362,5 @@ namespace GongSolutions.Wpf.DragDrop
 
             return false;
         }
-
-        [StructLayout(LayoutKind.Sequential)]
-        private struct NativePoint
-        {
-            public int X;
-            public int Y;
-        }
-
-        [DllImport("user32.dll")]
-        [return: MarshalAs(UnmanagedType.Bool)]
-        private static extern bool GetCursorPos(out NativePoint point);
     }
 }

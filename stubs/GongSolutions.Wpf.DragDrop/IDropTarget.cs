@@ -1,5 +1,4 @@
 // Stand-in for gong-wpf-dragdrop (GongSolutions.Wpf.DragDrop), written for this project.
-using System.Windows;
 
 namespace GongSolutions.Wpf.DragDrop
 {
@@ -32,23 +31,15 @@ namespace GongSolutions.Wpf.DragDrop
     public interface IDropHintInfo
     {
         IDragInfo DragInfo { get; }
-
-        /// <summary>
-        /// The drop target control.
-        /// </summary>
-        UIElement VisualTarget { get; }
     }
 
     internal sealed class DropHintInfo : IDropHintInfo
     {
-        public DropHintInfo(IDragInfo dragInfo, UIElement visualTarget)
+        public DropHintInfo(IDragInfo dragInfo)
         {
             DragInfo = dragInfo;
-            VisualTarget = visualTarget;
         }
 
         public IDragInfo DragInfo { get; }
-
-        public UIElement VisualTarget { get; }
     }
 }

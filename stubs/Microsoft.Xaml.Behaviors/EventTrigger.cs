@@ -21,15 +21,6 @@ namespace Microsoft.Xaml.Behaviors
         private EventInfo _eventInfo;
         private Delegate _handler;
 
-        public EventTrigger()
-        {
-        }
-
-        public EventTrigger(string eventName)
-        {
-            EventName = eventName;
-        }
-
         public string EventName
         {
             get => (string)GetValue(EventNameProperty);

@@ -6,14 +6,9 @@ namespace PubnubApi
 {
     public class UserId
     {
-        private readonly string _value;
-
         public UserId(string value)
         {
-            _value = value;
         }
-
-        public override string ToString() => _value;
     }
 
     public enum PNReconnectionPolicy
@@ -26,7 +21,6 @@ namespace PubnubApi
     /// </summary>
     public class PNConfiguration
     {
-        public UserId UserId { get; }
         public string SubscribeKey { get; set; }
         public string PublishKey { get; set; }
         public bool Secure { get; set; }
@@ -35,7 +29,6 @@ namespace PubnubApi
 
         public PNConfiguration(UserId userId)
         {
-            UserId = userId;
         }
     }
 }

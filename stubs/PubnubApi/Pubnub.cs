@@ -1,6 +1,8 @@
 // Stand-in for the PubNub SDK (PubnubApi): plain local code, written from the callers in
-// ObleMexCore; it connects to no server. Subscribing and unsubscribing only record the channels
-// and report the matching status to the registered listeners, on the calling thread.
+// ObleMexCore; it connects to no server. Subscribing records the channels and reports to the
+// registered listeners, on the calling thread, that the client is not connected
+// (PNUnexpectedDisconnectCategory), as no push server answers; unsubscribing drops the channels and
+// reports PNDisconnectedCategory. No message ever arrives.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -11,13 +13,10 @@ namespace PubnubApi
         private readonly List<SubscribeCallbackExt> _listeners = new List<SubscribeCallbackExt>();
         private readonly HashSet<string> _channels = new HashSet<string>();
 
-        public PNConfiguration PNConfig { get; }
-
         public IJsonPluggableLibrary JsonPluggableLibrary { get; } = new NewtonsoftJsonDotNet();
 
         public Pubnub(PNConfiguration config)
         {
-            PNConfig = config;
         }
 
         public void AddListener(SubscribeCallbackExt listener)
@@ -47,7 +46,7 @@ namespace PubnubApi
         internal void AddChannels(string[] channels)
         {
             _channels.UnionWith(channels ?? new string[0]);
-            NotifyStatus(PNOperationType.PNSubscribeOperation, PNStatusCategory.PNConnectedCategory);
+            NotifyStatus(PNOperationType.PNSubscribeOperation, PNStatusCategory.PNUnexpectedDisconnectCategory);
         }
 
         internal void RemoveChannels(string[] channels)

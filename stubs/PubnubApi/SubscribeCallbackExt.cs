@@ -34,22 +34,19 @@ namespace PubnubApi
     }
 
     /// <summary>
-    /// A listener built from callbacks; any of them may be null. Presence events never occur here.
+    /// A listener built from callbacks; any of them may be null. Only the status callback is ever
+    /// called here: no message or presence event arrives, as no server sends any.
     /// </summary>
     public class SubscribeCallbackExt
     {
-        private readonly Action<Pubnub, PNMessageResult<object>> _messageCallback;
         private readonly Action<Pubnub, PNStatus> _statusCallback;
 
         public SubscribeCallbackExt(Action<Pubnub, PNMessageResult<object>> messageCallback,
                                     Action<Pubnub, PNPresenceEventResult> presenceCallback,
                                     Action<Pubnub, PNStatus> statusCallback)
         {
-            _messageCallback = messageCallback;
             _statusCallback = statusCallback;
         }
-
-        internal void Message(Pubnub pubnub, PNMessageResult<object> message) => _messageCallback?.Invoke(pubnub, message);
 
         internal void Status(Pubnub pubnub, PNStatus status) => _statusCallback?.Invoke(pubnub, status);
     }
