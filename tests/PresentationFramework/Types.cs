@@ -20,7 +20,10 @@ namespace System.Windows
     public enum MessageBoxButton { }
     public enum MessageBoxImage { }
     public enum MessageBoxResult { }
-    public class Window { }
+    public class Window
+    {
+        public string Title { get; set; }
+    }
 }
 
 namespace System.Windows.Controls
