@@ -10,7 +10,10 @@ namespace Microsoft.Win32
 
 namespace System.ComponentModel
 {
-    public class DesignerProperties { }
+    public class DesignerProperties
+    {
+        public static bool GetIsInDesignMode(System.Windows.DependencyObject element) => false;
+    }
 }
 
 namespace System.Windows
