@@ -180,7 +180,7 @@ namespace ObleMex.Tests.ViewModels
             Assert.Equal(Resources.total_pending, vm.ViewTitle);
         }
 
-        [DesignModeFact]
+        [Fact]
         public async Task BranchRowOpensItsMcashHistoryAndSearchesIt()
         {
             CoreServices.SignedIn();

@@ -84,7 +84,7 @@ namespace ObleMex.Tests.ViewModels
             return vm;
         }
 
-        [DesignModeFact]
+        [Fact]
         public async Task SchedulerSearchAsksForTheTargetsSchedulersByName()
         {
             SignedIn();
@@ -103,7 +103,7 @@ namespace ObleMex.Tests.ViewModels
             Assert.Equal(McashMainCategory.RENTAL, row.MainCategory);
         }
 
-        [DesignModeFact]
+        [Fact]
         public async Task ManualSearchPeriodOverTheLimitIsCutToAWeek()
         {
             SignedIn();
@@ -119,7 +119,7 @@ namespace ObleMex.Tests.ViewModels
             Assert.Equal(string.Format(Resources.msg_search_period, 92), CoreServices.Alerts.LastMessage);
         }
 
-        [DesignModeFact]
+        [Fact]
         public async Task NewSchedulerPostsSenderReceiverAndContentAndCloses()
         {
             SignedIn();
@@ -137,7 +137,7 @@ namespace ObleMex.Tests.ViewModels
             Assert.Equal(removed + 1, CoreServices.Navigation.Removed);
         }
 
-        [DesignModeFact]
+        [Fact]
         public async Task NewSchedulerWhileOneRunsShowsItsMessageAndStaysOpen()
         {
             SignedIn();
@@ -177,7 +177,7 @@ namespace ObleMex.Tests.ViewModels
             Assert.Equal(new long[] { 21, 22 }, chosen.Select(a => a.UserId));
         }
 
-        [DesignModeTheory]
+        [Theory]
         [InlineData(McashAdjustmentStatus.IN_PROGRESS, "Stop", "*/adjustment-schedulers/7/stop", "PUT", nameof(Resources.mcash_adjustment_scheduler_has_been_stopped))]
         [InlineData(McashAdjustmentStatus.STOPPED, "Resume", "*/adjustment-schedulers/7/resume", "PUT", nameof(Resources.mcash_adjustment_scheduler_has_been_resumed))]
         [InlineData(McashAdjustmentStatus.STOPPED, "Delete", "*/adjustment-schedulers/7", "DELETE", nameof(Resources.mcash_adjustment_scheduler_has_been_deleted))]
@@ -201,7 +201,7 @@ namespace ObleMex.Tests.ViewModels
             Assert.Equal(removed + 1, CoreServices.Navigation.Removed);
         }
 
-        [DesignModeTheory]
+        [Theory]
         [InlineData(McashAdjustmentStatus.IN_PROGRESS, nameof(Resources.mcash_adjustment_scheduler_authority_error))]
         [InlineData(McashAdjustmentStatus.UNSETTLED, nameof(Resources.mcash_adjustment_scheduler_acceptance_authority_error))]
         public void OnlyTheReceiverChangesASchedulerAndOnlyTheSenderAcceptsIt(McashAdjustmentStatus status, string message)
@@ -215,7 +215,7 @@ namespace ObleMex.Tests.ViewModels
             Assert.Equal(Resources.ResourceManager.GetString(message, Resources.Culture), CoreServices.Alerts.LastMessage);
         }
 
-        [DesignModeFact]
+        [Fact]
         public async Task DeclinedSchedulerIsRecreatedAsANewOne()
         {
             SignedIn();

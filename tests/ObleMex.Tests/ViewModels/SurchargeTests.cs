@@ -36,7 +36,7 @@ namespace ObleMex.Tests.ViewModels
             for (var i = 0; i < 400 && !condition(); i++) await Task.Delay(25);
         }
 
-        [DesignModeFact]
+        [Fact]
         public async Task OverloadSearchSendsStatusAndTrimmedStoreName()
         {
             CoreServices.SignedIn();
@@ -56,7 +56,7 @@ namespace ObleMex.Tests.ViewModels
             Assert.Equal(OverloadRequestStatus.Awaiting, row.Status);
         }
 
-        [DesignModeFact]
+        [Fact]
         public async Task OverloadSearchRefusesOneLetterStoreName()
         {
             CoreServices.SignedIn();
@@ -71,7 +71,7 @@ namespace ObleMex.Tests.ViewModels
             Assert.Equal(string.Format(Resources.min_search_length_for_storename, 2), CoreServices.Alerts.LastMessage);
         }
 
-        [DesignModeFact]
+        [Fact]
         public async Task ApprovingARequestReloadsItsRow()
         {
             CoreServices.SignedIn();
@@ -90,7 +90,7 @@ namespace ObleMex.Tests.ViewModels
             Assert.Equal(Resources.overload_approved_guide, CoreServices.Alerts.LastMessage);
         }
 
-        [DesignModeFact]
+        [Fact]
         public async Task ApprovingARequestTheAgentCanceledReloadsTheList()
         {
             CoreServices.SignedIn();
@@ -151,7 +151,7 @@ namespace ObleMex.Tests.ViewModels
             Assert.Equal(removed + 1, CoreServices.Navigation.Removed);
         }
 
-        [DesignModeFact]
+        [Fact]
         public async Task DetailOpensPhotosAtTheChosenOne()
         {
             CoreServices.SignedIn();
