@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Flurl.Http.Testing;
@@ -37,17 +38,22 @@ namespace ObleMex.Tests.ViewModels
         }
 
         [Fact]
-        public async Task OverloadSearchSendsStatusAndTrimmedStoreName()
+        public async Task OverloadSearchSendsTickedStatusAndTrimmedStoreNameAndKeepsTheStatusList()
         {
             CoreServices.SignedIn();
             var vm = CoreServices.Get<ExtraChargeOverloadViewModel>();
             using var http = new HttpTest();
             http.RespondWith("{\"success\":true,\"totalPages\":1,\"totalItems\":1,\"data\":[{\"id\":5,\"storeName\":\"김밥천국\",\"status\":\"AWAITING\"}]}");
-            vm.SelectedSearchStatuses = new List<OverloadRequestStatus> { OverloadRequestStatus.Awaiting };
+            foreach (var status in vm.SearchStatuses.Where(s => s != OverloadRequestStatus.Awaiting))
+            {
+                vm.SelectedSearchStatuses.Remove(status);
+            }
             vm.SelectedSearchKeywordOption = OverloadSearchOption.StoreName;
             vm.SearchKeyword = " 김밥 ";
 
             await Ui.Run(() => vm.SearchOverloadRequestsCommand.Execute(null));
+
+            Assert.Equal(Enum.GetValues(typeof(OverloadRequestStatus)).Length, vm.SearchStatuses.Count);
 
             http.ShouldHaveCalled("*/api/manager/v1/overload-requests").WithVerb(HttpMethod.Get)
                 .WithQueryParam("statuses", "AWAITING").WithQueryParam("storeName", "김밥").WithoutQueryParam("agentName");
