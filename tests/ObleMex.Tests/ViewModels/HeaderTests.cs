@@ -53,7 +53,7 @@ namespace ObleMex.Tests.ViewModels
             CoreServices.SignedIn();
             var main = CoreServices.Get<MainViewModel>();
             using var http = new HttpTest();
-            http.RespondWith("{\"success\":false,\"error\":{\"errorCode\":\"PICKUP_DELAY_TIME_DISABLED\",\"message\":\"later\",\"remainingSeconds\":120}}", 400);
+            http.RespondWith("{\"success\":false,\"error\":{\"errorCode\":\"PICKUP_DELAY_TIME_DISABLED\",\"message\":\"later\",\"remainingSeconds\":120}}");
             main.CurrentPickupDelayTime = PickupDelayTime.Minute10;
             main.IsOpenPickupDelay = true;
             main.SelectedPickupDelayTime = PickupDelayTime.Minute30;
@@ -167,7 +167,7 @@ namespace ObleMex.Tests.ViewModels
             var vm = CoreServices.Get<OrderFilteringViewModel>();
             var removed = CoreServices.Navigation.Removed;
             using var http = new HttpTest();
-            http.RespondWith("{\"success\":false,\"error\":{\"errorCode\":\"NOT_YET_ABLE_TO_CHANGE_ORDER_FILTERING\",\"message\":\"too soon\",\"remainingSeconds\":90}}", 400);
+            http.RespondWith("{\"success\":false,\"error\":{\"errorCode\":\"NOT_YET_ABLE_TO_CHANGE_ORDER_FILTERING\",\"message\":\"too soon\",\"remainingSeconds\":90}}");
 
             await Ui.Run(() => vm.ApplyCommand.Execute(null));
 

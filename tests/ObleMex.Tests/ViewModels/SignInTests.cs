@@ -54,6 +54,7 @@ namespace ObleMex.Tests.ViewModels
             http.ShouldHaveCalled("*/oauth/token").WithRequestBody("grant_type=refresh_token&refresh_token=refresh");
             http.ShouldHaveCalled("*/api/manager/v1/accounts/info");
             Assert.Contains(CoreServices.Navigation.Opened, o => o.Type == ViewModelType.Main);
+            vm.ClosedCommand.Execute(null);
         }
 
         [Fact]
@@ -69,6 +70,7 @@ namespace ObleMex.Tests.ViewModels
             Assert.Equal(Resources.invalid_authority, CoreServices.Alerts.LastMessage);
             Assert.False(settings.HasToken);
             Assert.Empty(CoreServices.Navigation.Opened);
+            vm.ClosedCommand.Execute(null);
         }
 
         [Fact]
