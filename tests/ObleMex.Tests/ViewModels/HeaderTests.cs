@@ -60,8 +60,7 @@ namespace ObleMex.Tests.ViewModels
 
             await Ui.Run(() => main.SetPickupDelayCommand.Execute(null));
 
-            Assert.NotNull(CoreServices.Alerts.LastMessage);
-            Assert.NotEqual("later", CoreServices.Alerts.LastMessage);
+            Assert.Equal("픽업 지연은 120초 후에 다시 설정할 수 있습니다.", CoreServices.Alerts.LastMessage);
             Assert.Equal(PickupDelayTime.Minute10, main.CurrentPickupDelayTime);
             Assert.True(main.IsOpenPickupDelay);
         }
@@ -172,8 +171,7 @@ namespace ObleMex.Tests.ViewModels
             await Ui.Run(() => vm.ApplyCommand.Execute(null));
 
             http.ShouldHaveCalled("*/order-filtering/1").WithRequestBody("{\"enabled\":false}");
-            Assert.NotNull(CoreServices.Alerts.LastMessage);
-            Assert.NotEqual("too soon", CoreServices.Alerts.LastMessage);
+            Assert.Equal("주문 필터링은 90초 후에 변경할 수 있습니다.", CoreServices.Alerts.LastMessage);
             Assert.Equal(removed, CoreServices.Navigation.Removed);
         }
 
