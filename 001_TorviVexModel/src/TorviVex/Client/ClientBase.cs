@@ -5,8 +5,8 @@ namespace TorviVex.Client
 {
     /// <summary>
     /// Base of the back end's HTTP clients. Configuration's error handler reads the failed
-    /// response's body through it. The default headers are set on every request, so a later
-    /// change to Configuration.AppVersion shows up in the next request.
+    /// response's body through it. The default headers are set on every request that does not
+    /// set its own, so a later change to Configuration.AppVersion shows up in the next request.
     /// </summary>
     public abstract class ClientBase : FlurlClient
     {
@@ -15,7 +15,8 @@ namespace TorviVex.Client
             Settings.BeforeCall = call =>
             {
                 foreach (var header in Helper.LastmileDefaultHeaders)
-                    call.Request.WithHeader(header.Key, header.Value);
+                    if (!call.Request.Headers.Contains(header.Key))
+                        call.Request.WithHeader(header.Key, header.Value);
             };
         }
 
