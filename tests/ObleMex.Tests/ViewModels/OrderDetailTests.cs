@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -184,8 +185,9 @@ namespace ObleMex.Tests.ViewModels
             http.ForCallsTo("*/geo/reverse-geocode*").RespondWith("{\"success\":true,\"address\":{\"legalAddress\":{\"latitude\":37.7,\"longitude\":127.2}}}");
             http.ForCallsTo("*/geo/distance-within*").RespondWith("{\"success\":true,\"distanceWithin\":false}");
             var vm = DestAddressChange();
-            var scripts = new System.Collections.Generic.List<string>();
+            var scripts = new List<string>();
             vm.ScriptExecutor.ScriptExcuted += (s, name, p) => scripts.Add(name);
+            vm.InitializeMapCommand.Execute(null);
 
             await Ui.Run(() => vm.ScriptHandler.OnDestLocationChanged(37.7, 127.2));
             vm.ChangedDetailAddress = "3층";
@@ -193,6 +195,7 @@ namespace ObleMex.Tests.ViewModels
 
             http.ShouldHaveCalled("*/api/manager/v1/geo/reverse-geocode").WithQueryParam("latitude", "37.7");
             Assert.False(vm.IsValidDistance);
+            Assert.Equal(new[] { "setCenterMap", "initializeDestChangeMap" }, scripts.Take(2));
             Assert.Equal("setInvalidState", scripts.Last());
             Assert.Equal(string.Format(Resources.address_exceeded_distance_guide, "10km"), CoreServices.Alerts.LastMessage);
             http.ShouldNotHaveCalled("*/update-destination");
