@@ -51,6 +51,8 @@ namespace ObleMex.Tests.Core
             Alerts.LastMessage = null;
             Alerts.Answer = true;
             Navigation.Opened.Clear();
+            Navigation.Removed = 0;
+            Navigation.Modal = null;
             var settings = Get<IUserSettingsService>();
             settings.User = new UserInfo(ManagerType.PARTNER, null, null, new Partner { Id = 1 });
             settings.Token = new Token

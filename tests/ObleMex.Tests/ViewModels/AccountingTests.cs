@@ -216,7 +216,6 @@ namespace ObleMex.Tests.ViewModels
             {
                 var vm = CoreServices.Get<DataGridColumnSettingViewModel>();
                 vm.SetParameters(DataListType.AccountingAgent);
-                var removed = CoreServices.Navigation.Removed;
                 vm.Columns.Move(1, 0);
                 vm.Columns[1].IsVisible = false;
 
@@ -225,7 +224,7 @@ namespace ObleMex.Tests.ViewModels
                 var saved = ViewSettingHelper.Load(list).OrderBy(c => c.DisplayIndex).ToList();
                 Assert.Equal(new[] { "fee", "name" }, saved.Select(c => c.Name));
                 Assert.Equal(new[] { true, false }, saved.Select(c => c.IsVisible));
-                Assert.Equal(removed + 1, CoreServices.Navigation.Removed);
+                Assert.Equal(1, CoreServices.Navigation.Removed);
             }
             finally
             {

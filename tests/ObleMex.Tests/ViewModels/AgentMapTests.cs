@@ -109,14 +109,13 @@ namespace ObleMex.Tests.ViewModels
             bool? answer = null;
             var map = new object();
             WeakReferenceMessenger.Default.Register<ConfirmMessage, string>(map, nameof(AgentMonitoringViewModel), (r, m) => answer = m.IsConfirmed);
-            var removed = CoreServices.Navigation.Removed;
 
             vm.ConfirmCommand.Execute(true);
             vm.ClosingCommand.Execute(new CancelEventArgs());
 
             WeakReferenceMessenger.Default.UnregisterAll(map);
             Assert.True(answer);
-            Assert.Equal(removed + 1, CoreServices.Navigation.Removed);
+            Assert.Equal(1, CoreServices.Navigation.Removed);
             Assert.Equal("홍길동", vm.AssignedAgentName);
             Assert.True(vm.ExtraChargedByUser);
             Assert.Equal(3000, vm.ExtraChargeAmount);

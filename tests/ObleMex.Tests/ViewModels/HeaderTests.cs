@@ -120,7 +120,6 @@ namespace ObleMex.Tests.ViewModels
             CoreServices.SignedIn();
             var main = CoreServices.Get<MainViewModel>();
             var vm = CoreServices.Get<OrderFilteringViewModel>();
-            var removed = CoreServices.Navigation.Removed;
             using var http = new HttpTest();
             http.RespondWith("{\"success\":true,\"enabled\":true,\"filterByPartner\":{\"filterOption\":\"SUBMITTED\",\"minOrdersToPresent\":5},"
                 + "\"filterByRegion\":{\"blindEnabled\":false,\"delayEnabled\":true,\"exposeInSec\":125}}");
@@ -136,7 +135,7 @@ namespace ObleMex.Tests.ViewModels
             Assert.Equal((2, 5), (vm.Setting.ExposeInMin, vm.Setting.ExposeInSec));
             http.ShouldHaveCalled("*/api/manager/v1/order-filtering/1").WithVerb(HttpMethod.Post)
                 .WithRequestBody("*\"minOrdersToPresent\":20*\"delayEnabled\":true,\"exposeInSec\":125*");
-            Assert.Equal(removed + 1, CoreServices.Navigation.Removed);
+            Assert.Equal(1, CoreServices.Navigation.Removed);
         }
 
         [Theory]
@@ -164,7 +163,6 @@ namespace ObleMex.Tests.ViewModels
         {
             CoreServices.SignedIn();
             var vm = CoreServices.Get<OrderFilteringViewModel>();
-            var removed = CoreServices.Navigation.Removed;
             using var http = new HttpTest();
             http.RespondWith("{\"success\":false,\"error\":{\"errorCode\":\"NOT_YET_ABLE_TO_CHANGE_ORDER_FILTERING\",\"message\":\"too soon\",\"remainingSeconds\":90}}");
 
@@ -172,7 +170,7 @@ namespace ObleMex.Tests.ViewModels
 
             http.ShouldHaveCalled("*/order-filtering/1").WithRequestBody("{\"enabled\":false}");
             Assert.Equal("주문 필터링은 90초 후에 변경할 수 있습니다.", CoreServices.Alerts.LastMessage);
-            Assert.Equal(removed, CoreServices.Navigation.Removed);
+            Assert.Equal(0, CoreServices.Navigation.Removed);
         }
 
         [Fact]
@@ -181,7 +179,6 @@ namespace ObleMex.Tests.ViewModels
             CoreServices.SignedIn();
             var main = CoreServices.Get<MainViewModel>();
             var vm = CoreServices.Get<PreemptiveAssignmentViewModel>();
-            var removed = CoreServices.Navigation.Removed;
             using var http = new HttpTest();
             http.RespondWith("{\"success\":true,\"preemptAssignment\":{\"enabled\":true,\"duration\":5}}");
 
@@ -195,7 +192,7 @@ namespace ObleMex.Tests.ViewModels
             http.ShouldHaveCalled("*/api/manager/v1/settings/preempt-assignment").WithVerb(HttpMethod.Get).WithQueryParam("partnerId", 1);
             http.ShouldHaveCalled("*/api/manager/v1/settings/preempt-assignment").WithVerb(HttpMethod.Put)
                 .WithRequestJson(new { partnerId = 1, enabled = true, duration = 10 });
-            Assert.Equal(removed + 1, CoreServices.Navigation.Removed);
+            Assert.Equal(1, CoreServices.Navigation.Removed);
         }
 
         [Fact]

@@ -109,7 +109,7 @@ namespace ObleMex.Tests.ViewModels
 
             http.ShouldHaveCalled("*/api/manager/v1/agents").WithVerb(HttpMethod.Post)
                 .WithRequestBody("*\"agentName\":\"홍길동\"*").WithRequestBody("*\"username\":\"rider08\"*").WithRequestBody("*\"partnerId\":1*");
-            Assert.Equal(1, Screen.Closed);
+            Assert.Equal(1, CoreServices.Navigation.Removed);
         }
 
         [Fact]
@@ -126,7 +126,7 @@ namespace ObleMex.Tests.ViewModels
 
             Assert.Equal("보증금을 설정할 수 없습니다", CoreServices.Alerts.LastMessage);
             Assert.True(vm.Agent.PartnerPerformanceDepositEnabled);
-            Assert.Equal(0, Screen.Closed);
+            Assert.Equal(0, CoreServices.Navigation.Removed);
         }
 
         [Fact]
@@ -246,7 +246,7 @@ namespace ObleMex.Tests.ViewModels
             http.ShouldHaveCalled("*/api/manager/v1/stores/find").WithVerb(HttpMethod.Post).WithRequestBody("*\"monitoringPartnerId\":1*");
             Assert.True(vm.SearchedStores.Single(s => s.Item.Id == 11).IsChecked);
             Assert.Equal(new long[] { 11, 13 }, sent.Select(s => s.Id));
-            Assert.Equal(1, Screen.Closed);
+            Assert.Equal(1, CoreServices.Navigation.Removed);
         }
 
         [Fact]
@@ -265,7 +265,7 @@ namespace ObleMex.Tests.ViewModels
             vm.ApplyCommand.Execute(null);
 
             Assert.Equal(string.Format(Resources.max_unshared_target_store_guide, 1), CoreServices.Alerts.LastMessage);
-            Assert.Equal(0, Screen.Closed);
+            Assert.Equal(0, CoreServices.Navigation.Removed);
         }
 
         [Theory]

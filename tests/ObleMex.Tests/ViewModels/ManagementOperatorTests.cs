@@ -87,7 +87,7 @@ namespace ObleMex.Tests.ViewModels
 
             http.ShouldHaveCalled("*/api/manager/v1/operators").WithVerb(HttpMethod.Post)
                 .WithRequestBody("*\"username\":\"op006\"*").WithRequestBody("*\"partnerId\":1*");
-            Assert.Equal(1, Screen.Closed);
+            Assert.Equal(1, CoreServices.Navigation.Removed);
         }
 
         [Fact]
@@ -103,7 +103,7 @@ namespace ObleMex.Tests.ViewModels
 
             http.ShouldHaveCalled("*/api/manager/v1/operators/5").WithVerb(HttpMethod.Put)
                 .WithRequestBody("*\"name\":{\"value\":\"김상담2\"}*");
-            Assert.Equal(1, Screen.Closed);
+            Assert.Equal(1, CoreServices.Navigation.Removed);
         }
 
         [Fact]
@@ -118,7 +118,7 @@ namespace ObleMex.Tests.ViewModels
             await Ui.Run(() => vm.SaveOperatorCommand.Execute(null));
 
             Assert.Equal("운영자를 찾을 수 없습니다", CoreServices.Alerts.LastMessage);
-            Assert.Equal(0, Screen.Closed);
+            Assert.Equal(0, CoreServices.Navigation.Removed);
         }
 
         [Fact]
@@ -132,7 +132,7 @@ namespace ObleMex.Tests.ViewModels
             await Ui.Run(() => vm.DeleteOperatorCommand.Execute(null));
 
             http.ShouldHaveCalled("*/api/manager/v1/operators/5").WithVerb(HttpMethod.Delete);
-            Assert.Equal(1, Screen.Closed);
+            Assert.Equal(1, CoreServices.Navigation.Removed);
         }
     }
 }

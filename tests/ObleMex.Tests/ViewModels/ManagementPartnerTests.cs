@@ -84,7 +84,7 @@ namespace ObleMex.Tests.ViewModels
             http.ShouldHaveCalled("*/api/manager/v1/partners/1").WithVerb(HttpMethod.Put)
                 .WithRequestBody("*\"partnerName\":{\"value\":\"강남본점\"}*").WithRequestBody("*\"code\":\"004\"*");
             Assert.Equal(5, vm.CurrentAgentGiveUpPolicy.FreeGiveUpCount);
-            Assert.Equal(1, Screen.Closed);
+            Assert.Equal(1, CoreServices.Navigation.Removed);
         }
 
         [Fact]
@@ -113,7 +113,7 @@ namespace ObleMex.Tests.ViewModels
             await Ui.Run(() => vm.DeletePartnerCommand.Execute(null));
 
             http.ShouldHaveCalled("*/api/manager/v1/partners/1").WithVerb(HttpMethod.Delete);
-            Assert.Equal(1, Screen.Closed);
+            Assert.Equal(1, CoreServices.Navigation.Removed);
         }
 
         [Fact]
@@ -129,7 +129,7 @@ namespace ObleMex.Tests.ViewModels
             await Ui.Run(() => vm.DeletePartnerCommand.Execute(null));
 
             Assert.Equal(string.Format(Resources.msg_fail_delete_partner_exist_store, "강남지사"), CoreServices.Alerts.LastMessage);
-            Assert.Equal(0, Screen.Closed);
+            Assert.Equal(0, CoreServices.Navigation.Removed);
         }
 
         [Fact]
@@ -165,7 +165,7 @@ namespace ObleMex.Tests.ViewModels
             WeakReferenceMessenger.Default.Unregister<Partner, string>(caller, nameof(AgentAdditionViewModel));
             http.ShouldHaveCalled("*/api/manager/v1/partners/find").WithRequestBody("*\"partnerName\":{\"value\":\"강남\"}*");
             Assert.Equal(1, picked.Id);
-            Assert.Equal(1, Screen.Closed);
+            Assert.Equal(1, CoreServices.Navigation.Removed);
         }
     }
 
@@ -175,13 +175,6 @@ namespace ObleMex.Tests.ViewModels
     /// </summary>
     internal static class Screen
     {
-        private static int _removedBefore;
-
-        /// <summary>
-        /// Popups the navigation was asked to remove since sign-in.
-        /// </summary>
-        public static int Closed => CoreServices.Navigation.Removed - _removedBefore;
-
         /// <summary>
         /// Signs in (a partner manager of partner 1 unless told otherwise) with a login id for the
         /// manager password checks, one branch and the server's default limits.
@@ -189,7 +182,6 @@ namespace ObleMex.Tests.ViewModels
         public static IUserSettingsService SignedIn(ManagerType type = ManagerType.PARTNER)
         {
             var settings = CoreServices.SignedIn();
-            _removedBefore = CoreServices.Navigation.Removed;
             var partner = new Partner { Id = 1, Name = "강남지사", User = new User { UserId = "manager" } };
             settings.User = type switch
             {

@@ -124,7 +124,6 @@ namespace ObleMex.Tests.ViewModels
         {
             SignedIn();
             var vm = NewAgentScheduler();
-            var removed = CoreServices.Navigation.Removed;
             using var http = new HttpTest();
             http.RespondWith(Ok);
 
@@ -134,7 +133,7 @@ namespace ObleMex.Tests.ViewModels
                 "{\"senders\":[{\"mcashApplicantType\":\"AGENT\",\"userId\":21}],\"receiver\":{\"mcashApplicantType\":\"PARTNER\",\"userId\":11}," +
                 "\"schedulerContent\":{\"mainCategory\":\"LEASE\",*\"schedulerTitle\":\"헬멧 대여료\",\"schedulerDescription\":\"헬멧 대여료 분납\",\"totalAdjustmentAmount\":30000.0,\"installmentCount\":3,*");
             Assert.Equal(Resources.mcash_adjustment_scheduler_has_been_created, CoreServices.Alerts.LastMessage);
-            Assert.Equal(removed + 1, CoreServices.Navigation.Removed);
+            Assert.Equal(1, CoreServices.Navigation.Removed);
         }
 
         [Fact]
@@ -142,14 +141,13 @@ namespace ObleMex.Tests.ViewModels
         {
             SignedIn();
             var vm = NewAgentScheduler();
-            var removed = CoreServices.Navigation.Removed;
             using var http = new HttpTest();
             http.RespondWith("{\"success\":false,\"error\":{\"errorCode\":\"SCHEDULER_IN_PROGRESS_EXIST\"}}", 400);
 
             await Ui.Run(() => vm.CreateCommand.Execute(null));
 
             Assert.Equal(Resources.msg_scheduler_in_progress_exist, CoreServices.Alerts.LastMessage);
-            Assert.Equal(removed, CoreServices.Navigation.Removed);
+            Assert.Equal(0, CoreServices.Navigation.Removed);
             Assert.True(vm.CreateCommand.CanExecute(null));
         }
 
@@ -188,7 +186,6 @@ namespace ObleMex.Tests.ViewModels
             var list = Schedulers(MyBranch);
             list.ChangeSchedularStatusCommand.Execute(status == McashAdjustmentStatus.UNSETTLED ? Scheduler(status, sender: Me, receiver: 21) : Scheduler(status));
             var vm = Open();
-            var removed = CoreServices.Navigation.Removed;
             using var http = new HttpTest();
             http.RespondWith(Ok);
             var operation = command switch { "Stop" => vm.StopCommand, "Resume" => vm.ResumeCommand, "Delete" => vm.DeleteCommand, _ => vm.AcceptCommand };
@@ -198,7 +195,7 @@ namespace ObleMex.Tests.ViewModels
             http.ShouldHaveCalled(route).WithVerb(new HttpMethod(verb));
             http.ShouldHaveCalled("*/payments/adjustment-schedulers?*ApplicantUserId=11*").WithVerb(HttpMethod.Get);
             Assert.Equal(Resources.ResourceManager.GetString(message, Resources.Culture), CoreServices.Alerts.LastMessage);
-            Assert.Equal(removed + 1, CoreServices.Navigation.Removed);
+            Assert.Equal(1, CoreServices.Navigation.Removed);
         }
 
         [Theory]

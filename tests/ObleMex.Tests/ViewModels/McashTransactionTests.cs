@@ -23,7 +23,6 @@ namespace ObleMex.Tests.ViewModels
         {
             CoreServices.SignedIn();
             var main = CoreServices.Get<MainViewModel>();
-            var removed = CoreServices.Navigation.Removed;
             using var http = new HttpTest();
             http.ForCallsTo("*/mcash/withdraw-allow-status").RespondWith("{\"success\":true,\"status\":\"ALLOW\"}");
             http.ForCallsTo("*/accounts").RespondWith("{\"success\":true,\"managerType\":\"PARTNER\",\"partner\":{\"id\":1}}");
@@ -44,7 +43,7 @@ namespace ObleMex.Tests.ViewModels
             Assert.Equal(10500, refund.Debit);
             http.ShouldHaveCalled("*/api/manager/v1/payments/withdraw-mcash").WithVerb(HttpMethod.Post)
                 .WithRequestBody("{\"password\":\"pw\",\"amount\":{\"amount\":10000.0,\"currency\":\"KRW\"}}");
-            Assert.Equal(removed + 1, CoreServices.Navigation.Removed);
+            Assert.Equal(1, CoreServices.Navigation.Removed);
         }
 
         [Fact]
@@ -104,7 +103,6 @@ namespace ObleMex.Tests.ViewModels
         public async Task FailedWithdrawalShowsTheReasonAndRereadsTheBalance()
         {
             CoreServices.SignedIn();
-            var removed = CoreServices.Navigation.Removed;
             using var http = new HttpTest();
             http.ForCallsTo("*/withdraw-mcash").RespondWith("{\"success\":false,\"error\":{\"errorCode\":\"NOT_ENOUGH_MCASH_BALANCE\",\"message\":\"balance\"}}", 400);
             http.ForCallsTo("*/mcash").RespondWith(McashReply);
@@ -117,7 +115,7 @@ namespace ObleMex.Tests.ViewModels
 
             Assert.Equal(Resources.msg_mcash_insufficient_balance, CoreServices.Alerts.LastMessage);
             Assert.Equal(50000, vm.McashBalance);
-            Assert.Equal(removed, CoreServices.Navigation.Removed);
+            Assert.Equal(0, CoreServices.Navigation.Removed);
         }
 
         /// <summary>

@@ -198,7 +198,6 @@ namespace ObleMex.Tests.ViewModels
             http.RespondWith("{\"success\":true}");
             var vm = CoreServices.Get<ChangeOrderStatusViewModel>();
             vm.SetParameters(new Order { Id = 301, Status = OrderStatus.ASSIGNED, MonitoringPartnerId = 1 });
-            var removed = CoreServices.Navigation.Removed;
 
             await Ui.Run(() => vm.ChangeOrderStatusCommand.Execute(OrderStatus.PICKED_UP));
 
@@ -206,7 +205,7 @@ namespace ObleMex.Tests.ViewModels
                 .WithRequestJson(new { orderId = 301, orderStatus = "PICKED_UP" });
             Assert.True(vm.IsVisibleAwaiting && vm.IsVisibleSubmitted && vm.IsVisiblePickedUp);
             Assert.False(vm.IsVisibleAssigned || vm.IsVisibleDelivered || vm.IsVisibleCanceled);
-            Assert.Equal(removed + 1, CoreServices.Navigation.Removed);
+            Assert.Equal(1, CoreServices.Navigation.Removed);
         }
 
         [Fact]
@@ -233,12 +232,11 @@ namespace ObleMex.Tests.ViewModels
             http.RespondWith("{\"success\":false,\"error\":{\"errorCode\":\"INVALID_ORDER_STATUS\",\"displayMessage\":\"변경할 수 없는 상태\"}}", 400);
             var vm = CoreServices.Get<ChangeOrderStatusViewModel>();
             vm.SetParameters(new Order { Id = 305, Status = OrderStatus.SUBMITTED, MonitoringPartnerId = 1 });
-            var removed = CoreServices.Navigation.Removed;
 
             await Ui.Run(() => vm.ChangeOrderStatusCommand.Execute(OrderStatus.AWAITING));
 
             Assert.Equal("변경할 수 없는 상태", CoreServices.Alerts.LastMessage);
-            Assert.Equal(removed, CoreServices.Navigation.Removed);
+            Assert.Equal(0, CoreServices.Navigation.Removed);
             Assert.True(vm.ChangeOrderStatusCommand.CanExecute(OrderStatus.AWAITING));
         }
 
@@ -251,13 +249,12 @@ namespace ObleMex.Tests.ViewModels
             http.RespondWith("{\"success\":true}");
             var vm = CoreServices.Get<ChangeOrderStatusViewModel>();
             vm.SetParameters(new Order { Id = 302, Status = OrderStatus.SUBMITTED, MonitoringPartnerId = 1, PartnerSubmitOrderInfo = new PartnerSubmitOrderInfo() });
-            var removed = CoreServices.Navigation.Removed;
 
             await Ui.Run(() => vm.CancelPartnerSubmitOrderCommand.Execute(null));
 
             Assert.True(vm.IsVisibleCanceled);
             http.ShouldHaveCalled("*/api/manager/v1/orders/302/cancel").WithVerb(HttpMethod.Post);
-            Assert.Equal(removed + 1, CoreServices.Navigation.Removed);
+            Assert.Equal(1, CoreServices.Navigation.Removed);
         }
 
         [Fact]
@@ -291,40 +288,20 @@ namespace ObleMex.Tests.ViewModels
             http.ForCallsTo("*/get-order-status-for-assign").RespondWith($"{{\"success\":true,\"orderStatus\":\"{serverStatus}\"}}");
             http.ForCallsTo("*/orders/201/detail").RespondWith("{\"success\":true,\"order\":{\"id\":201,\"status\":\"ASSIGNED\",\"assignedAgent\":{\"id\":7}}}");
             http.RespondWith("{\"success\":true}");
-            var vm = new OrderAssignmentViewModel(CoreServices.Get<IOrderService>(), CoreServices.Get<IPartnerService>(),
-                                                  CoreServices.Get<IUserSettingsService>(), new ConfirmationPopup(confirm),
-                                                  CoreServices.Alerts, CoreServices.Get<IApiErrorService>());
-            vm.SetParameters(new Order { Id = 201, Number = "N-201", Status = OrderStatus.SUBMITTED, MonitoringPartnerId = 1 });
-            vm.MapLoadedCommand.Execute(null);
-            await Ui.Run(vm.ScriptHandler.Loaded);
-            return vm;
-        }
-
-        /// <summary>
-        /// Opens the assignment confirmation as NavigationService opens a modal popup: from the
-        /// container, with its caller and parameters, closed after the user's action.
-        /// </summary>
-        private sealed class ConfirmationPopup : INavigationService
-        {
-            private readonly Action<AgentAssignmentConfirmationViewModel> _user;
-
-            public ConfirmationPopup(Action<AgentAssignmentConfirmationViewModel> user) => _user = user;
-
-            public ManagerViewModelBase PageContainerViewModel => null;
-            public void Remove() { }
-            public void Remove(ManagerViewModelBase dataContext) { }
-            public void SingleViewsClear() { }
-            public void NavigateTo(ViewModelType type) => NavigateTo(type, null);
-
-            public void NavigateTo(ViewModelType type, params object[] parameters)
+            CoreServices.Navigation.Modal = (type, parameters) =>
             {
                 Assert.Equal(ViewModelType.AgentAssignmentConfirmation, type);
                 var popup = CoreServices.Get<AgentAssignmentConfirmationViewModel>();
                 popup.SetCallViewModelType(typeof(AssignmentMapViewModelBase));
                 popup.SetParameters(parameters);
-                _user(popup);
+                confirm(popup);
                 popup.ClosingCommand.Execute(new CancelEventArgs());
-            }
+            };
+            var vm = CoreServices.Get<OrderAssignmentViewModel>();
+            vm.SetParameters(new Order { Id = 201, Number = "N-201", Status = OrderStatus.SUBMITTED, MonitoringPartnerId = 1 });
+            vm.MapLoadedCommand.Execute(null);
+            await Ui.Run(vm.ScriptHandler.Loaded);
+            return vm;
         }
     }
 }

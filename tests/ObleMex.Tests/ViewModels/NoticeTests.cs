@@ -21,7 +21,6 @@ namespace ObleMex.Tests.ViewModels
             var settings = CoreServices.SignedIn();
             settings.User.Partner.Name = "강남";
             var vm = CoreServices.Get<StoreNoticeViewModel>();
-            var removed = CoreServices.Navigation.Removed;
             using var http = new HttpTest();
             http.RespondWith("{\"success\":true}");
             vm.InputTitle = "휴무 안내";
@@ -34,7 +33,7 @@ namespace ObleMex.Tests.ViewModels
             http.ShouldHaveCalled("*/api/manager/v1/push-notice/1").WithVerb(HttpMethod.Post)
                 .WithRequestJson(new { titlePrefix = prefix, content = "내일 휴무", title = "휴무 안내" });
             Assert.Equal(Resources.notice_is_completed, CoreServices.Alerts.LastMessage);
-            Assert.Equal(removed + 1, CoreServices.Navigation.Removed);
+            Assert.Equal(1, CoreServices.Navigation.Removed);
         }
 
         [Fact]
@@ -42,7 +41,6 @@ namespace ObleMex.Tests.ViewModels
         {
             CoreServices.SignedIn();
             var vm = CoreServices.Get<AgentNoticeViewModel>();
-            var removed = CoreServices.Navigation.Removed;
             using var http = new HttpTest();
             http.RespondWith("{\"success\":true}");
             vm.NoticeType = PartnerToAgentNoticeType.Important;
@@ -53,7 +51,7 @@ namespace ObleMex.Tests.ViewModels
             http.ShouldHaveCalled("*/api/manager/v1/partners/1/agent-notices").WithVerb(HttpMethod.Post)
                 .WithRequestJson(new { noticeType = "IMPORTANT", content = "폭우 주의" });
             Assert.Equal(Resources.notice_is_completed, CoreServices.Alerts.LastMessage);
-            Assert.Equal(removed + 1, CoreServices.Navigation.Removed);
+            Assert.Equal(1, CoreServices.Navigation.Removed);
         }
 
         [Fact]

@@ -161,7 +161,6 @@ namespace ObleMex.Tests.ViewModels
             http.ForCallsTo("*/geo/distance-within*").RespondWith("{\"success\":true,\"distanceWithin\":true}");
             http.RespondWith("{\"success\":true,\"orderId\":402}");
             var vm = DestAddressChange();
-            var removed = CoreServices.Navigation.Removed;
 
             vm.SearchKeyword = "강남역";
             await Ui.Run(() => vm.SearchAddressCommand.Execute(null));
@@ -174,7 +173,7 @@ namespace ObleMex.Tests.ViewModels
             http.ShouldHaveCalled("*/api/manager/v1/orders/402/update-destination").WithVerb(HttpMethod.Post)
                 .WithRequestBody("*\"rawAddress\":\"서울 강남구 역삼동 1\"*").WithRequestBody("*\"detailAddress\":\"3층\",\"addressSearchType\":\"POI_SEARCH\"*");
             Assert.Equal(Resources.confirm_dest_address_change_guide, CoreServices.Alerts.LastMessage);
-            Assert.Equal(removed + 1, CoreServices.Navigation.Removed);
+            Assert.Equal(1, CoreServices.Navigation.Removed);
         }
 
         [Fact]

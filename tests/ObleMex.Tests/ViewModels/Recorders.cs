@@ -13,14 +13,24 @@ namespace ObleMex.Tests.Core
     internal sealed class NavigationRecorder : INavigationService
     {
         public List<(ViewModelType Type, object[] Parameters)> Opened { get; } = new();
-        public int Removed { get; private set; }
+        public int Removed { get; set; }
+
+        /// <summary>
+        /// A modal screen's part: what the user does there before NavigateTo returns.
+        /// </summary>
+        public Action<ViewModelType, object[]> Modal { get; set; }
 
         public ManagerViewModelBase PageContainerViewModel => null;
         public void Remove() => Removed++;
         public void SingleViewsClear() { }
         public void Remove(ManagerViewModelBase dataContext) => Removed++;
-        public void NavigateTo(ViewModelType type) => Opened.Add((type, new object[0]));
-        public void NavigateTo(ViewModelType type, params object[] parameters) => Opened.Add((type, parameters));
+        public void NavigateTo(ViewModelType type) => NavigateTo(type, new object[0]);
+
+        public void NavigateTo(ViewModelType type, params object[] parameters)
+        {
+            Opened.Add((type, parameters));
+            Modal?.Invoke(type, parameters);
+        }
     }
 
     internal sealed class SoundRecorder : ISoundService

@@ -71,7 +71,6 @@ namespace ObleMex.Tests.ViewModels
             http.RespondWith("{\"success\":true,\"announcement\":{\"id\":9}}");
             var page = CoreServices.Get<SettingViewModel>();
             var vm = CoreServices.Get<AnnouncementViewModel>();
-            var removed = CoreServices.Navigation.Removed;
             vm.Title = "점검 안내";
             vm.Message = "내일 점검합니다";
             vm.IsValidMarkdown = true;
@@ -81,7 +80,7 @@ namespace ObleMex.Tests.ViewModels
 
             http.ShouldHaveCalled("*/api/manager/v1/announcements").WithVerb(HttpMethod.Post)
                 .WithRequestBody("*\"message\":\"내일 점검합니다\"*\"partnersOnly\":true*\"title\":\"점검 안내\"*");
-            Assert.Equal(removed + 1, CoreServices.Navigation.Removed);
+            Assert.Equal(1, CoreServices.Navigation.Removed);
             Assert.Equal(2, page.Announcement.AnnouncementList.Count);
         }
 
@@ -92,7 +91,6 @@ namespace ObleMex.Tests.ViewModels
             using var http = new HttpTest();
             http.RespondWith("{\"success\":false,\"error\":{\"errorCode\":\"FAILED\"}}", 400);
             var vm = CoreServices.Get<AnnouncementViewModel>();
-            var removed = CoreServices.Navigation.Removed;
             vm.Title = " ";
             vm.Message = "본문";
             vm.IsValidMarkdown = true;
@@ -102,7 +100,7 @@ namespace ObleMex.Tests.ViewModels
 
             await Ui.Run(() => vm.SendAnnouncementCommand.Execute(null));
 
-            Assert.Equal(removed, CoreServices.Navigation.Removed);
+            Assert.Equal(0, CoreServices.Navigation.Removed);
             Assert.Equal("제목", vm.Title);
             Assert.False(vm.IsLoading);
         }
@@ -202,7 +200,6 @@ namespace ObleMex.Tests.ViewModels
             http.ForCallsTo("*/agreements/inform").RespondWith(InformedTerms.Replace("CERT", "false"));
             http.RespondWith("{\"success\":true}");
             var page = CoreServices.Get<SettingViewModel>();
-            var removed = CoreServices.Navigation.Removed;
 
             await Ui.Run(() => page.SelectedItemIndex = 3);
             var vm = page.PrivacyTerms;
@@ -212,7 +209,7 @@ namespace ObleMex.Tests.ViewModels
             http.ShouldHaveCalled("*/api/manager/v1/agreements").WithVerb(HttpMethod.Post)
                 .WithRequestBody("*\"versionsToSign\":[{\"agreementId\":3,\"version\":\"v2\",\"agree\":true}]*");
             http.ShouldHaveCalled("*/agreements/inform").Times(2);
-            Assert.Equal(removed + 1, CoreServices.Navigation.Removed);
+            Assert.Equal(1, CoreServices.Navigation.Removed);
             Assert.Equal(3, vm.SelectedAgreement.Id);
         }
 

@@ -78,7 +78,6 @@ namespace ObleMex.Tests.ViewModels
         {
             CoreServices.SignedIn();
             var vm = CoreServices.Get<ChangePasswordViewModel>();
-            var removed = CoreServices.Navigation.Removed;
             using var http = new HttpTest();
             http.RespondWith("{\"success\":true}");
             vm.CurrentPassword = "old-secret";
@@ -89,7 +88,7 @@ namespace ObleMex.Tests.ViewModels
             http.ShouldHaveCalled("*/api/manager/v1/accounts/change-password").WithVerb(HttpMethod.Post)
                 .WithRequestBody("*\"currentPassword\":\"old-secret\",\"newPassword\":\"new-secret-1\"*");
             Assert.Equal(Resources.msg_success_change_password, CoreServices.Alerts.LastMessage);
-            Assert.Equal(removed + 1, CoreServices.Navigation.Removed);
+            Assert.Equal(1, CoreServices.Navigation.Removed);
         }
 
         [Fact]
@@ -112,7 +111,6 @@ namespace ObleMex.Tests.ViewModels
         {
             CoreServices.SignedIn();
             var vm = CoreServices.Get<PrivacyAndTermsViewModel>();
-            var removed = CoreServices.Navigation.Removed;
             vm.SetParameters(new List<Agreement> { new Agreement { Id = 3, Version = "v2", IsRequired = true }, new Agreement { Id = 4, Version = "v1" } });
             using var http = new HttpTest();
             http.RespondWith("{\"success\":true}");
@@ -124,7 +122,7 @@ namespace ObleMex.Tests.ViewModels
 
             http.ShouldHaveCalled("*/api/manager/v1/agreements").WithVerb(HttpMethod.Post)
                 .WithRequestBody("*{\"agreementId\":3,\"version\":\"v2\",\"agree\":true},{\"agreementId\":4,\"version\":\"v1\",\"agree\":true}*");
-            Assert.Equal(removed + 1, CoreServices.Navigation.Removed);
+            Assert.Equal(1, CoreServices.Navigation.Removed);
         }
 
         [Fact]

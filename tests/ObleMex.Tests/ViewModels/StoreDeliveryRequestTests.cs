@@ -44,8 +44,16 @@ namespace ObleMex.Tests.ViewModels
         public async Task RequestQuotesTheSearchedAddressAndPostsTheDelivery()
         {
             var settings = CoreServices.SignedIn();
-            var navigation = new AddressSearchAnswer(Address("역삼동", "1층"), "2층");
-            var vm = new StoreDeliveryRequestViewModel(CoreServices.Get<IStoreService>(), settings, navigation, CoreServices.Alerts, CoreServices.Get<IApiErrorService>());
+            CoreServices.Navigation.Modal = (type, parameters) =>
+            {
+                Assert.Equal(ViewModelType.SearchGeoAddress, type);
+                var search = CoreServices.Get<SearchGeoAddressViewModel>();
+                search.SetCallViewModelType(typeof(StoreDeliveryRequestViewModel));
+                search.SelectedAddress = Address("역삼동", "1층");
+                search.DetailAddress = "2층";
+                search.ApplyCommand.Execute(null);
+            };
+            var vm = CoreServices.Get<StoreDeliveryRequestViewModel>();
             using var http = new HttpTest();
             http.ForCallsTo("*/stores/5").RespondWith(StoreReply);
             http.ForCallsTo("*/stores/5/delivery-quotes").RespondWith("{\"success\":true,\"data\":{\"baseFee\":3000,\"extraFees\":[],\"distance\":1500}}");
@@ -63,7 +71,7 @@ namespace ObleMex.Tests.ViewModels
             http.ShouldHaveCalled("*/api/manager/v1/stores/5/deliveries").WithVerb(HttpMethod.Post)
                 .WithRequestBody("*\"detailAddress\":\"2층\"*\"baseFee\":3000*\"requestedPickUpIn\":10,\"cargoPrice\":12000*");
             Assert.Equal(string.Format(Resources.order_creation_completed_format, "김밥집"), CoreServices.Alerts.LastMessage);
-            Assert.Equal(1, navigation.Removed);
+            Assert.Equal(2, CoreServices.Navigation.Removed); // the address search, then the request
         }
 
         [Fact]
@@ -123,34 +131,5 @@ namespace ObleMex.Tests.ViewModels
         {
             LegalAddress = new GeoAddressEntry { Region1DepthName = "서울", Region3DepthName = dong, Detail = detail },
         };
-
-        /// <summary>
-        /// Navigation whose address search answers as its window does: the search screen, opened by the
-        /// request, applies the picked address with the detail typed in.
-        /// </summary>
-        private sealed class AddressSearchAnswer : INavigationService
-        {
-            private readonly GeoAddress _picked;
-            private readonly string _detail;
-
-            public AddressSearchAnswer(GeoAddress picked, string detail) => (_picked, _detail) = (picked, detail);
-
-            public int Removed { get; private set; }
-            public ManagerViewModelBase PageContainerViewModel => null;
-            public void Remove() => Removed++;
-            public void Remove(ManagerViewModelBase dataContext) => Removed++;
-            public void SingleViewsClear() { }
-            public void NavigateTo(ViewModelType type) => NavigateTo(type, new object[0]);
-
-            public void NavigateTo(ViewModelType type, params object[] parameters)
-            {
-                Assert.Equal(ViewModelType.SearchGeoAddress, type);
-                var search = CoreServices.Get<SearchGeoAddressViewModel>();
-                search.SetCallViewModelType(typeof(StoreDeliveryRequestViewModel));
-                search.SelectedAddress = _picked;
-                search.DetailAddress = _detail;
-                search.ApplyCommand.Execute(null);
-            }
-        }
     }
 }

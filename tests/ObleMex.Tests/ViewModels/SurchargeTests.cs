@@ -123,7 +123,6 @@ namespace ObleMex.Tests.ViewModels
             var vm = CoreServices.Get<OverloadRejectReasonInputViewModel>();
             vm.SetParameters(5L);
             vm.Reason = "사진과 다른 물품";
-            var removed = CoreServices.Navigation.Removed;
             using var http = new HttpTest();
             http.RespondWith(Ok);
 
@@ -132,7 +131,7 @@ namespace ObleMex.Tests.ViewModels
             http.ShouldHaveCalled("*/api/manager/v1/overload-requests/5/reject").WithVerb(HttpMethod.Post)
                 .WithRequestBody("{\"decisionReason\":\"사진과 다른 물품\"}");
             Assert.Equal(Resources.overload_rejected_guide, CoreServices.Alerts.LastMessage);
-            Assert.Equal(removed + 1, CoreServices.Navigation.Removed);
+            Assert.Equal(1, CoreServices.Navigation.Removed);
         }
 
         [Fact]
@@ -140,7 +139,6 @@ namespace ObleMex.Tests.ViewModels
         {
             CoreServices.SignedIn();
             var vm = CoreServices.Get<OverloadRequestDetailViewModel>();
-            var removed = CoreServices.Navigation.Removed;
             using var http = new HttpTest();
             http.ForCallsTo("*/overload-requests/5").RespondWith(Request("AWAITING"));
             http.RespondWith(Ok);
@@ -154,7 +152,7 @@ namespace ObleMex.Tests.ViewModels
             Assert.Equal("김밥천국", vm.OverloadDetail.StoreName);
             http.ShouldHaveCalled("*/api/manager/v1/overload-requests/5/approve").WithVerb(HttpMethod.Post);
             Assert.Equal(Resources.overload_decided_guide, CoreServices.Alerts.LastMessage);
-            Assert.Equal(removed + 1, CoreServices.Navigation.Removed);
+            Assert.Equal(1, CoreServices.Navigation.Removed);
         }
 
         [Fact]
