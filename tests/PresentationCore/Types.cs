@@ -1,5 +1,6 @@
 // Test-only shim (see the project file): the types ObleMexCore names in its fields and signatures,
-// declared only so that its types load under Mono. None of them does anything.
+// declared only so that its types load under Mono, and the input members that MainViewModel's
+// hotkeys read. None of them does anything.
 
 namespace System.Windows
 {
@@ -10,10 +11,25 @@ namespace System.Windows
 
 namespace System.Windows.Input
 {
-    public class KeyEventArgs { }
-    public class Keyboard { }
-    public enum MouseButtonState { }
-    public class MouseEventArgs { }
+    // The members MainViewModel's hotkeys read, settable so that a test can press a key.
+    public class KeyEventArgs
+    {
+        public Key Key { get; set; }
+    }
+
+    public class Keyboard
+    {
+        public static IInputElement FocusedElement { get; set; }
+        public static ModifierKeys Modifiers { get; set; }
+    }
+
+    public enum MouseButtonState { Released, Pressed }
+
+    public class MouseEventArgs
+    {
+        public MouseButtonState XButton1 { get; set; }
+        public MouseButtonState XButton2 { get; set; }
+    }
 }
 
 namespace System.Windows.Media

@@ -53,6 +53,7 @@ namespace ObleMex.Tests.Core
             Navigation.Opened.Clear();
             Navigation.Removed = 0;
             Navigation.Modal = null;
+            Navigation.PageContainerViewModel = null;
             var settings = Get<IUserSettingsService>();
             settings.User = new UserInfo(ManagerType.PARTNER, null, null, new Partner { Id = 1 });
             settings.Token = new Token

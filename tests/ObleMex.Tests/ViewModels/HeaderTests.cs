@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
+using System.Windows.Input;
 using Flurl.Http.Testing;
 using ObleMex.Core.Presentation.Model.Enums;
 using ObleMex.Core.Presentation.ViewModel;
@@ -13,7 +14,8 @@ using Xunit;
 namespace ObleMex.Tests.ViewModels
 {
     /// <summary>
-    /// The main window's header (jobs 8-13): pages, pickup delay, weather surcharge, order filtering, preemptive assignment.
+    /// The main window's header (jobs 8-13, 21): pages, pickup delay, weather surcharge, order filtering, preemptive
+    /// assignment, refresh and undo hotkeys.
     /// </summary>
     public class HeaderTests
     {
@@ -208,6 +210,30 @@ namespace ObleMex.Tests.ViewModels
 
             http.ShouldNotHaveMadeACall();
             Assert.Equal(Validation.AttributeMessage("preemptive_assignment_duration_invalid", "Duration", new object[] { 3, 20 }), CoreServices.Alerts.LastMessage);
+        }
+    
+        [Fact]
+        public async Task HotkeysRefreshThePageAndStepBackAndForthThroughItsSearches()
+        {
+            CoreServices.SignedIn();
+            var main = CoreServices.Get<MainViewModel>();
+            var page = CoreServices.Get<MonitoringViewModel>();
+            CoreServices.Navigation.PageContainerViewModel = page;
+            using var http = new HttpTest();
+            http.RespondWith("{\"success\":true,\"orders\":[]}");
+            page.SelectedSearchOption = MonitoringSearchOption.AgentName;
+
+            page.SearchKeyword = "홍길동";
+            await Ui.Run(() => main.KeyDownCommand.Execute(new KeyEventArgs { Key = Key.F5 }));
+            page.SearchKeyword = "김철수";
+            await Ui.Run(() => page.SearchOrderCommand.Execute(null));
+            await Ui.Run(() => main.KeyDownCommand.Execute(new KeyEventArgs { Key = Key.Back }));
+            var undone = page.SearchKeyword;
+            await Ui.Run(() => main.MouseDownCommand.Execute(new MouseEventArgs { XButton2 = MouseButtonState.Pressed }));
+
+            Assert.Equal(("홍길동", "김철수"), (undone, page.SearchKeyword));
+            Assert.Equal(4, http.CallLog.Count);
+            http.ShouldHaveCalled("*/v2/orders/find").WithRequestBody("*\"agentName\":{\"value\":\"홍길동\"}*").Times(2);
         }
     }
 }

@@ -20,7 +20,7 @@ namespace ObleMex.Tests.Core
         /// </summary>
         public Action<ViewModelType, object[]> Modal { get; set; }
 
-        public ManagerViewModelBase PageContainerViewModel => null;
+        public ManagerViewModelBase PageContainerViewModel { get; set; }
         public void Remove() => Removed++;
         public void SingleViewsClear() { }
         public void Remove(ManagerViewModelBase dataContext) => Removed++;
