@@ -46,5 +46,4 @@ namespace System.Windows.Controls
 namespace System.Windows.Data
 {
     public class CollectionView { }
-    public class CollectionViewSource { }
 }
