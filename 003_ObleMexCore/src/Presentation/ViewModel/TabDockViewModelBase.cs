@@ -140,6 +140,7 @@ namespace ObleMex.Core.Presentation.ViewModel
             // The Add triggers DockingItems_CollectionChanged, which numbers the tab if it has no
             // number yet.
             DockingItems.Add(obj);
+            CheckAddableItem();
             SelectedDockingItem = obj;
         }
 
