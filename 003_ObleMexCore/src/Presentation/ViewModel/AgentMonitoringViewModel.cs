@@ -670,9 +670,9 @@ namespace ObleMex.Core.Presentation.ViewModel
                 return;
             }
 
-            // Partner managers search the partner they picked; other manager types use the user's
-            // current partner.
-            var model = ManagerType == ManagerType.PARTNER
+            // Admins search the partner they picked; other manager types use the user's current
+            // partner, as the first search does.
+            var model = ManagerType == ManagerType.ADMIN
                 ? SelectedPartner?.Id
                 : UserSettingsService.User.CurrentPartner?.Id;
 
