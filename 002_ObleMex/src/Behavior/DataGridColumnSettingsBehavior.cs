@@ -280,14 +280,19 @@ public class DataGridColumnSettingsBehavior : Microsoft.Xaml.Behaviors.Behavior<
         AssociatedObject.ColumnDisplayIndexChanged -= AssociatedObject_ColumnDisplayIndexChanged;
         AssociatedObject.Unloaded -= AssociatedObject_Unloaded;
         AssociatedObject.Loaded -= AssociatedObject_Loaded;
+        StopWidthTracking();
+
+        WeakReferenceMessenger.Default.Unregister<DataListTypeMessage, string>(this, "DataGridColumnSettingViewModel");
+    }
+
+    private void StopWidthTracking()
+    {
         foreach (var c in AssociatedObject.Columns)
         {
             // The descriptor is only set in Loaded. Detaching before Loaded would call this on
             // null.
             _columnWidthPropertyDescriptor.RemoveValueChanged(c, _columnPropertyChangedHandler);
         }
-
-        WeakReferenceMessenger.Default.Unregister<DataListTypeMessage, string>(this, "DataGridColumnSettingViewModel");
     }
 
     private void AssociatedObject_Loaded(object sender, RoutedEventArgs e)
@@ -320,10 +325,7 @@ public class DataGridColumnSettingsBehavior : Microsoft.Xaml.Behaviors.Behavior<
         // Only this load's width tracking is undone; the grid's handlers and the reload message
         // stay, so a grid that is loaded again (a tab switched back, a cached page) is tracked
         // again, once. Detaching removes the rest (CleanUp).
-        foreach (var c in AssociatedObject.Columns)
-        {
-            _columnWidthPropertyDescriptor.RemoveValueChanged(c, _columnPropertyChangedHandler);
-        }
+        StopWidthTracking();
     }
 
     private void AssociatedObject_ColumnDisplayIndexChanged(object sender, DataGridColumnEventArgs e)

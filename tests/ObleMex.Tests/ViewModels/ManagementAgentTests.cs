@@ -9,6 +9,7 @@ using ObleMex.Core.Application.Service.Interface;
 using ObleMex.Core.Domain.Enums;
 using ObleMex.Core.Domain.Model;
 using ObleMex.Core.Presentation.Interface;
+using ObleMex.Core.Presentation.Model.Enums;
 using ObleMex.Core.Presentation.Service.Interface;
 using ObleMex.Core.Presentation.ViewModel.Page.SubPage;
 using ObleMex.Core.Presentation.ViewModel.Popup;
@@ -64,19 +65,13 @@ namespace ObleMex.Tests.ViewModels
         }
 
         /// <summary>
-        /// The agent popup's parts, built and loaded as AgentManagementViewModel does: the host
-        /// itself asks DesignerProperties, which the test shim of WPF lacks.
+        /// The agent popup opened on one of its parts, as the management page opens it; selecting
+        /// the part loads it.
         /// </summary>
-        private static Task<AgentBasicViewModel> BasicPart() => Loaded(new AgentBasicViewModel(Rider(),
-            CoreServices.Get<IAuthService>(), CoreServices.Get<IPartnerService>(), CoreServices.Get<IUserSettingsService>(), CoreServices.Alerts, CoreServices.Get<IApiErrorService>()));
-
-        private static Task<AgentUnsharedStoresViewModel> UnsharedPart() => Loaded(new AgentUnsharedStoresViewModel(Rider(),
-            CoreServices.Get<IAuthService>(), CoreServices.Get<IPartnerService>(), CoreServices.Get<IUserSettingsService>(), CoreServices.Navigation, CoreServices.Alerts, CoreServices.Get<IApiErrorService>()));
-
-        private static async Task<T> Loaded<T>(T part) where T : IAgentManagementPart
+        private static async Task<T> Part<T>(AgentManagementPart part) where T : IAgentManagementPart
         {
-            await Ui.Run(part.Loaded);
-            return part;
+            var popup = await Screen.Open<AgentManagementViewModel>(typeof(ManagementAgentViewModel), part, Rider());
+            return (T)popup.SelectedPart;
         }
 
         [Fact]
@@ -136,7 +131,7 @@ namespace ObleMex.Tests.ViewModels
             using var http = AgentServer();
             http.ForCallsTo("*/agents/7").WithVerb(HttpMethod.Put).RespondWith("{\"success\":true,\"agent\":{\"id\":7,\"user\":{\"name\":\"홍길순\"}}}");
             http.RespondWith("{\"success\":true}");
-            var basic = await BasicPart();
+            var basic = await Part<AgentBasicViewModel>(AgentManagementPart.Basic);
             basic.Agent.Name = "홍길순";
             basic.ManagerPassword = "manager-pw";
 
@@ -156,7 +151,7 @@ namespace ObleMex.Tests.ViewModels
             Screen.SignedIn();
             using var http = AgentServer(400);
             http.RespondWith("{\"success\":true}");
-            var basic = await BasicPart();
+            var basic = await Part<AgentBasicViewModel>(AgentManagementPart.Basic);
             basic.ManagerPassword = password;
 
             await Ui.Run(() => basic.SaveAgentCommand.Execute(null));
@@ -173,7 +168,7 @@ namespace ObleMex.Tests.ViewModels
             http.ForCallsTo("*/agents/7").WithVerb(HttpMethod.Put)
                 .RespondWith("{\"success\":false,\"error\":{\"errorCode\":\"AGENT_DOES_NOT_EXIST\",\"displayMessage\":\"기사가 없습니다\"}}", 400);
             http.RespondWith("{\"success\":true}");
-            var basic = await BasicPart();
+            var basic = await Part<AgentBasicViewModel>(AgentManagementPart.Basic);
             var closed = false;
             basic.ForceClosed += (_, _) => closed = true;
             basic.ManagerPassword = "manager-pw";
@@ -190,7 +185,7 @@ namespace ObleMex.Tests.ViewModels
             Screen.SignedIn();
             using var http = AgentServer();
             http.RespondWith("{\"success\":true}");
-            var basic = await BasicPart();
+            var basic = await Part<AgentBasicViewModel>(AgentManagementPart.Basic);
             var closed = false;
             basic.ForceClosed += (_, _) => closed = true;
             basic.ManagerPassword = "manager-pw";
@@ -211,7 +206,7 @@ namespace ObleMex.Tests.ViewModels
                 "{\"id\":11,\"name\":\"가게1\",\"status\":\"OPERATING\",\"manageType\":\"LOCAL\",\"monitoringPartnerId\":1}," +
                 "{\"id\":12,\"name\":\"가게2\",\"status\":\"OPERATING\",\"manageType\":\"LOCAL\",\"monitoringPartnerId\":1}]}");
             http.ForCallsTo("*/agents/7/unshared-stores").WithVerb(HttpMethod.Put).RespondWith("{\"success\":true,\"modified\":true}");
-            var part = await UnsharedPart();
+            var part = await Part<AgentUnsharedStoresViewModel>(AgentManagementPart.UnsharedStores);
             part.Stores[1].IsChecked = true;
             part.ManagerPassword = "manager-pw";
 

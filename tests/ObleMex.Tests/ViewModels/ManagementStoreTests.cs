@@ -4,10 +4,12 @@ using System.Threading.Tasks;
 using Flurl.Http.Testing;
 using ObleMex.Core.Application.Service.Interface;
 using ObleMex.Core.Domain.Enums;
+using ObleMex.Core.Domain.Model.Store;
 using ObleMex.Core.Presentation.Interface;
 using ObleMex.Core.Presentation.Model.Enums;
 using ObleMex.Core.Presentation.ViewModel;
 using ObleMex.Core.Presentation.ViewModel.Page.SubPage;
+using ObleMex.Core.Presentation.ViewModel.Popup;
 using ObleMex.Core.Presentation.ViewModel.Popup.SubPage;
 using ObleMex.Core.Properties;
 using ObleMex.Tests.Core;
@@ -36,19 +38,13 @@ namespace ObleMex.Tests.ViewModels
         }
 
         /// <summary>
-        /// A tab of the store popup, built and loaded as StoreManagementViewModel does: the host
-        /// itself asks DesignerProperties, which the test shim of WPF lacks.
+        /// The popup of local store 3 opened on one of its tabs, as the store page opens it;
+        /// selecting the tab loads it.
         /// </summary>
-        private static async Task<T> Tab<T>() where T : IStoreManagementPart
+        private static async Task<T> Tab<T>(StoreManagementPart part) where T : IStoreManagementPart
         {
-            IStoreManagementPart tab = typeof(T) == typeof(StoreBasicViewModel)
-                ? new StoreBasicViewModel(CoreServices.Get<IStoreService>(), CoreServices.Get<IUserSettingsService>(), CoreServices.Alerts, CoreServices.Navigation, CoreServices.Get<IApiErrorService>(), CoreServices.Get<IAuthService>())
-                : typeof(T) == typeof(StorePricingViewModel)
-                    ? new StorePricingViewModel(CoreServices.Get<IStoreService>(), CoreServices.Get<IUserSettingsService>(), CoreServices.Alerts, CoreServices.Get<IApiErrorService>(), CoreServices.Get<IAuthService>())
-                    : new StoreRegionViewModel(CoreServices.Get<IStoreService>(), CoreServices.Get<IUserSettingsService>(), CoreServices.Alerts, CoreServices.Get<IApiErrorService>(), CoreServices.Get<IAuthService>());
-            tab.StoreId = 3;
-            await tab.LoadAsync();
-            return (T)tab;
+            var popup = await Screen.Open<StoreManagementViewModel>(typeof(ManagementStoreViewModel), new Store { Id = 3 }, StoreManageType.Local, part);
+            return (T)popup.SelectedPart;
         }
 
         [Fact]
@@ -95,7 +91,7 @@ namespace ObleMex.Tests.ViewModels
             Screen.SignedIn();
             using var http = StoreServer();
             http.RespondWith("{\"success\":true}");
-            var tab = await Tab<StoreBasicViewModel>();
+            var tab = await Tab<StoreBasicViewModel>(StoreManagementPart.Basic);
             tab.Store.Name = "샘플마라탕 본점";
             tab.Store.AgentBuyingPossible = false;
             tab.ManagerPassword = "manager-pw";
@@ -117,7 +113,7 @@ namespace ObleMex.Tests.ViewModels
             using var http = StoreServer();
             http.ForCallsTo("*/stores/3").WithVerb(HttpMethod.Put)
                 .RespondWith("{\"success\":false,\"error\":{\"errorCode\":\"STORE_EDIT_POLICY_IS_DISABLED\",\"displayMessage\":\"수정 권한이 없습니다\"}}", 403);
-            var tab = await Tab<StoreBasicViewModel>();
+            var tab = await Tab<StoreBasicViewModel>(StoreManagementPart.Basic);
             var closed = false;
             tab.ForceClosed += (_, _) => closed = true;
             tab.ManagerPassword = "manager-pw";
@@ -134,7 +130,7 @@ namespace ObleMex.Tests.ViewModels
             Screen.SignedIn();
             using var http = StoreServer();
             http.RespondWith("{\"success\":true}");
-            var tab = await Tab<StorePricingViewModel>();
+            var tab = await Tab<StorePricingViewModel>(StoreManagementPart.Pricing);
             tab.ExtraFees[1].IsChecked = true;
             tab.ManagerPassword = "manager-pw";
 
@@ -153,7 +149,7 @@ namespace ObleMex.Tests.ViewModels
             using var http = StoreServer();
             http.ForCallsTo("*/stores/3/extra-fees").WithVerb(HttpMethod.Delete)
                 .RespondWith("{\"success\":false,\"error\":{\"errorCode\":\"ALREADY_DETACHED_STORE_EXTRA_EXIST\",\"message\":\"m\"}}", 400);
-            var tab = await Tab<StorePricingViewModel>();
+            var tab = await Tab<StorePricingViewModel>(StoreManagementPart.Pricing);
             tab.ExtraFees[0].IsChecked = true;
             tab.ManagerPassword = "manager-pw";
 
@@ -172,7 +168,7 @@ namespace ObleMex.Tests.ViewModels
             http.ForCallsTo("*/stores/3/store-sales-region").RespondWith("{\"success\":true,\"salesRegion\":{\"radius\":3.5," +
                 "\"storeSalesRegionAddresses\":{\"legalDongs\":[\"대치동\"],\"adminDongs\":[\"대치1동\",\"대치2동\"]}}}");
 
-            var tab = await Tab<StoreRegionViewModel>();
+            var tab = await Tab<StoreRegionViewModel>(StoreManagementPart.Region);
 
             http.ShouldHaveCalled("*/api/manager/v1/stores/3/store-sales-region").WithVerb(HttpMethod.Get);
             Assert.Equal(new[] { "대치동" }, tab.LegalDongs);
