@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Flurl.Http.Testing;
 using ObleMex.Core.Application.Service.Interface;
 using ObleMex.Core.Domain.Model.TermsOfUse;
+using ObleMex.Core.Infrastructure.Service.Interface;
 using ObleMex.Core.Presentation.ViewModel;
 using ObleMex.Core.Presentation.ViewModel.Page.SubPage;
 using ObleMex.Core.Presentation.ViewModel.Popup;
@@ -37,6 +39,29 @@ namespace ObleMex.Tests.ViewModels
             http.ShouldHaveCalled("*/oauth/token").WithRequestBody("*grant_type=password*");
             http.ShouldHaveCalled("*/api/manager/v1/agreements/login");
             Assert.Contains(CoreServices.Navigation.Opened, o => o.Type == ViewModelType.Main);
+        }
+
+        [Fact]
+        public async Task AdminWithoutPartnerSignsInAndStaysInMain()
+        {
+            CoreServices.SignedIn();
+            var vm = CoreServices.Get<LoginViewModel>();
+            using var http = new HttpTest();
+            http.ForCallsTo("*/oauth/token").RespondWith("{\"access_token\":\"a1\",\"refresh_token\":\"r1\",\"expires_in\":3600}");
+            http.ForCallsTo("*/accounts").RespondWith("{\"success\":true,\"managerType\":\"ADMIN\",\"adminUser\":{\"id\":7}}");
+            http.RespondWith("{\"success\":true}");
+            vm.UserId = "admin";
+            vm.Password = "secret";
+            await Ui.Run(() => vm.LoginCommand.Execute(null));
+            var main = await LoadedMainAsync(http);
+
+            await Ui.Run(() => main.ChangeWeatherExtraChargeCommand.Execute(null));
+
+            Assert.DoesNotContain(CoreServices.Navigation.Opened, o => o.Type == ViewModelType.Login);
+            http.ShouldNotHaveCalled("*/partners/pubnub");
+            http.ShouldNotHaveCalled("*weather*");
+            Assert.StartsWith(Resources.msg_not_allowed_weather_extra_charge, CoreServices.Alerts.LastMessage);
+            main.ClosingCommand.Execute(new CancelEventArgs());
         }
 
         [Fact]
@@ -123,6 +148,9 @@ namespace ObleMex.Tests.ViewModels
             http.ShouldHaveCalled("*/api/manager/v1/agreements").WithVerb(HttpMethod.Post)
                 .WithRequestBody("*{\"agreementId\":3,\"version\":\"v2\",\"agree\":true},{\"agreementId\":4,\"version\":\"v1\",\"agree\":true}*");
             Assert.Equal(1, CoreServices.Navigation.Removed);
+            var closeAfterSign = new CancelEventArgs();
+            vm.ClosingCommand.Execute(closeAfterSign);
+            Assert.False(closeAfterSign.Cancel);
         }
 
         [Fact]
@@ -136,6 +164,9 @@ namespace ObleMex.Tests.ViewModels
 
             Assert.False(vm.AgreeCommand.CanExecute(null));
             Assert.False(vm.CloseCommand.CanExecute(null));
+            var frameClose = new CancelEventArgs();
+            vm.ClosingCommand.Execute(frameClose);
+            Assert.True(frameClose.Cancel);
         }
 
         [Fact]
@@ -221,6 +252,7 @@ namespace ObleMex.Tests.ViewModels
         /// </summary>
         private static async Task<MainViewModel> LoadedMainAsync(HttpTest http)
         {
+            CoreServices.Get<IAnalyticsService>().Cleanup();
             http.ForCallsTo("*/partners/pubnub").RespondWith("{\"success\":false}");
             http.ForCallsTo("*/preempt-assignment/policy").RespondWith("{\"success\":true,\"data\":{\"allowed\":false}}");
             http.RespondWith("{\"success\":true}");

@@ -342,9 +342,10 @@ public class MainViewModel : ManagerViewModelBase
             InitializeServerTimeSyncTimer();
             await InitializeMultiPartnerMonitoringAsync();
 
-            // A manager of type EMPTY gets no pickup delay, overload, notification or weather data.
-            // The only thing applied for it is the Setting page selection below.
-            if (ManagerType != ManagerType.EMPTY)
+            // A manager of type EMPTY, or one without a partner of its own (an admin), gets no pickup
+            // delay, overload, notification or weather data. The only thing applied for it is the
+            // Setting page selection below.
+            if (ManagerType != ManagerType.EMPTY && user.CurrentPartner is not null)
             {
                 // Pickup delay, order filtering and store notice controls are withheld whenever AI
                 // dispatch is on.
@@ -901,6 +902,12 @@ public class MainViewModel : ManagerViewModelBase
 
     private async Task<WeatherExtraChargePolicy?> GetWeatherExtraChargePolicyAsync()
     {
+        // A manager without a partner has no policy: treated as not allowed.
+        if (_userSettingsService.User.CurrentPartner is null)
+        {
+            return null;
+        }
+
         var response = await _partnerService.GetWeatherExtraChargePolicyAsync(_userSettingsService.User.CurrentPartner!.Id);
 
         if (response.IsSuccess)

@@ -2,6 +2,7 @@ using System.Linq;
 using CommunityToolkit.Mvvm.Input;
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using CommunityToolkit.Mvvm.Messaging;
@@ -28,6 +29,7 @@ namespace ObleMex.Core.Presentation.ViewModel.Popup
 
         private string _certId;
         private bool _isCertificationRequired;
+        private bool _signed;
         private bool _isAgreeAll;
         private ICommand _agreeEachClickCommand;
         private ICommand _agreeAllClickCommand;
@@ -141,6 +143,13 @@ namespace ObleMex.Core.Presentation.ViewModel.Popup
             }
         }
 
+        protected override void OnClosing(CancelEventArgs args)
+        {
+            // A close by the window's frame obeys the rule of CloseCommand; the close that follows
+            // a sign always goes through.
+            args.Cancel = !_signed && !CloseCommand.CanExecute(null);
+        }
+
         protected override void OnClosed()
         {
             // Tells SettingViewModel to reload after this popup closes, whether it closed by
@@ -169,6 +178,7 @@ namespace ObleMex.Core.Presentation.ViewModel.Popup
             {
                 // The popup is removed only on success; on failure it stays open with the
                 // selections intact.
+                _signed = true;
                 Close();
             }
             else
