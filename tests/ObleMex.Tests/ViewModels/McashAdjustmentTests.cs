@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
@@ -149,6 +150,23 @@ namespace ObleMex.Tests.ViewModels
             Assert.Equal(Resources.msg_scheduler_in_progress_exist, CoreServices.Alerts.LastMessage);
             Assert.Equal(0, CoreServices.Navigation.Removed);
             Assert.True(vm.CreateCommand.CanExecute(null));
+        }
+
+        [Fact]
+        public void TickingAndUntickingADayRecomputesThePeriod()
+        {
+            SignedIn();
+            var vm = NewAgentScheduler();
+            vm.Scheduler.Schedule = vm.McashAdjustmentSchedules.Single(s => s.Interval == McashAdjustmentInterval.Monthly);
+            vm.Scheduler.StartsAt = new DateTime(2026, 12, 10);
+            Assert.Equal((new DateTime(2027, 1, 1), new DateTime(2027, 3, 1)), (vm.Scheduler.FirstExecutesAt, vm.Scheduler.LastExecutesAt));
+
+            // The day picker adds and removes the days it ticks in the bound list itself.
+            vm.Scheduler.SchedulerIntervals.Add(vm.Scheduler.Schedule.GetList(["15"]).Single());
+            Assert.Equal((new DateTime(2026, 12, 15), new DateTime(2027, 1, 15)), (vm.Scheduler.FirstExecutesAt, vm.Scheduler.LastExecutesAt));
+
+            vm.Scheduler.SchedulerIntervals.Remove(vm.Scheduler.Schedule.GetList(["1"]).Single());
+            Assert.Equal((new DateTime(2026, 12, 15), new DateTime(2027, 2, 15)), (vm.Scheduler.FirstExecutesAt, vm.Scheduler.LastExecutesAt));
         }
 
         [Fact]

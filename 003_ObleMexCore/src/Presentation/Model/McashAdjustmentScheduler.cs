@@ -1,6 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Collections.Specialized;
 using System.Linq;
 using System.Linq.Expressions;
 using ObleMex.Core.Domain.Enums;
@@ -99,7 +101,7 @@ namespace ObleMex.Core.Presentation.Model
                     // came with.
                     if (Status is null)
                     {
-                        var items = new List<KeyValuePair<string, string>>();
+                        var items = new ObservableCollection<KeyValuePair<string, string>>();
                         // The defaults are copied into a new list so that later edits to the
                         // selection do not change the schedule's own defaults.
                         foreach (var item in _schedule!.Defaults)
@@ -126,6 +128,13 @@ namespace ObleMex.Core.Presentation.Model
                 // The dates are recomputed even when the same list instance is set again, because
                 // SetProperty's result is ignored here.
                 SetProperty(ref _schedulerIntervals, value);
+                // The day picker ticks and unticks days in the list in place, so an observable
+                // list's changes recompute the dates too.
+                if (value is INotifyCollectionChanged intervals)
+                {
+                    intervals.CollectionChanged -= SchedulerIntervals_CollectionChanged;
+                    intervals.CollectionChanged += SchedulerIntervals_CollectionChanged;
+                }
                 // A null value skips the recomputation, which would otherwise read Count on a null
                 // list.
                 if (Schedule != null && value != null)
@@ -347,6 +356,8 @@ namespace ObleMex.Core.Presentation.Model
                 AmountPerSession = null;
             }
         }
+
+        private void SchedulerIntervals_CollectionChanged(object? sender, NotifyCollectionChangedEventArgs e) => CalculateExecutionDate();
 
         private void CalculateExecutionDate()
         {

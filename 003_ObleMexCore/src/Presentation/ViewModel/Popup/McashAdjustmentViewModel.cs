@@ -521,7 +521,7 @@ namespace ObleMex.Core.Presentation.ViewModel.Popup
                     Scheduler.Schedule = intervalSchedule;
                     // The same nullable value picks the interval list: weekly wins when both are
                     // present.
-                    Scheduler.SchedulerIntervals = intervalSchedule.GetList(source.WeeklyInterval ?? source.MonthlyInterval).ToList();
+                    Scheduler.SchedulerIntervals = new ObservableCollection<KeyValuePair<string, string>>(intervalSchedule.GetList(source.WeeklyInterval ?? source.MonthlyInterval));
                 }
             }
         }
