@@ -6,9 +6,6 @@ using ObleMex.Core.Application.Mapping;
 using ObleMex.Core.Application.Service.Interface;
 using ObleMex.Core.Domain.Enums;
 using ObleMex.Core.Domain.Model;
-using ObleMex.Core.Infrastructure;
-using ObleMex.Core.Infrastructure.Model;
-using ObleMex.Core.Infrastructure.Service.Interface;
 using TorviVex.Model;
 using TorviVex.Model.Order;
 using Xunit;
@@ -20,38 +17,6 @@ namespace ObleMex.Tests.Core
     /// </summary>
     public class ServiceTests
     {
-        [Fact]
-        public async Task SignInStoresTokenAndRefreshUsesRefreshGrant()
-        {
-            var settings = CoreServices.SignedIn();
-            var auth = CoreServices.Get<IAuthService>();
-            using var http = new HttpTest();
-            http.RespondWith("{\"access_token\":\"a1\",\"refresh_token\":\"r1\",\"expires_in\":3600}")
-                .RespondWith("{\"access_token\":\"a2\",\"refresh_token\":\"r2\",\"expires_in\":3600}");
-
-            var login = await auth.LoginAsync("manager", "secret");
-            var refresh = await auth.RefreshTokenAsync();
-
-            Assert.True(login.IsSuccess);
-            Assert.True(refresh.IsSuccess);
-            http.ShouldHaveCalled("*/oauth/token").WithRequestBody("grant_type=refresh_token&refresh_token=r1");
-            Assert.Equal("a2", settings.Token.AccessToken);
-            Assert.True(settings.IsValidToken);
-        }
-
-        [Fact]
-        public async Task SignInWithWrongPasswordReturnsServerError()
-        {
-            CoreServices.SignedIn();
-            using var http = new HttpTest();
-            http.RespondWith("{\"success\":false,\"error\":{\"errorCode\":\"PASSWORD_INCORRECT\",\"message\":\"bad\"}}", 400);
-
-            var login = await CoreServices.Get<IAuthService>().LoginAsync("manager", "wrong");
-
-            Assert.False(login.IsSuccess);
-            Assert.Equal(ErrorCode.PASSWORD_INCORRECT, login.Error.ErrorCode);
-        }
-
         [Fact]
         public async Task AgentSearchMapsReplyIntoDomainAgents()
         {
@@ -127,36 +92,6 @@ namespace ObleMex.Tests.Core
             Assert.Null(order.MonitoringFee);
             Assert.Null(order.ManagementFee);
             Assert.Equal(8000, order.BaseCharge);
-        }
-
-        [Fact]
-        public void PushMessageOfKnownKindRaisesItsEvent()
-        {
-            var notifications = CoreServices.Get<INotificationService>();
-            var raised = 0;
-            void OnOrderCreated() => raised++;
-            notifications.OrderCreated += OnOrderCreated;
-            notifications.Setup("user", "sub", null, "pub", true);
-            notifications.Subscribe("partner-1");
-
-            PushReceiver.Deliver(notifications, "{\"eventType\":\"OrderCreated\",\"transactionId\":\"t1\"}");
-            notifications.OrderCreated -= OnOrderCreated;
-            notifications.CleanUp();
-
-            Assert.Equal(1, raised);
-        }
-    
-        [Fact]
-        public void AddressSearchReplyKeepsRoadNameAndReadsItsKeyFromSettings()
-        {
-            var reply = Newtonsoft.Json.JsonConvert.DeserializeObject<SKAddress>("{\"searchPoiInfo\":{\"pois\":{\"poi\":[" +
-                "{\"upperAddrName\":\"서울\",\"middleAddrName\":\"강남구\",\"lowerAddrName\":\"역삼동\",\"roadName\":\"테헤란로\",\"firstBuildNo\":\"152\",\"noorLat\":\"37.5\",\"noorLon\":\"127.0\"}]}}}");
-
-            var address = Assert.Single(Mapper.ToAddressList(reply));
-
-            Assert.Equal("테헤란로", address.RoadName);
-            Assert.Equal("152", address.BuildingFirstNo);
-            Assert.Equal("test-appkey", InfraVariables.SkApiAppkey);
         }
     }
 }

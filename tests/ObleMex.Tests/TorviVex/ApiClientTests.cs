@@ -24,20 +24,6 @@ namespace ObleMex.Tests.TorviVex
         }
 
         [Fact]
-        public async Task SignInPostsPasswordGrantAndReturnsBody()
-        {
-            using var http = new HttpTest();
-            http.RespondWith("{\"access_token\":\"abc\"}");
-
-            var body = await new AuthApi(new Config()).GetTokenAsync("manager", "secret");
-
-            Assert.Equal("{\"access_token\":\"abc\"}", body);
-            http.ShouldHaveCalled("http://localhost:5000/oauth/token")
-                .WithVerb(System.Net.Http.HttpMethod.Post)
-                .WithRequestBody("grant_type=password&username=manager&password=secret");
-        }
-
-        [Fact]
         public async Task CallCarriesCurrentTokenAndUserAgent()
         {
             using var http = new HttpTest();

@@ -1,9 +1,15 @@
 using System;
+using System.Linq;
+using System.Net;
 using System.Net.Http;
+using System.Net.Sockets;
+using System.Text;
 using System.Threading.Tasks;
 using Flurl.Http.Testing;
 using ObleMex.Core.Domain.Enums;
 using ObleMex.Core.Domain.Model;
+using ObleMex.Core.Infrastructure;
+using ObleMex.Core.Presentation.ViewModel;
 using ObleMex.Core.Presentation.ViewModel.Page.SubPage;
 using ObleMex.Core.Presentation.ViewModel.Popup;
 using ObleMex.Tests.Core;
@@ -12,7 +18,7 @@ using Xunit;
 namespace ObleMex.Tests.ViewModels
 {
     /// <summary>
-    /// Operators: search (54), add (55), edit (56) and delete (57).
+    /// Operators: search (54), add (55), edit (56) and delete (57), and the form's address search (64).
     /// </summary>
     public class ManagementOperatorTests
     {
@@ -91,6 +97,36 @@ namespace ObleMex.Tests.ViewModels
         }
 
         [Fact]
+        public async Task AddressSearchFillsTheFormWithTheChosenRoadAddress()
+        {
+            Screen.SignedIn();
+            using var http = OperatorServer();
+            var vm = await Screen.Open<OperatorManagementViewModel>(typeof(ManagementOperatorViewModel));
+            AddressServer.Reply = "{\"searchPoiInfo\":{\"pois\":{\"poi\":[{\"name\":\"강남타워\",\"collectionType\":\"poi\",\"upperAddrName\":\"서울\","
+                + "\"middleAddrName\":\"강남구\",\"lowerAddrName\":\"역삼동\",\"firstNo\":\"737\",\"roadName\":\"테헤란로\",\"firstBuildNo\":\"152\",\"noorLat\":\"37.5\",\"noorLon\":\"127.0\"}]}}}";
+            CoreServices.Navigation.Modal = (type, parameters) =>
+            {
+                Assert.Equal(ViewModelType.SearchAddress, type);
+                var search = CoreServices.Get<SearchAddressViewModel>();
+                search.SetCallViewModelType(typeof(OperatorManagementViewModel));
+                search.SearchKeyword = "테헤란로 152";
+                Ui.Run(() => search.SearchAddressCommand.Execute(null)).GetAwaiter().GetResult();
+                search.SelectedAddress = search.Addresses.Single();
+                search.DetailAddress = "3층";
+                search.ApplyCommand.Execute(null);
+            };
+
+            vm.SearchAddressCommand.Execute(null);
+
+            Assert.Equal(("test-appkey", "테헤란로 152"), AddressServer.Asked);
+            var address = vm.Operator.Address;
+            Assert.Equal(("테헤란로", 37.5), (address.RoadName, address.LatLng.Latitude));
+            Assert.Equal("서울특별시 강남구 테헤란로 152 (강남타워) 강남타워 3층", address.RoadAddress);
+            Assert.Equal("서울특별시 강남구 역삼동 737 강남타워 3층", address.BaseAddress);
+            Assert.Equal(1, CoreServices.Navigation.Removed);
+        }
+
+        [Fact]
         public async Task EditingOperatorPutsChangesAndClosesPopup()
         {
             Screen.SignedIn();
@@ -133,6 +169,52 @@ namespace ObleMex.Tests.ViewModels
 
             http.ShouldHaveCalled("*/api/manager/v1/operators/5").WithVerb(HttpMethod.Delete);
             Assert.Equal(1, CoreServices.Navigation.Removed);
+        }
+    }
+
+    /// <summary>
+    /// The address service in-process: WebClient makes its requests through WebRequest.Create, so a
+    /// prefix registered for the service's fixed address turns them, before any network use, to a
+    /// listener on this machine (an HttpWebRequest, as Mono's WebClient sends its headers on no other).
+    /// </summary>
+    internal sealed class AddressServer : IWebRequestCreate
+    {
+        private static readonly int Port = FreePort();
+        private static readonly HttpListener Listener = new();
+
+        public static string Reply { get; set; }
+        public static (string AppKey, string Keyword) Asked { get; private set; }
+
+        static AddressServer()
+        {
+            Listener.Prefixes.Add($"http://localhost:{Port}/");
+            Listener.Start();
+            Task.Run(Serve);
+            WebRequest.RegisterPrefix(InfraVariables.SkApiPoiUrl, new AddressServer());
+        }
+
+        public WebRequest Create(Uri uri) => WebRequest.CreateHttp($"http://localhost:{Port}{uri.PathAndQuery}");
+
+        private static async Task Serve()
+        {
+            while (true)
+            {
+                var context = await Listener.GetContextAsync();
+                Asked = (context.Request.Headers["appKey"], context.Request.QueryString["searchKeyword"]);
+                var body = Encoding.UTF8.GetBytes(Reply);
+                context.Response.ContentType = "application/json; charset=utf-8";
+                await context.Response.OutputStream.WriteAsync(body, 0, body.Length);
+                context.Response.Close();
+            }
+        }
+
+        private static int FreePort()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
         }
     }
 }

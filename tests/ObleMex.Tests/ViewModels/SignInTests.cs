@@ -23,7 +23,7 @@ namespace ObleMex.Tests.ViewModels
         [Fact]
         public async Task SignInOpensMain()
         {
-            CoreServices.SignedIn();
+            var settings = CoreServices.SignedIn();
             var vm = CoreServices.Get<LoginViewModel>();
             using var http = new HttpTest();
             http.ForCallsTo("*/oauth/token").RespondWith("{\"access_token\":\"a1\",\"refresh_token\":\"r1\",\"expires_in\":3600}");
@@ -34,9 +34,26 @@ namespace ObleMex.Tests.ViewModels
 
             await Ui.Run(() => vm.LoginCommand.Execute(null));
 
-            http.ShouldHaveCalled("*/oauth/token").WithRequestBody("*grant_type=password*");
+            http.ShouldHaveCalled("*/oauth/token").WithVerb(HttpMethod.Post).WithRequestBody("grant_type=password&username=manager&password=secret");
             http.ShouldHaveCalled("*/api/manager/v1/agreements/login");
+            Assert.Equal(("a1", true), (settings.Token.AccessToken, settings.IsValidToken));
             Assert.Contains(CoreServices.Navigation.Opened, o => o.Type == ViewModelType.Main);
+        }
+
+        [Fact]
+        public async Task WrongPasswordShowsTheSignInErrorAndDoesNotOpenMain()
+        {
+            CoreServices.SignedIn();
+            var vm = CoreServices.Get<LoginViewModel>();
+            using var http = new HttpTest();
+            http.RespondWith("{\"success\":false,\"error\":{\"errorCode\":\"PASSWORD_INCORRECT\",\"message\":\"bad\"}}", 400);
+            vm.UserId = "manager";
+            vm.Password = "wrong";
+
+            await Ui.Run(() => vm.LoginCommand.Execute(null));
+
+            Assert.Equal(Resources.msg_error_login, CoreServices.Alerts.LastMessage);
+            Assert.Empty(CoreServices.Navigation.Opened);
         }
 
         [Fact]
