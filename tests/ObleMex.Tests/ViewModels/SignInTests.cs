@@ -25,7 +25,7 @@ namespace ObleMex.Tests.ViewModels
         [Fact]
         public async Task SignInOpensMain()
         {
-            CoreServices.SignedIn();
+            var settings = CoreServices.SignedIn();
             var vm = CoreServices.Get<LoginViewModel>();
             using var http = new HttpTest();
             http.ForCallsTo("*/oauth/token").RespondWith("{\"access_token\":\"a1\",\"refresh_token\":\"r1\",\"expires_in\":3600}");
@@ -36,8 +36,9 @@ namespace ObleMex.Tests.ViewModels
 
             await Ui.Run(() => vm.LoginCommand.Execute(null));
 
-            http.ShouldHaveCalled("*/oauth/token").WithRequestBody("*grant_type=password*");
+            http.ShouldHaveCalled("*/oauth/token").WithVerb(HttpMethod.Post).WithRequestBody("grant_type=password&username=manager&password=secret");
             http.ShouldHaveCalled("*/api/manager/v1/agreements/login");
+            Assert.Equal(("a1", true), (settings.Token.AccessToken, settings.IsValidToken));
             Assert.Contains(CoreServices.Navigation.Opened, o => o.Type == ViewModelType.Main);
         }
 
@@ -62,6 +63,22 @@ namespace ObleMex.Tests.ViewModels
             http.ShouldNotHaveCalled("*weather*");
             Assert.StartsWith(Resources.msg_not_allowed_weather_extra_charge, CoreServices.Alerts.LastMessage);
             main.ClosingCommand.Execute(new CancelEventArgs());
+        }
+
+        [Fact]
+        public async Task WrongPasswordShowsTheSignInErrorAndDoesNotOpenMain()
+        {
+            CoreServices.SignedIn();
+            var vm = CoreServices.Get<LoginViewModel>();
+            using var http = new HttpTest();
+            http.RespondWith("{\"success\":false,\"error\":{\"errorCode\":\"PASSWORD_INCORRECT\",\"message\":\"bad\"}}", 400);
+            vm.UserId = "manager";
+            vm.Password = "wrong";
+
+            await Ui.Run(() => vm.LoginCommand.Execute(null));
+
+            Assert.Equal(Resources.msg_error_login, CoreServices.Alerts.LastMessage);
+            Assert.Empty(CoreServices.Navigation.Opened);
         }
 
         [Fact]
