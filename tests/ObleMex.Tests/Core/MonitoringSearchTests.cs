@@ -66,6 +66,7 @@ namespace ObleMex.Tests.Core
 
             http.ShouldHaveCalled("*/api/manager/v2/orders/find").WithRequestBody("*\"size\":2147483647*");
             Assert.Equal("N-2", Assert.Single(vm.Orders).Number);
+            Assert.Equal(1, vm.TotalOrderCount);
         }
 
         [Fact]

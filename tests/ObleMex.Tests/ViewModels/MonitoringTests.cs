@@ -62,6 +62,22 @@ namespace ObleMex.Tests.ViewModels
         }
 
         [Fact]
+        public async Task SelectingARowReEnablesTheRowMenu()
+        {
+            CoreServices.SignedIn();
+            using var http = new HttpTest();
+            var vm = await SearchedTab(http, (101, "SUBMITTED"));
+            vm.SelectedOrder = null;
+            var raised = false;
+            vm.SelectOrderCommand.CanExecuteChanged += (_, _) => raised = true;
+
+            vm.SelectedOrder = vm.Orders[0];
+
+            Assert.True(raised);
+            vm.Cleanup();
+        }
+
+        [Fact]
         public async Task AutoRefreshRepeatsLastSearchAtChosenIntervalUntilManual()
         {
             CoreServices.SignedIn();

@@ -50,6 +50,20 @@ namespace ObleMex.Tests.ViewModels
         }
 
         [Fact]
+        public async Task ClosingADetailThatFailedToLoadSendsNoRefresh()
+        {
+            CoreServices.SignedIn();
+            using var http = new HttpTest();
+            http.RespondWith("{\"success\":false,\"error\":{\"errorCode\":\"ORDER_NOT_FOUND\",\"message\":\"none\"}}", 404);
+            var vm = CoreServices.Get<OrderDetailViewModel>();
+            await Ui.Run(() => vm.SetParameters(401L));
+
+            vm.ClosedCommand.Execute(null);
+
+            Assert.Null(vm.Order);
+        }
+
+        [Fact]
         public async Task RegionalFixedPricingPolicyNamesThePlan()
         {
             CoreServices.SignedIn();

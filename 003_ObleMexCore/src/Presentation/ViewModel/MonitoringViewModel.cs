@@ -72,7 +72,10 @@ namespace ObleMex.Core.Presentation.ViewModel
         public Order SelectedOrder
         {
             get => _selectedOrder;
-            set => SetProperty(ref _selectedOrder, value);
+            set
+            {
+                if (SetProperty(ref _selectedOrder, value)) CommandHelper.NotifyCanExecuteChanged(this);
+            }
         }
 
         private bool _isLoading;
@@ -441,9 +444,9 @@ namespace ObleMex.Core.Presentation.ViewModel
 
                     _pageCount = response.Data.TotalPages ?? 0;
                     _totalItemCount = (int)(response.Data.TotalItems ?? 0);
-                    TotalOrderCount = response.Data.TotalItems ?? 0;
-
                     response.Data.Items?.Where(searchInfo.Matches).ForEach(order => Orders.Add(order));
+                    // A search matched here counts the orders it lists.
+                    TotalOrderCount = searchInfo.MatchesLocally ? Orders.Count : response.Data.TotalItems ?? 0;
                     SetOrderCounts(response.Data.OrderCount);
                     SelectedOrder = Orders.FirstOrDefault(o => o.Id != null && o.Id == selectedId);
                 }

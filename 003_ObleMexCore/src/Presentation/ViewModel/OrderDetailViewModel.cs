@@ -201,7 +201,7 @@ namespace ObleMex.Core.Presentation.ViewModel
         {
             // On close, the monitoring list is told to refresh this order. This is skipped when no
             // order was loaded, because there is no id to send.
-            if (Order.Id != null)
+            if (Order?.Id != null)
             {
                 WeakReferenceMessenger.Default.Send(new IdMessage(Order.Id), nameof(MonitoringViewModel));
             }
