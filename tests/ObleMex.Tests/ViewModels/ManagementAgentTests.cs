@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
-using CommunityToolkit.Mvvm.Messaging;
 using Flurl.Http.Testing;
 using ObleMex.Core.Application.Service.Interface;
 using ObleMex.Core.Domain.Enums;
@@ -11,6 +10,7 @@ using ObleMex.Core.Domain.Model;
 using ObleMex.Core.Presentation.Interface;
 using ObleMex.Core.Presentation.Model.Enums;
 using ObleMex.Core.Presentation.Service.Interface;
+using ObleMex.Core.Presentation.ViewModel;
 using ObleMex.Core.Presentation.ViewModel.Page.SubPage;
 using ObleMex.Core.Presentation.ViewModel.Popup;
 using ObleMex.Core.Presentation.ViewModel.Popup.SubPage;
@@ -224,23 +224,25 @@ namespace ObleMex.Tests.ViewModels
         {
             var settings = Screen.SignedIn();
             settings.MetaData.MaxUnsharedStoreCount = 2;
-            using var http = new HttpTest();
+            using var http = AgentServer();
+            http.ForCallsTo("*/agents/7/unshared-stores").RespondWith("{\"success\":true,\"stores\":[{\"id\":11,\"name\":\"가게1\",\"monitoringPartnerId\":1}]}");
             http.RespondWith("{\"success\":true,\"total\":2,\"totalPages\":1,\"monitoringPartnerId\":1,\"stores\":[{\"id\":11,\"name\":\"가게1\"},{\"id\":13,\"name\":\"가게3\"}]}");
-            var chosen = new List<UnsharedStore> { new UnsharedStore { Id = 11, MonitoringPartnerId = 1 } };
-            var vm = await Screen.Open<UnsharedTargetStoresViewModel>(typeof(AgentUnsharedStoresViewModel), chosen);
-            List<UnsharedStore> sent = null;
-            var caller = new object();
-            WeakReferenceMessenger.Default.Register<List<UnsharedStore>, string>(caller, nameof(AgentUnsharedStoresViewModel), (_, m) => sent = m);
-            var store13 = vm.SearchedStores.Single(s => s.Item.Id == 13);
-            store13.IsChecked = true;
+            var part = await Part<AgentUnsharedStoresViewModel>(AgentManagementPart.UnsharedStores);
+            CoreServices.Navigation.Modal = (type, parameters) =>
+            {
+                Assert.Equal(ViewModelType.UnsharedTargetStores, type);
+                var picker = Screen.Picker<UnsharedTargetStoresViewModel>(typeof(AgentUnsharedStoresViewModel), parameters);
+                Assert.True(picker.SearchedStores.Single(s => s.Item.Id == 11).IsChecked);
+                var store13 = picker.SearchedStores.Single(s => s.Item.Id == 13);
+                store13.IsChecked = true;
+                picker.CheckStoreCommand.Execute(store13);
+                picker.ApplyCommand.Execute(null);
+            };
 
-            vm.CheckStoreCommand.Execute(store13);
-            vm.ApplyCommand.Execute(null);
+            part.NavigateTargetStoresCommand.Execute(null);
 
-            WeakReferenceMessenger.Default.Unregister<List<UnsharedStore>, string>(caller, nameof(AgentUnsharedStoresViewModel));
             http.ShouldHaveCalled("*/api/manager/v1/stores/find").WithVerb(HttpMethod.Post).WithRequestBody("*\"monitoringPartnerId\":1*");
-            Assert.True(vm.SearchedStores.Single(s => s.Item.Id == 11).IsChecked);
-            Assert.Equal(new long[] { 11, 13 }, sent.Select(s => s.Id));
+            Assert.Equal(new long[] { 13, 11 }, part.Stores.Select(s => s.Item.Id));
             Assert.Equal(1, CoreServices.Navigation.Removed);
         }
 

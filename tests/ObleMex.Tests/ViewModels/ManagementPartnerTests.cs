@@ -1,7 +1,6 @@
 using System;
 using System.Net.Http;
 using System.Threading.Tasks;
-using CommunityToolkit.Mvvm.Messaging;
 using Flurl.Http.Testing;
 using ObleMex.Core.Application.Service.Interface;
 using ObleMex.Core.Domain.Enums;
@@ -16,7 +15,7 @@ using Xunit;
 namespace ObleMex.Tests.ViewModels
 {
     /// <summary>
-    /// Branches: search (51), edit (52), delete (53) and the admin's branch picker (65).
+    /// Branches: search (51), the admin's edit (52) and delete (53), and the admin's branch picker (65).
     /// </summary>
     public class ManagementPartnerTests
     {
@@ -35,6 +34,7 @@ namespace ObleMex.Tests.ViewModels
             var http = new HttpTest();
             http.ForCallsTo("*/codes/banks").RespondWith("{\"success\":true,\"banks\":[{\"code\":\"004\",\"name\":\"국민\"}]}");
             http.ForCallsTo("*/agent-give-up-policy").RespondWith("{\"success\":true,\"data\":[{\"freeGiveUpCount\":5}]}");
+            http.ForCallsTo("*/payment-deposit").RespondWith("{\"success\":true,\"value\":30000}");
             return http;
         }
 
@@ -73,7 +73,7 @@ namespace ObleMex.Tests.ViewModels
         [Fact]
         public async Task SavingBranchPutsChangesAndClosesPopup()
         {
-            Screen.SignedIn();
+            Screen.SignedIn(ManagerType.ADMIN);
             using var http = BranchServer();
             http.RespondWith("{\"success\":true}");
             var vm = await Screen.Open<PartnerManagementViewModel>(typeof(ManagementPartnerViewModel), Branch());
@@ -83,14 +83,16 @@ namespace ObleMex.Tests.ViewModels
 
             http.ShouldHaveCalled("*/api/manager/v1/partners/1").WithVerb(HttpMethod.Put)
                 .WithRequestBody("*\"partnerName\":{\"value\":\"강남본점\"}*").WithRequestBody("*\"code\":\"004\"*");
+            Assert.False(vm.IsReadOnly);
             Assert.Equal(5, vm.CurrentAgentGiveUpPolicy.FreeGiveUpCount);
+            Assert.Equal(30000, vm.PaymentDeposit);
             Assert.Equal(1, CoreServices.Navigation.Removed);
         }
 
         [Fact]
         public async Task SavingBranchWithMissingFieldShowsFirstErrorAndSendsNothing()
         {
-            Screen.SignedIn();
+            Screen.SignedIn(ManagerType.ADMIN);
             using var http = BranchServer();
             http.RespondWith("{\"success\":true}");
             var vm = await Screen.Open<PartnerManagementViewModel>(typeof(ManagementPartnerViewModel), Branch());
@@ -105,7 +107,7 @@ namespace ObleMex.Tests.ViewModels
         [Fact]
         public async Task DeletingBranchSendsDeleteAndClosesPopup()
         {
-            Screen.SignedIn();
+            Screen.SignedIn(ManagerType.ADMIN);
             using var http = BranchServer();
             http.RespondWith("{\"success\":true}");
             var vm = await Screen.Open<PartnerManagementViewModel>(typeof(ManagementPartnerViewModel), Branch());
@@ -119,7 +121,7 @@ namespace ObleMex.Tests.ViewModels
         [Fact]
         public async Task DeletingBranchThatStillManagesStoresSaysSo()
         {
-            Screen.SignedIn();
+            Screen.SignedIn(ManagerType.ADMIN);
             using var http = BranchServer();
             http.ForCallsTo("*/partners/1").WithVerb(HttpMethod.Delete)
                 .RespondWith("{\"success\":false,\"error\":{\"errorCode\":\"MANAGING_STORE_EXIST\",\"message\":\"m\"}}", 400);
@@ -135,7 +137,7 @@ namespace ObleMex.Tests.ViewModels
         [Fact]
         public async Task DeclinedBranchDeletionSendsNothing()
         {
-            Screen.SignedIn();
+            Screen.SignedIn(ManagerType.ADMIN);
             using var http = BranchServer();
             http.RespondWith("{\"success\":true}");
             var vm = await Screen.Open<PartnerManagementViewModel>(typeof(ManagementPartnerViewModel), Branch());
@@ -150,21 +152,25 @@ namespace ObleMex.Tests.ViewModels
         public async Task AdminPicksBranchByNameForTheCaller()
         {
             Screen.SignedIn(ManagerType.ADMIN);
-            using var http = new HttpTest();
+            using var http = BranchServer();
+            http.ForCallsTo("*/partners/1/performance-deposit").RespondWith("{\"success\":true,\"enable\":true}");
             http.RespondWith("{\"success\":true,\"hasNext\":false,\"partners\":[{\"id\":1,\"partnerName\":\"강남지사\"}]}");
-            var vm = await Screen.Open<PartnerSelectionForAdminViewModel>(typeof(AgentAdditionViewModel));
-            Partner picked = null;
-            var caller = new object();
-            WeakReferenceMessenger.Default.Register<Partner, string>(caller, nameof(AgentAdditionViewModel), (_, p) => picked = p);
-            vm.SearchKeyword = "강남";
+            var vm = await Screen.Open<AgentAdditionViewModel>(typeof(ManagementAgentViewModel));
+            CoreServices.Navigation.Modal = (type, parameters) =>
+            {
+                Assert.Equal(ViewModelType.PartnerSelectionForAdmin, type);
+                var picker = Screen.Picker<PartnerSelectionForAdminViewModel>(typeof(AgentAdditionViewModel), parameters);
+                picker.SearchKeyword = "강남";
+                Ui.Run(() => picker.SearchCommand.Execute(null)).GetAwaiter().GetResult();
+                picker.SelectedPartner = picker.Partners[0];
+                picker.SelectCommand.Execute(null);
+            };
 
-            await Ui.Run(() => vm.SearchCommand.Execute(null));
-            vm.SelectedPartner = vm.Partners[0];
-            vm.SelectCommand.Execute(null);
+            await Ui.Run(() => vm.SelectPartnerForAdminCommand.Execute(null));
 
-            WeakReferenceMessenger.Default.Unregister<Partner, string>(caller, nameof(AgentAdditionViewModel));
             http.ShouldHaveCalled("*/api/manager/v1/partners/find").WithRequestBody("*\"partnerName\":{\"value\":\"강남\"}*");
-            Assert.Equal(1, picked.Id);
+            Assert.Equal("강남지사", vm.Agent.SelectedPartner.Name);
+            Assert.True(vm.Agent.PartnerPerformanceDepositEnabled);
             Assert.Equal(1, CoreServices.Navigation.Removed);
         }
     }
@@ -209,5 +215,11 @@ namespace ObleMex.Tests.ViewModels
             });
             return vm;
         }
+
+        /// <summary>
+        /// As Open, for a picker that a caller's command opens: NavigateTo returns once it closes.
+        /// </summary>
+        public static T Picker<T>(Type caller, object[] parameters) where T : ManagerViewModelBase =>
+            Open<T>(caller, parameters).GetAwaiter().GetResult();
     }
 }

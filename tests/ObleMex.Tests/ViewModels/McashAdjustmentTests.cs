@@ -1,9 +1,7 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
-using CommunityToolkit.Mvvm.Messaging;
 using Flurl.Http.Testing;
 using ObleMex.Core.Application;
 using ObleMex.Core.Domain.Enums;
@@ -170,27 +168,28 @@ namespace ObleMex.Tests.ViewModels
         }
 
         [Fact]
-        public async Task TargetAgentsComeCheckedForTheSendersAndGoBackChosen()
+        public void TargetAgentsComeCheckedForTheSendersAndGoBackChosen()
         {
             SignedIn();
-            var vm = CoreServices.Get<McashAdjustmentTargetAgentsViewModel>();
-            vm.SetCallViewModelType(typeof(McashAdjustmentViewModel));
-            vm.SetParameters(new McashApplicantCollection { new McashApplicant { UserId = 21, PartnerId = 1, ApplicantType = McashApplicantType.Agent } });
+            var vm = NewAgentScheduler();
             using var http = new HttpTest();
-            http.RespondWith("{\"success\":true,\"targetAgents\":[{\"userId\":21,\"agentName\":\"홍길동\"},{\"userId\":22,\"agentName\":\"김철수\"}]}");
-            List<McashAdjustmentTargetAgent> chosen = null;
-            var caller = new object();
-            WeakReferenceMessenger.Default.Register<List<McashAdjustmentTargetAgent>, string>(caller, nameof(McashAdjustmentViewModel), (_, agents) => chosen = agents);
+            http.RespondWith("{\"success\":true,\"targetAgents\":[{\"userId\":21,\"agentName\":\"홍길동\",\"partner\":{\"partnerId\":1}}," +
+                "{\"userId\":22,\"agentName\":\"김철수\",\"partner\":{\"partnerId\":1}}]}");
+            CoreServices.Navigation.Modal = (type, parameters) =>
+            {
+                Assert.Equal(ViewModelType.McashAdjustmentTargetAgents, type);
+                var picker = Screen.Picker<McashAdjustmentTargetAgentsViewModel>(typeof(McashAdjustmentViewModel), parameters);
+                Assert.Equal(new[] { true, false }, picker.Agents.Select(a => a.IsChecked));
+                picker.Agents[1].IsChecked = true;
+                picker.CheckAgentCommand.Execute(null);
+                picker.ApplyCommand.Execute(null);
+            };
 
-            await Ui.Run(() => vm.LoadedCommand.Execute(null));
-            vm.Agents[1].IsChecked = true;
-            vm.CheckAgentCommand.Execute(null);
-            vm.ApplyCommand.Execute(null);
-            WeakReferenceMessenger.Default.UnregisterAll(caller);
+            vm.NavigateMcashAdjustmentTargetAgentsCommand.Execute(null);
 
             http.ShouldHaveCalled("*/api/manager/v1/payments/adjustment-schedulers/target-agents").WithVerb(HttpMethod.Get);
-            Assert.Equal(new[] { true, true }, vm.Agents.Select(a => a.IsChecked));
-            Assert.Equal(new long[] { 21, 22 }, chosen.Select(a => a.UserId));
+            Assert.Equal(new[] { (21L, 1L), (22L, 1L) }, vm.Scheduler.Senders.Select(a => (a.UserId, a.PartnerId)));
+            Assert.Equal(string.Format(Resources.and_others_people_format, "홍길동", 1), vm.Scheduler.Senders.Summary);
         }
 
         [Theory]
