@@ -107,8 +107,7 @@ namespace ObleMex.Tests.ViewModels
             CoreServices.Navigation.Modal = (type, parameters) =>
             {
                 Assert.Equal(ViewModelType.SearchAddress, type);
-                var search = CoreServices.Get<SearchAddressViewModel>();
-                search.SetCallViewModelType(typeof(OperatorManagementViewModel));
+                var search = Screen.Picker<SearchAddressViewModel>(typeof(OperatorManagementViewModel), parameters);
                 search.SearchKeyword = "테헤란로 152";
                 Ui.Run(() => search.SearchAddressCommand.Execute(null)).GetAwaiter().GetResult();
                 search.SelectedAddress = search.Addresses.Single();

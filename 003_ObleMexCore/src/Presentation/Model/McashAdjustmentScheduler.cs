@@ -125,16 +125,19 @@ namespace ObleMex.Core.Presentation.Model
             get => _schedulerIntervals;
             set
             {
+                // The day picker ticks and unticks days in the list in place, so the changes of the
+                // list set here, and of no earlier one, recompute the dates too.
+                if (_schedulerIntervals is INotifyCollectionChanged previous)
+                {
+                    previous.CollectionChanged -= SchedulerIntervals_CollectionChanged;
+                }
+                if (value is INotifyCollectionChanged intervals)
+                {
+                    intervals.CollectionChanged += SchedulerIntervals_CollectionChanged;
+                }
                 // The dates are recomputed even when the same list instance is set again, because
                 // SetProperty's result is ignored here.
                 SetProperty(ref _schedulerIntervals, value);
-                // The day picker ticks and unticks days in the list in place, so an observable
-                // list's changes recompute the dates too.
-                if (value is INotifyCollectionChanged intervals)
-                {
-                    intervals.CollectionChanged -= SchedulerIntervals_CollectionChanged;
-                    intervals.CollectionChanged += SchedulerIntervals_CollectionChanged;
-                }
                 // A null value skips the recomputation, which would otherwise read Count on a null
                 // list.
                 if (Schedule != null && value != null)
