@@ -294,7 +294,7 @@ namespace ObleMex
 
                 Uri url = new Uri(server);
                 
-                return url.Host == webRequest.RequestUri.Host;
+                return errors == SslPolicyErrors.None && url.Host == webRequest.RequestUri.Host;
             }
 
             return false;
