@@ -37,7 +37,7 @@ namespace ObleMex.Behavior
             {
                 var method = this.AssociatedObject.GetType().GetMethods().Where(m =>
                 {
-                    return m.Name == "ScrollIntoView";
+                    return m.Name == "ScrollIntoView" && m.GetParameters().Length == 1;
                 }).Select(m =>
                 {
                     return m;
