@@ -172,9 +172,9 @@ namespace ObleMex.Behavior
                 // Reset first, so the "too many items" template from a previous DragOver does not
                 // remain once the count falls back within the limit.
                 DragDrop.SetEffectNoneAdornerTemplate(dropInfo.DragInfo.VisualSource, null);
-                // Only a multi-item payload typed as IList<object> is counted. With the default of
+                // Only a multi-item payload that is a collection is counted. With the default of
                 // 10, dragging 11 rows shows MaxDragItemsExceededTemplate and blocks the drop.
-                if (dropInfo.Data is IList<object> dragDataList && dragDataList.Count > _behavior.MaxDragItemsCount)
+                if (dropInfo.Data is ICollection dragDataList && dragDataList.Count > _behavior.MaxDragItemsCount)
                 {
                     DragDrop.SetEffectNoneAdornerTemplate(dropInfo.DragInfo.VisualSource, _behavior.MaxDragItemsExceededTemplate);
                     dropInfo.Effects = DragDropEffects.None;
