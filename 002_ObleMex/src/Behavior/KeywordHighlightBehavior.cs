@@ -93,8 +93,14 @@ namespace ObleMex.Behavior
         {
             if (_highlightKeyword != null)
             {
-                ClearHighlightCellList(false);
+                var previousCellList = new List<DataGridCell>(_highlightCellList);
+                _highlightCellList.Clear();
                 CheckCellMatching();
+                foreach (var cell in previousCellList)
+                {
+                    if (!_highlightCellList.Contains(cell))
+                        cell?.SetValue(System.Windows.Controls.Control.BorderThicknessProperty, new Thickness(0));
+                }
             }
         }
 
