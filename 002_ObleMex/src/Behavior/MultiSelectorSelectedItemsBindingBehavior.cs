@@ -97,6 +97,11 @@ namespace ObleMex.Behavior
         /// </summary>
         private void MultiSelector_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            if (e.OriginalSource != AssociatedObject)
+            {
+                return;
+            }
+
             var selectedItems = SelectedItems as INotifyCollectionChanged;
             if (selectedItems != null)
             {
