@@ -18,9 +18,18 @@ namespace ObleMex.Behavior
             set => SetValue(HasOwnerProperty, value);
         }
 
+        protected override void OnAttached()
+        {
+            base.OnAttached();
+            if (HasOwner && Application.Current.MainWindow != AssociatedObject)
+            {
+                AssociatedObject.Owner = Application.Current.MainWindow;
+            }
+        }
+
         /// <summary>
-        /// Runs only when the value changes. The default of true does not assign an owner on
-        /// attach.
+        /// Runs only when the value changes. The value present on attach is applied in
+        /// OnAttached.
         /// </summary>
         private static void OnHasOwnerChangedCallback(DependencyObject sender, DependencyPropertyChangedEventArgs e)
         {
