@@ -105,6 +105,7 @@ public class FormattableTextBox : TextBox
     {
         if (Format == TextFormat.None)
         {
+            base.OnTextChanged(e);
             return;
         }
 
