@@ -57,7 +57,7 @@ namespace ObleMex.Control
     protected override void RefreshDocument()
     {
       // A fresh renderer is built on each refresh so the current MaxImagePixelWidth is used.
-      Document = Markdown is not null ? Markdig.Wpf.Markdown.ToFlowDocument(Markdown, Pipeline ?? DefaultPipeline, new CustomRenderer(MaxImagePixelWidth)) : null;
+      Document = base.Markdown is not null ? Markdig.Wpf.Markdown.ToFlowDocument(base.Markdown, Pipeline ?? DefaultPipeline, new CustomRenderer(MaxImagePixelWidth)) : null;
     }
 
     private void ExecuteHyperlink(object sender, ExecutedRoutedEventArgs e)
