@@ -261,7 +261,11 @@ namespace ObleMex.Control
 
         private void MultiSelectComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            if (SelectedItems == null) return;
+            if (SelectedItems == null)
+            {
+                SetSelectedState();
+                return;
+            }
 
             // The CollectionChanged handler is detached while the bound list is updated to mirror
             // the selection. Otherwise each Add or Remove would call SetSelectedItemsBySource and
