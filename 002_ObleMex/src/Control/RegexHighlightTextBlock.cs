@@ -53,11 +53,21 @@ namespace ObleMex.Control
         readonly DependencyPropertyDescriptor _textPropertyDescriptor =
            DependencyPropertyDescriptor.FromProperty(TextBlock.TextProperty, typeof(TextBlock));
 
+        readonly EventHandler _textChangedHandler;
+
         public RegexHighlightTextBlock()
         {
             // Text has no change callback of its own here, so a value-changed handler on the
-            // descriptor rebuilds the highlighting whenever Text changes.
-            this._textPropertyDescriptor.AddValueChanged(this, (sender, args) => { CreateHighlightingText(); });
+            // descriptor rebuilds the highlighting whenever Text changes while the control is in use.
+            _textChangedHandler = (sender, args) => { CreateHighlightingText(); };
+            this._textPropertyDescriptor.AddValueChanged(this, _textChangedHandler);
+            Loaded += (sender, args) =>
+            {
+                this._textPropertyDescriptor.RemoveValueChanged(this, _textChangedHandler);
+                this._textPropertyDescriptor.AddValueChanged(this, _textChangedHandler);
+                CreateHighlightingText();
+            };
+            Unloaded += (sender, args) => this._textPropertyDescriptor.RemoveValueChanged(this, _textChangedHandler);
         }
 
         void CreateHighlightingText()
