@@ -11,10 +11,9 @@ namespace ObleMex.Helper
                 new UIPropertyMetadata(HorizontalAlignment.Left));
 
         /// <summary>
-        /// The value is stored as HorizontalAlignment, so this cast to double throws when the
-        /// getter runs.
+        /// The value is stored as HorizontalAlignment, so the getter returns that type.
         /// </summary>
-        public static double GetHorizontalContentAlignment(DependencyObject obj) { return (double)obj.GetValue(HorizontalContentAlignmentProperty); }
+        public static HorizontalAlignment GetHorizontalContentAlignment(DependencyObject obj) { return (HorizontalAlignment)obj.GetValue(HorizontalContentAlignmentProperty); }
 
         public static void SetHorizontalContentAlignment(DependencyObject obj, HorizontalAlignment value) { obj.SetValue(HorizontalContentAlignmentProperty, value); }
 
