@@ -225,6 +225,16 @@ namespace ObleMex.Helper
         private static void TextBox_PreviewKeyDown(object sender, KeyEventArgs e)
         {
             e.Handled = e.Key == Key.Space;
+
+            // A card number can only be shortened from the end. Deleting mid-text would shift
+            // digits across the mask and separators.
+            var textBox = sender as WPF.TextBox;
+            if ((e.Key == Key.Back || e.Key == Key.Delete)
+                && TextBoxHelper.GetTextInputType(textBox) == TextInputType.CardNumber
+                && textBox.SelectionStart + textBox.SelectionLength < textBox.Text.Length)
+            {
+                e.Handled = true;
+            }
         }
 
         private static void OnPaste(object sender, DataObjectPastingEventArgs e)
