@@ -293,6 +293,23 @@ namespace ObleMex.Tests.ViewModels
             Assert.False(vm.IsUpdating);
         }
 
+        [Fact]
+        public async Task HistoryShowsEventsThatCarryOnlyOneSideOfAChange()
+        {
+            CoreServices.SignedIn();
+            using var http = new HttpTest();
+            http.RespondWith("[{\"type\":\"PAYMENT_CANCELLED\",\"paymentsBefore\":[{\"payMethod\":\"CARD\",\"amount\":12000}]}," +
+                             "{\"type\":\"OTHER\",\"requestedPickUpAtAfter\":\"2026-12-14T12:30:00\"}]");
+            var vm = CoreServices.Get<OrderHistoryViewModel>();
+            vm.SetParameters(new Order { Id = 303, Number = "N-303" });
+
+            await Ui.Run(() => vm.RefreshCommand.Execute(null));
+
+            Assert.Equal(2, vm.OrderEventList.Count);
+            Assert.Equal($"{Resources.payment_history}: {Resources.empty}", vm.OrderEventList[0].After.Single());
+            Assert.Equal($"{Resources.pickup_delay_at}: 12:30", vm.OrderEventList[1].After.Single());
+        }
+
         /// <summary>
         /// The assignment map popup of order 201 with its agents loaded, as after the map page
         /// reported itself loaded; the confirmation popup is answered by <paramref name="confirm"/>.

@@ -238,11 +238,10 @@ namespace ObleMex.Core.Application.Service
 
                     if (history.RequestedPickUpAtAfter is DateTime requestedPickUpAt1)
                     {
-                        // Only the after value is tested here, yet the before value is read with
-                        // .Value, which throws when an event carries a new pickup time without an
-                        // old one.
+                        // Only the after value is tested here; a missing before value prints as
+                        // an empty time.
                         result.Before.Add(
-                            $"{Properties.Resources.pickup_delay_at}: {history.RequestedPickUpAtBefore.Value:HH:mm}");
+                            $"{Properties.Resources.pickup_delay_at}: {history.RequestedPickUpAtBefore:HH:mm}");
                         result.After.Add(
                             $"{Properties.Resources.pickup_delay_at}: {history.RequestedPickUpAtAfter:HH:mm}");
                     }
@@ -314,9 +313,8 @@ namespace ObleMex.Core.Application.Service
                                     $"{Mapper.StringToEnum<MonitoringPayMethod>(e.PayMethod).GetLocalizedDescription()} {e.Amount:N0}원"));
 
                         // PaymentsAfter is only checked for emptiness after PaymentsBefore was
-                        // found non-null. A payload with payments before and a null after list
-                        // throws here.
-                        var after = !history.PaymentsAfter.Any()
+                        // found non-null. A null after list shows the empty marker.
+                        var after = history.PaymentsAfter?.Any() != true
                             ? Properties.Resources.empty
                             : string.Join("\n", history.PaymentsAfter
                                 ?.Select(e =>
