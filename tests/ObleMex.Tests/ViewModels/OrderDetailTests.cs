@@ -191,6 +191,27 @@ namespace ObleMex.Tests.ViewModels
         }
 
         [Fact]
+        public async Task DestinationUpdateTheServerFailsKeepsThePopupOpen()
+        {
+            CoreServices.SignedIn();
+            using var http = new HttpTest();
+            http.ForCallsTo("*/geo/search-address*").RespondWith("{\"success\":true,\"totalItems\":1,\"totalPages\":1,\"data\":{\"addressList\":[" +
+                "{\"legalAddress\":{\"rawAddress\":\"서울 강남구 역삼동 1\",\"latitude\":37.498,\"longitude\":127.028}}]}}");
+            http.ForCallsTo("*/geo/distance-within*").RespondWith("{\"success\":true,\"distanceWithin\":true}");
+            http.RespondWith("", 500);
+            var vm = DestAddressChange();
+            vm.SearchKeyword = "강남역";
+            await Ui.Run(() => vm.SearchAddressCommand.Execute(null));
+            await Ui.Run(() => vm.SelectedAddress = vm.SearchedAddresses.Single());
+            vm.ChangedDetailAddress = "3층";
+
+            await Ui.Run(() => vm.ChangeAddressCommand.Execute(null));
+
+            http.ShouldHaveCalled("*/api/manager/v1/orders/402/update-destination").WithVerb(HttpMethod.Post);
+            Assert.Equal(0, CoreServices.Navigation.Removed);
+        }
+
+        [Fact]
         public async Task MarkerDraggedBeyond10KmIsRefused()
         {
             CoreServices.SignedIn();

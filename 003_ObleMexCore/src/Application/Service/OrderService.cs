@@ -212,9 +212,9 @@ namespace ObleMex.Core.Application.Service
                     AddressSearchType = address?.SearchType.ToEnumMember()
                 }
             );
-            // res is dereferenced without a null check, unlike the other methods here, so a null
-            // response throws instead of giving a failed result.
-            return ApiHelper.CreateApiResponse<long?>(res, res.OrderId);
+            // res?.OrderId yields null data when there is no response, like the other methods here,
+            // so a null response gives a failed result.
+            return ApiHelper.CreateApiResponse<long?>(res, res?.OrderId);
         }
 
         [Auth]
