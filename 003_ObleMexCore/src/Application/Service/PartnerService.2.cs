@@ -147,7 +147,7 @@ public partial class PartnerService : IPartnerService
             
             // A 2xx status alone does not mean success; only a body whose result equals 1 does. A
             // null body or any other value goes to the error branch with the body's resultMessage.
-            return result?.result == 1 ? ApiResponse<Announcement>.Success(null) : ApiResponse<Announcement>.Error(result.resultMessage);
+            return result?.result == 1 ? ApiResponse<Announcement>.Success(null) : ApiResponse<Announcement>.Error(result?.resultMessage ?? Constant.CommonError.InternalServerError);
         }
 
         var resultContent = await response.Content.ReadAsAsync<dynamic>();
