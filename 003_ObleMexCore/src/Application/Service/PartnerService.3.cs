@@ -91,7 +91,7 @@ namespace ObleMex.Core.Application.Service
 
             // The raw Id is cast to the enum without a range check, so an Id that matches no
             // member still becomes a value of that type.
-            return new ApiResponse<McashWithdrawAllowStatus?>(response, r => (McashWithdrawAllowStatus?)r.Id);
+            return new ApiResponse<McashWithdrawAllowStatus?>(response, r => (McashWithdrawAllowStatus?)r?.Id);
         }
 
         [Auth]
