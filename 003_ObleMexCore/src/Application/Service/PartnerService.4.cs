@@ -53,9 +53,9 @@ namespace ObleMex.Core.Application.Service
                 Setting = new PartnerDeliveryPreemptionSetting(preemptiveAssignment) { UpdatedAt = DateTimeOffset.Now.ToUnixTimeSeconds() }
             };
             var res = await _partnerApi.UpdatePreemptivePriceAssignmentAsync(req);
-            // Unlike the other calls, res is dereferenced without a null check, so a null response
-            // throws here instead of reaching CreateApiResponse.
-            return res.CreateApiResponse(res.Setting != null ? new PreemptiveAssignment(res.Setting) : null);
+            // A null response or null Setting both map to a null payload; CreateApiResponse is
+            // still called on res, which may itself be null.
+            return res.CreateApiResponse(res?.Setting != null ? new PreemptiveAssignment(res.Setting) : null);
         }
 
         [Auth]
