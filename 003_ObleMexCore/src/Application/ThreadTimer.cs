@@ -19,14 +19,15 @@ namespace ObleMex.Core.Application
             try
             {
                 InitializeToken();
+                var token = _token;
 
                 while (true)
                 {
-                    await Task.Delay(Interval, _token);
+                    await Task.Delay(Interval, token);
 
                     // Delay throws if cancelled mid-wait; this check catches a cancel that lands
                     // just after the wait completes.
-                    if (_token.IsCancellationRequested)
+                    if (token.IsCancellationRequested)
                     {
                         break;
                     }
@@ -60,6 +61,7 @@ namespace ObleMex.Core.Application
 
         private void InitializeToken()
         {
+            _tokenSource?.Cancel();
             _tokenSource?.Dispose();
 
             _tokenSource = new CancellationTokenSource();
@@ -85,6 +87,7 @@ namespace ObleMex.Core.Application
                 Stop();
 
                 _tokenSource?.Dispose();
+                _tokenSource = null;
             }
 
             _isDisposed = true;
