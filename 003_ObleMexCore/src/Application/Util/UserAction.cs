@@ -103,8 +103,8 @@ namespace ObleMex.Core.Application.Util
             // leaves the redo history intact.
             if (_allowsConsecutiveDuplicates == false && _undoStack.Count > 0)
             {
-                // A null State throws here, since Equals is called on the stored value.
-                if (_undoStack.Peek().State.Equals(_originator.State))
+                // A null State is compared safely through the default equality comparer.
+                if (EqualityComparer<T>.Default.Equals(_undoStack.Peek().State, _originator.State))
                 {
                     return;
                 }
