@@ -67,7 +67,7 @@ namespace ObleMex.Core.Infrastructure
                         return ProcessorArchitecture.Itanium64;
                     case ProcessorType.PROCESSOR_ARCHITECTURE_AMD64:
                         return ProcessorArchitecture.Bit64;
-                    case ProcessorType.PROCESSOR_ARCHITECTURE_UNKNOWN:
+                    case ProcessorType.PROCESSOR_ARCHITECTURE_INTEL:
                         return ProcessorArchitecture.Bit32;
                     default:
                         return ProcessorArchitecture.Unknown;

@@ -26,6 +26,7 @@ namespace ObleMex.Core.Infrastructure
         /// </summary>
         public enum ProcessorType : ushort
         {
+            PROCESSOR_ARCHITECTURE_INTEL = 0,
             PROCESSOR_ARCHITECTURE_IA64 = 6,
             PROCESSOR_ARCHITECTURE_AMD64 = 9,
             PROCESSOR_ARCHITECTURE_UNKNOWN = 0xFFFF
