@@ -29,6 +29,8 @@ namespace ObleMex.Core.Presentation.Helper
             // GetField returns null when the value matches no single named member, for example a
             // combined flags value, so field would be null here.
             var          field      = @enum.GetType().GetField(enumString);
+            if (null == field)
+                return enumString;
             // Reading DescriptionAttribute also finds LocalizedEnumAttribute, because it derives
             // from it, so the localized text comes back through the same lookup.
             var          attributes = (DescriptionAttribute[])field.GetCustomAttributes(typeof(DescriptionAttribute), false);
