@@ -31,10 +31,10 @@ namespace ObleMex.Tests.Presentation
                 PhoneNumber1 = "01012345678", Address = new Address(), SelectedBank = new Bank { Code = "004" },
                 AccountNumber = "12345678", AccountHolder = "김상담", JoinedAt = new DateTime(2024, 1, 2),
             },
-            // A branch being edited, with its id unchanged.
+            // A branch being edited, with its id unchanged; a new one has no id of its own yet.
             _ => new PartnerManagement
             {
-                Id = 1, Name = "강남지사", UserName = "김대표", UserId = "partner01", OriginUserId = "partner01",
+                Id = 1, Name = "강남지사", UserName = "김대표", UserId = "partner01", OriginUserId = form == "partner" ? "partner01" : null,
                 PhoneNumber1 = "0212345678", Email = "kim@example.com", Address = new Address(), SelectedBank = new Bank { Code = "004" },
                 AccountNumber = "12345678", AccountHolder = "강남상사", CeoName = "김대표", EnterpriseName = "강남상사", BusinessNumber = "1234567890",
             },
@@ -59,6 +59,7 @@ namespace ObleMex.Tests.Presentation
         [InlineData("partner", "BusinessNumber", "123-45-67890", "msg_invalid_business_number")]
         [InlineData("partner", "BusinessNumber", "0123456789", null)]
         [InlineData("partner", "UserId", "newid01", "msg_checke_id")]
+        [InlineData("partner-new", "UserId", null, "msg_field_required")]
         public void EachFieldKeepsItsRule(string form, string field, object value, string message)
         {
             var model = Filled(form);

@@ -381,6 +381,7 @@ namespace ObleMex.Core.Presentation.Model
             }            
             ValidateProperty(() => Name);
             ValidateProperty(() => UserName);
+            ValidateProperty(() => UserId);
             ValidateProperty(() => PhoneNumber1);
             ValidateProperty(() => Address);
             ValidateProperty(() => SelectedBank);
