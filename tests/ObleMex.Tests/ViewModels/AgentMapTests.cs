@@ -99,7 +99,12 @@ namespace ObleMex.Tests.ViewModels
             var vm = await AgentMap(http);
             var polling = CoreServices.Get<IPollingService>().Pollings.Single(p => p.PollingAction.Target == vm);
 
-            await Ui.Run(polling.PollingAction);
+            // The list update fails here (no dispatcher under test); polling must resume anyway.
+            var run = Ui.Run(polling.PollingAction);
+            for (var i = 0; i < 400 && !polling.IsPolling; i++) await Task.Delay(25);
+            Assert.True(polling.IsPolling);
+            polling.Stop();
+            await run;
 
             http.ShouldHaveCalled("*/agents-with-order-count").WithQueryParam("partnerId", 1).Times(2);
         }

@@ -371,23 +371,32 @@ namespace ObleMex.Core.Presentation.ViewModel
 
             IsLoading = true;
 
-            // Cancelling an assignment returns the order to SUBMITTED.
-            var response = await OrderService.ChangeStatusAsync(order.Id.GetValueOrDefault(), OrderStatus.SUBMITTED);
-            if (response.IsSuccess)
+            try
             {
-                WeakReferenceMessenger.Default.Send(new IdMessage(order.Id), "MonitoringViewModel");
-                await RefreshSelectedAgent();
+                // Cancelling an assignment returns the order to SUBMITTED.
+                var response = await OrderService.ChangeStatusAsync(order.Id.GetValueOrDefault(), OrderStatus.SUBMITTED);
+                if (response.IsSuccess)
+                {
+                    WeakReferenceMessenger.Default.Send(new IdMessage(order.Id), "MonitoringViewModel");
+                    await RefreshSelectedAgent();
+                }
+                else
+                {
+                    AlertService.ShowMessage(
+                        $@"{response.Error?.Message} ({response.Error?.ErrorCode})",
+                        Resources.cancel_assign_agent,
+                        MessageBoxImage.Exclamation);
+                }
             }
-            else
+            catch (Exception e)
             {
-                AlertService.ShowMessage(
-                    $@"{response.Error?.Message} ({response.Error?.ErrorCode})",
-                    Resources.cancel_assign_agent,
-                    MessageBoxImage.Exclamation);
+                AlertService.ShowError(e);
+                _logger.Error(e);
             }
-            
-            // Not in a finally, so an exception from the service call leaves IsLoading set.
-            IsLoading = false;
+            finally
+            {
+                IsLoading = false;
+            }
         }
         
         private void SetAgents(List<AgentOrderCount> updatedAgents, List<AgentOrderCount> removedAgents)
@@ -711,6 +720,10 @@ namespace ObleMex.Core.Presentation.ViewModel
                     
                     response.Data.ForEach(agent => updatedAgents.Add(agent));
                 }
+                else
+                {
+                    return;
+                }
 
                 var oldAgents = AgentList.OrderCounts;
                 // Diffing is by AgentId only (see AgentOrderCountComparer), so an agent whose
@@ -718,25 +731,25 @@ namespace ObleMex.Core.Presentation.ViewModel
                 // {1,2,3}, fetched {2,3,4} gives new {4}, modified {2,3}, removed {1}.
                 var newAgents = updatedAgents.Except(oldAgents, _agentIdComparer).ToList();
                 var modifiedAgents = updatedAgents.Except(newAgents, _agentIdComparer).ToList();
-                // If the fetch failed, updatedAgents stays empty, so every agent currently listed
-                // counts as removed and is cleared from the list and the map.
+                // A failed fetch returns before this point, so the list and the map keep their
+                // agents.
                 var removedAgents = oldAgents.Except(updatedAgents, _agentIdComparer).ToList();
 
                 // The list must be updated before the map so both reflect the same diff; both
                 // calls marshal onto the UI thread.
                 SetAgents(updatedAgents, removedAgents);
                 UpdateAgentsToMap(removedAgents, modifiedAgents, newAgents);
-
-                // CanUpdate and polling are only restored on the success path; an exception thrown
-                // after they were switched off leaves polling stopped until something starts it
-                // again.
-                CanUpdate = true;
-                _refreshPolling.Start();
             }
             catch (Exception e)
             {
                 AlertService.ShowError(e);
                 _logger.Error(e);
+            }
+            finally
+            {
+                // CanUpdate and polling are restored whatever the outcome.
+                CanUpdate = true;
+                _refreshPolling.Start();
             }
         }
 
