@@ -214,11 +214,11 @@ namespace ObleMex.Core.Presentation.ViewModel.Page.SubPage
 
             var keyword = string.IsNullOrWhiteSpace(SearchKeyword) ? null : SearchKeyword;
 
-            // Uses the current picker values, not the stored search range.
+            // Uses the stored search range, not the current picker values.
             var filter = new PartnerStatsFilter
             {
-                StartDate          = StartDate!.Value,
-                EndDate            = EndDate!.Value.LastMillisecondsOfDay(),
+                StartDate          = (_searchStartDate ?? StartDate)!.Value,
+                EndDate            = (_searchEndDate ?? EndDate)!.Value.LastMillisecondsOfDay(),
                 Username           = SelectedSearchOptionIndex == 1 ? keyword : null,
                 PartnerName        = SelectedSearchOptionIndex == 2 ? keyword : null,
                 PartnerNumber      = SelectedSearchOptionIndex == 3 ? keyword : null,
