@@ -144,6 +144,11 @@ namespace ObleMex.Core.Presentation.ViewModel.Page.SubPage
 
         private async Task SearchHistoriesAsync(bool clear)
         {
+            if (StartDate == null || EndDate == null)
+            {
+                return;
+            }
+
             // When clear is true, VerifyPage is given the chance to reset paging; if it returns
             // false, e.g. on the last page, nothing is requested.
             if (!MethodHelper.VerifyPage(ref _pageCount, ref _pageIndex, _totalItemCount, clear, 0))
