@@ -47,11 +47,15 @@ namespace ObleMex.Core.Presentation.ViewModel.Page.SubPage
             {
                 if (SetProperty(ref _announcementList, value))
                 {
-                    // A null or empty list keeps the previous SelectedAnnouncement, so the
-                    // selection can point at an item that is no longer listed.
+                    // A null or empty list clears SelectedAnnouncement, so the selection does
+                    // not point at an item that is no longer listed.
                     if (value?.Count > 0)
                     {
                         SelectedAnnouncement = value[0];
+                    }
+                    else
+                    {
+                        SelectedAnnouncement = null;
                     }
                 }
             }
@@ -192,6 +196,8 @@ namespace ObleMex.Core.Presentation.ViewModel.Page.SubPage
 
         private async void DeleteAnnouncement()
         {
+            if (SelectedAnnouncement == null) return;
+
             if (!_alertService.ShowQuestion(Resources.alert_delete_annoucement, Resources.delete_annoucement)) return;
 
             Loading(true);
