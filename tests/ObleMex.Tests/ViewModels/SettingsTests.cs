@@ -1,5 +1,7 @@
+using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
+using CommunityToolkit.Mvvm.Messaging;
 using Flurl.Http.Testing;
 using ObleMex.Core.Application.Model;
 using ObleMex.Core.Domain.Enums;
@@ -228,6 +230,26 @@ namespace ObleMex.Tests.ViewModels
             Assert.Contains(CoreServices.Navigation.Opened, o => o.Type == ViewModelType.Certification);
             http.ShouldHaveCalled("*/api/manager/v1/agreements").WithVerb(HttpMethod.Post);
             Assert.Equal(Resources.certification_fail, CoreServices.Alerts.LastMessage);
+        }
+
+        [Fact]
+        public async Task ASecondAgreeDoesNotResendTheFirstVerificationsCertificate()
+        {
+            CoreServices.SignedIn();
+            using var http = new HttpTest();
+            http.ForCallsTo("*/agreements/inform").RespondWith(InformedTerms.Replace("CERT", "true"));
+            http.RespondWith("{\"success\":false,\"error\":{\"errorCode\":\"CERTIFICATION_REQUIRED\"}}", 400);
+            var page = CoreServices.Get<SettingViewModel>();
+            await Ui.Run(() => page.SelectedItemIndex = 3);
+            CoreServices.Navigation.Modal = (_, _) => WeakReferenceMessenger.Default.Send("C1", nameof(SettingPrivacyTermsViewModel));
+            await Ui.Run(() => page.PrivacyTerms.AgreeCommand.Execute(true));
+            CoreServices.Navigation.Modal = null;
+
+            await Ui.Run(() => page.PrivacyTerms.AgreeCommand.Execute(true));
+
+            var signs = http.CallLog.Where(c => c.Request.Url.Path.EndsWith("/agreements")).ToList();
+            Assert.Contains("\"certId\":\"C1\"", signs[0].RequestBody);
+            Assert.DoesNotContain("C1", signs[1].RequestBody);
         }
     }
 }

@@ -30,7 +30,7 @@ namespace ObleMex.Core.Presentation.ViewModel.Page.SubPage
 
         /// <summary>
         /// Set by the certification page through the messenger during VerifyCertification. It is
-        /// sent with every signature and is never cleared, so a later sign reuses an earlier ID.
+        /// sent with every signature and is cleared before each verification starts.
         /// </summary>
         private string _certId;
 
@@ -128,12 +128,13 @@ namespace ObleMex.Core.Presentation.ViewModel.Page.SubPage
             {
                 if (SelectedAgreement.CertificationRequired == true)
                 {
+                    _certId = null;
                     VerifyCertification();
                 }
             }
 
-            // Runs even when verification was needed and no certificate ID came back, in which
-            // case _certId is null or the one from last time.
+            // Runs even when verification was needed and no certificate ID came back; the server
+            // then refuses the signature.
             await SignAgreement(SelectedAgreement, agreed);
 
             // SelectedAgreement is read again here, after the await, rather than the agreement
