@@ -198,6 +198,20 @@ namespace ObleMex.Tests.ViewModels
         }
 
         [Fact]
+        public async Task AgentOfAnAiDispatchBranchAskedForItsUnsharedStoresOpensOnItsBasicPart()
+        {
+            Screen.SignedIn();
+            using var http = AgentServer();
+            var rider = Rider();
+            rider.Partner.IsAiDispatchEnabled = true;
+
+            var popup = await Screen.Open<AgentManagementViewModel>(typeof(ManagementAgentViewModel), AgentManagementPart.UnsharedStores, rider);
+
+            Assert.IsType<AgentBasicViewModel>(popup.SelectedPart);
+            Assert.DoesNotContain(AgentManagementPart.UnsharedStores, popup.ManagementParts.Keys);
+        }
+
+        [Fact]
         public async Task SavingUnsharedStoresPutsTheUncheckedOnesAndReloads()
         {
             Screen.SignedIn();

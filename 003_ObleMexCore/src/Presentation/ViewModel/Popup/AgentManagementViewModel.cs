@@ -121,14 +121,14 @@ namespace ObleMex.Core.Presentation.ViewModel.Popup
                     if (agent.Partner?.IsAiDispatchEnabled != true)
                     {
                         // When this part is skipped, asking for UnsharedStores as the first part
-                        // makes the lookup below throw KeyNotFoundException.
+                        // makes the lookup below fall back to the Basic part.
                         ManagementParts.Add(AgentManagementPart.UnsharedStores, new AgentUnsharedStoresViewModel(agent, _authService, _partnerService, _userSettingsService, _navigationService, _alertService, _apiErrorService));
                     }
 
                     // Handlers are attached before the first part is selected, so a part that
                     // force-closes during its first load is still caught.
                     ManagementParts.ForEach(e => e.Value.ForceClosed += ManagementPart_ForceClosed);
-                    SelectedPart = ManagementParts[part];
+                    SelectedPart = ManagementParts.TryGetValue(part, out var firstPart) ? firstPart : ManagementParts[AgentManagementPart.Basic];
                 }
             }
         }
