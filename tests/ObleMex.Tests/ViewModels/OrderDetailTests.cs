@@ -212,6 +212,20 @@ namespace ObleMex.Tests.ViewModels
         }
 
         [Fact]
+        public async Task ApplyingBeforeAnyAddressIsChosenSendsNothing()
+        {
+            CoreServices.SignedIn();
+            using var http = new HttpTest();
+            var vm = DestAddressChange();
+            vm.ChangedDetailAddress = "3층";
+
+            await Ui.Run(() => vm.ChangeAddressCommand.Execute(null));
+
+            http.ShouldNotHaveCalled("*/update-destination");
+            Assert.Equal(0, CoreServices.Navigation.Removed);
+        }
+
+        [Fact]
         public async Task MarkerDraggedBeyond10KmIsRefused()
         {
             CoreServices.SignedIn();

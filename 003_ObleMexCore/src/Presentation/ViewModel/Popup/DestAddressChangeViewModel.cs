@@ -400,7 +400,7 @@ namespace ObleMex.Core.Presentation.ViewModel.Popup
         {
             // The distance is checked before the detail address, so an out-of-range pick reports
             // only the distance error.
-            if (!IsValidDistance)
+            if (!IsValidDistance || ChangedAddress == null)
             {
                 _alertService.ShowError(string.Format(Resources.address_exceeded_distance_guide, DistanceLimitDisplay));
                 return false;
