@@ -292,23 +292,33 @@ public class OrderListViewModel : ManagerViewModelBase
         
         IsUpdating = true;
 
-        // Rows are cleared before the await, so the list is empty while the first page loads.
-        if (clear)
-            Orders.Clear();
-
-        if (CurrentEntityType is EntityType.Partner)
+        try
         {
-            await GetPartnerOrders();
+            // Rows are cleared before the await, so the list is empty while the first page loads.
+            if (clear)
+                Orders.Clear();
+
+            if (CurrentEntityType is EntityType.Partner)
+            {
+                await GetPartnerOrders();
+            }
+            else
+            {
+                await GetAgentOrders();
+            }
         }
-        else
+        catch (Exception e)
         {
-            await GetAgentOrders();
+            _alertService.ShowError(e);
+            _logger.Error(e);
         }
+        finally
+        {
+            // Export's CanExecute depends on Orders.Count, so it is re-evaluated once rows change.
+            CommandHelper.NotifyCanExecuteChanged(this);
 
-        // Export's CanExecute depends on Orders.Count, so it is re-evaluated once rows change.
-        CommandHelper.NotifyCanExecuteChanged(this);
-
-        IsUpdating = false;
+            IsUpdating = false;
+        }
     }
 
     private async Task GetAgentOrders()
