@@ -60,9 +60,10 @@ namespace ObleMex.Core.Presentation.ViewModel.Popup
             {
                 // Copies the selected address's own detail into the editable field only when a
                 // non-null address is picked.
-                if (SetProperty(ref _selectedAddress, value) && value is not null)
+                if (SetProperty(ref _selectedAddress, value))
                 {
-                    DetailAddress = SelectedAddress.DetailAddress;
+                    if (value is not null)
+                        DetailAddress = SelectedAddress.DetailAddress;
                     CommandHelper.NotifyCanExecuteChanged(this);
                 }
             }
