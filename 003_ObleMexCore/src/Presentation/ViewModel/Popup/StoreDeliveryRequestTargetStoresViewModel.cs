@@ -54,7 +54,7 @@ namespace ObleMex.Core.Presentation.ViewModel.Popup
             
         private ICommand _scrollToEndCommand;
         public ICommand ScrollToEndCommand => _scrollToEndCommand ?? (_scrollToEndCommand = new RelayCommand(
-            async () => await SearchStore(false)));
+            async () => { if (!IsLoading) await SearchStore(false); }, () => !IsLoading));
 
         private ICommand _applyCommand;
         public ICommand ApplyCommand => _applyCommand ?? (_applyCommand = new RelayCommand(
