@@ -229,11 +229,19 @@ namespace ObleMex.Core.Presentation.ViewModel.Popup.SubPage
             // Basic 정보에 대한 권한 체크
             SetAuthority();
 
-            // Basic Agent 정보 세팅. 여러 API 를 비동기적으로 실행함.
-            await System.Threading.Tasks.Task.WhenAll(
-                SetAgent(OrigSource),
-                GetPerformanceDepositAsync(OrigSource.Id.Value)
-            );
+            try
+            {
+                // Basic Agent 정보 세팅. 여러 API 를 비동기적으로 실행함.
+                await System.Threading.Tasks.Task.WhenAll(
+                    SetAgent(OrigSource),
+                    GetPerformanceDepositAsync(OrigSource.Id.Value)
+                );
+            }
+            catch (Exception e)
+            {
+                _alertService.ShowError(e);
+                _logger.Error(e);
+            }
 
             IsLoading = false;
         }
