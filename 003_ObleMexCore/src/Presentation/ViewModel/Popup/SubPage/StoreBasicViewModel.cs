@@ -299,7 +299,12 @@ public class StoreBasicViewModel : StoreManagementPartViewModelBase, IStoreManag
     private void NavigateStoreMap()
     {
         // This assumes a loaded Store with addresses. Before a successful load, Store is null
-        // here.
+        // and nothing happens.
+        if (Store == null)
+        {
+            return;
+        }
+
         _navigationService.NavigateTo(ViewModelType.StoreMap, Store.StoreAddresses.LatLng, Store.StoreAddresses.BeonjiAddress.FullAddress);
     }
 
@@ -309,8 +314,14 @@ public class StoreBasicViewModel : StoreManagementPartViewModelBase, IStoreManag
     /// </summary>
     private async void Save()
     {
+        if (Store == null)
+        {
+            return;
+        }
+
         // Local validation runs before the password check, so an invalid form never costs a server
         // password round trip.
+
         if (!Store.Validate())
         {
             AlertService.ShowMessage(Store.GetFirstErrorMessage(), Resources.error);
