@@ -96,7 +96,7 @@ namespace ObleMex.Core.Presentation.ViewModel.Popup
         /// MethodHelper.VerifyPage to stop once the last page is reached.
         /// </summary>
         public ICommand ScrollToEndCommand => _scrollToEndCommand =
-            _scrollToEndCommand ?? new RelayCommand(async () => await SearchStore(false));
+            _scrollToEndCommand ?? new RelayCommand(async () => { if (!IsLoading) await SearchStore(false); });
 
         public ICommand ApplyCommand => _applyCommand =
             _applyCommand ?? new RelayCommand(ApplyUnsharedStores, () => CheckedItemCount > 0);
