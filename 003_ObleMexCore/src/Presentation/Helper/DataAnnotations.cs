@@ -435,7 +435,7 @@ namespace ObleMex.Core.Presentation.Helper
         /// </summary>
         private static bool CheckAssignableOrder(object orderData, object _)
         {
-            if (orderData is System.Collections.Generic.IList<object> orderList && orderList.All(obj => obj is Domain.Model.Order))
+            if (orderData is System.Collections.Generic.IEnumerable<object> orderList && orderList.All(obj => obj is Domain.Model.Order))
             {
                 return true;
             }
@@ -460,7 +460,7 @@ namespace ObleMex.Core.Presentation.Helper
                 return false;
             }
 
-            if (orderData is System.Collections.Generic.IList<object> orderList && orderList.All(obj => obj is Domain.Model.Order))
+            if (orderData is System.Collections.Generic.IEnumerable<object> orderList && orderList.All(obj => obj is Domain.Model.Order))
             {
                 return true;
             }
