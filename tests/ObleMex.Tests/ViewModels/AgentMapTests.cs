@@ -11,6 +11,7 @@ using Flurl.Http.Testing;
 using ObleMex.Core.Application.Service.Interface;
 using ObleMex.Core.Domain.Enums;
 using ObleMex.Core.Domain.Model;
+using ObleMex.Core.Presentation.Helper;
 using ObleMex.Core.Presentation.Model;
 using ObleMex.Core.Presentation.Model.Enums;
 using ObleMex.Core.Presentation.ViewModel;
@@ -151,6 +152,23 @@ namespace ObleMex.Tests.ViewModels
             http.ShouldHaveCalled("*/api/manager/v1/orders/assign-agent").WithVerb(HttpMethod.Post).WithRequestBody("*\"agentId\":7*\"orderId\":211*");
             Assert.Equal(new long?[] { 211 }, changed);
             Assert.Same(agent, vm.SelectedAgent);
+        }
+
+        [Fact]
+        public async Task SeveralOrdersDroppedOnAnAgentOpenTheMultiAssignment()
+        {
+            CoreServices.SignedIn();
+            using var http = new HttpTest();
+            var vm = OpenedMap();
+            var orders = new List<Order> { new Order { Id = 221, Status = OrderStatus.SUBMITTED }, new Order { Id = 222, Status = OrderStatus.SUBMITTED } };
+            var agent = Row(7, "홍길동", AgentStatus.ON_DUTY);
+
+            Assert.True(OrderAssignmentHelper.IsAssignableOrderWithAgent(orders, agent));
+            await Ui.Run(() => vm.AssignAgentCommand.Execute(OrderAssignmentHelper.AssignmentInfoConveter(orders, agent)));
+
+            var (type, parameters) = CoreServices.Navigation.Opened.Single();
+            Assert.Equal(ViewModelType.MultiOrdersAssignment, type);
+            Assert.Equal(new long?[] { 221, 222 }, ((IEnumerable<Order>)parameters[0]).Select(o => o.Id));
         }
 
         [Fact]

@@ -19,7 +19,7 @@ namespace ObleMex.Core.Presentation.Model
         {
             Agent = agent;
 
-            if (orderData is IList<object> orderList)
+            if (orderData is IEnumerable<object> orderList)
             {
                 if (orderList.All(o => o is Order))
                 {
