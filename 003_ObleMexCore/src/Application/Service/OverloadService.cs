@@ -56,8 +56,7 @@ public class OverloadService : IOverloadService
     public async Task<IApiResponse<OverloadRequestDetail>> GetOverloadRequestAsync(long requestId)
     {
         var res = await _partnerApi.GetOverloadRequestAsync(requestId);
-        // Assumes a non-null response, because Data is read before the helper sees it.
-        return ApiHelper.CreateApiResponse<OverloadRequestDetail>(res, res.Data);
+        return ApiHelper.CreateApiResponse<OverloadRequestDetail>(res, res?.Data);
     }
    
     [Auth]
