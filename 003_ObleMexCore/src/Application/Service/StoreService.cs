@@ -54,7 +54,7 @@ namespace ObleMex.Core.Application.Service
         {
             var response = await _storeApi.FindStoreDetailAsync(storeId);
             // The response is used for the status, and its Store is returned as the data.
-            return ApiHelper.CreateApiResponse<StoreDetail>(response, response.Store);
+            return ApiHelper.CreateApiResponse<StoreDetail>(response, response?.Store);
         }
 
         /// <summary>
@@ -115,7 +115,7 @@ namespace ObleMex.Core.Application.Service
         {
             var response = await _storeApi.GetStoreSalesRegionAsync(storeId);
             // The response is used for the status, and its SalesRegion is returned as the data.
-            return ApiHelper.CreateApiResponse<StoreSalesRegion>(response, response.SalesRegion);
+            return ApiHelper.CreateApiResponse<StoreSalesRegion>(response, response?.SalesRegion);
         }
 
         /// <summary>
@@ -134,10 +134,9 @@ namespace ObleMex.Core.Application.Service
                 MonitoringPartnerId = partnerId
             };
             var response = await _storeApi.GetDeliveryQuotesAsync(storeId, request);
-            // A null Success flag counts as failure, because GetValueOrDefault turns it into
-            // false.
-            return CreateStoreApiResponse<DeliveryRequestResult>(response.Success.GetValueOrDefault(),
-                response.Error, response.Data);
+            // A missing response or a null Success flag counts as failure.
+            return CreateStoreApiResponse<DeliveryRequestResult>(response?.Success == true,
+                response?.Error, response?.Data);
         }
 
         /// <summary>
@@ -151,7 +150,7 @@ namespace ObleMex.Core.Application.Service
         {
             var request = Mapper.Map<DeliveryRequestReq>(delivery);
             var response = await _storeApi.RequestDeliveryAsync(storeId, request);
-            return CreateStoreApiResponse(response.Success.GetValueOrDefault(), response.Error);
+            return CreateStoreApiResponse(response?.Success == true, response?.Error);
         }
         
         /// <summary>
