@@ -9,7 +9,7 @@ using Xunit;
 namespace ObleMex.Tests.Presentation
 {
     /// <summary>
-    /// A store's delivery request (job 19): the form's checks and its quote.
+    /// A store's delivery request: the form's checks and its quote.
     /// </summary>
     public class DeliveryRequestTests
     {

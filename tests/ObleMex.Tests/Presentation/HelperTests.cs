@@ -6,7 +6,7 @@ using Xunit;
 namespace ObleMex.Tests.Presentation
 {
     /// <summary>
-    /// The password change rules (jobs 3, 7) and the search-date checks, which show their message
+    /// The password change rules and the search-date checks, which show their message
     /// through the locator's IAlertService.
     /// </summary>
     public class HelperTests

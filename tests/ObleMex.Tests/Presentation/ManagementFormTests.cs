@@ -9,7 +9,7 @@ using Xunit;
 namespace ObleMex.Tests.Presentation
 {
     /// <summary>
-    /// The forms of jobs 52 (edit a branch), 55/56 (add/edit an operator) and 59/60 (add/edit an
+    /// The forms to edit a branch, add or edit an operator and add or edit an
     /// agent): filled in as a manager does, then one field changed.
     /// </summary>
     public class ManagementFormTests

@@ -13,7 +13,7 @@ using McashAdjustmentScheduler = ObleMex.Core.Presentation.Model.McashAdjustment
 namespace ObleMex.Tests.Presentation
 {
     /// <summary>
-    /// A new Mcash adjustment scheduler (job 71): its checks, and the payment days of the weekly
+    /// A new Mcash adjustment scheduler: its checks, and the payment days of the weekly
     /// and monthly schedules.
     /// </summary>
     public class McashSchedulerTests

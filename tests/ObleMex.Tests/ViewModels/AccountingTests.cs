@@ -20,7 +20,7 @@ using Xunit;
 namespace ObleMex.Tests.ViewModels
 {
     /// <summary>
-    /// Accounting (jobs 39-45): branch and agent statistics, personal extra charges, settled orders,
+    /// Accounting: branch and agent statistics, personal extra charges, settled orders,
     /// pending Mcash, Mcash history and grid columns.
     /// </summary>
     public class AccountingTests

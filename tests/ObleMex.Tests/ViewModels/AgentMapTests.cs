@@ -25,8 +25,8 @@ using Xunit;
 namespace ObleMex.Tests.ViewModels
 {
     /// <summary>
-    /// Agent monitoring map (jobs 34-38). Mono's WindowsBase has no Dispatcher.Invoke(Action), which
-    /// the map's refreshes of an agent's orders and of its agent list call: job 35 runs through its
+    /// Agent monitoring map. Mono's WindowsBase has no Dispatcher.Invoke(Action), which
+    /// the map's refreshes of an agent's orders and of its agent list call: an agent's orders are found through its
     /// service, and the tests assert what the map does before those refreshes.
     /// </summary>
     public class AgentMapTests : IDisposable

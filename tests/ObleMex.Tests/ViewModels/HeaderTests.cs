@@ -14,7 +14,7 @@ using Xunit;
 namespace ObleMex.Tests.ViewModels
 {
     /// <summary>
-    /// The main window's header (jobs 8-13, 21): pages, pickup delay, weather surcharge, order filtering, preemptive
+    /// The main window's header: pages, pickup delay, weather surcharge, order filtering, preemptive
     /// assignment, refresh and undo hotkeys.
     /// </summary>
     public class HeaderTests

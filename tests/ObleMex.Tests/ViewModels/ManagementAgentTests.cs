@@ -21,8 +21,8 @@ using Xunit;
 namespace ObleMex.Tests.ViewModels
 {
     /// <summary>
-    /// Agents: search (58), add (59), edit with the manager's password (60), delete (61), unshared
-    /// stores (62) and the login id check (63).
+    /// Agents: search, add, edit with the manager's password, delete, unshared
+    /// stores and the login id check.
     /// </summary>
     public class ManagementAgentTests
     {

@@ -18,7 +18,7 @@ using Xunit;
 namespace ObleMex.Tests.ViewModels
 {
     /// <summary>
-    /// Operators: search (54), add (55), edit (56) and delete (57), and the form's address search (64).
+    /// Operators: search, add, edit and delete, and the form's address search.
     /// </summary>
     public class ManagementOperatorTests
     {

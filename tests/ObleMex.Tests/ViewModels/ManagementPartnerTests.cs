@@ -15,7 +15,7 @@ using Xunit;
 namespace ObleMex.Tests.ViewModels
 {
     /// <summary>
-    /// Branches: search (51), the admin's edit (52) and delete (53), and the admin's branch picker (65).
+    /// Branches: search, the admin's edit and delete, and the admin's branch picker.
     /// </summary>
     public class ManagementPartnerTests
     {

@@ -18,8 +18,8 @@ using Xunit;
 namespace ObleMex.Tests.ViewModels
 {
     /// <summary>
-    /// Stores: search (66), basic info (67), detaching extra fees (68) and the sales region's
-    /// data (69; its map page is a WebView2 page and not drawn here).
+    /// Stores: search, basic info, detaching extra fees and the sales region's
+    /// data (its map page is a WebView2 page and not drawn here).
     /// </summary>
     public class ManagementStoreTests
     {

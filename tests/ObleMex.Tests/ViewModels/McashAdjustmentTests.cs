@@ -16,7 +16,7 @@ using Xunit;
 namespace ObleMex.Tests.ViewModels
 {
     /// <summary>
-    /// Mcash adjustment schedulers (jobs 70-76): the list of a branch or agent, a new scheduler and
+    /// Mcash adjustment schedulers: the list of a branch or agent, a new scheduler and
     /// its target agents, stop, resume, delete, accept and recreating a declined one.
     /// </summary>
     public class McashAdjustmentTests

@@ -12,7 +12,7 @@ using Xunit;
 namespace ObleMex.Tests.ViewModels
 {
     /// <summary>
-    /// The Mcash window opened from the header (jobs 14-15): withdrawal to the branch's account and transfer to an agent.
+    /// The Mcash window opened from the header: withdrawal to the branch's account and transfer to an agent.
     /// </summary>
     public class McashTransactionTests
     {

@@ -13,7 +13,7 @@ using Xunit;
 namespace ObleMex.Tests.ViewModels
 {
     /// <summary>
-    /// Monitoring tabs: add (at most 3), close, float, dock and reorder (job 24).
+    /// Monitoring tabs: add (at most 3), close, float, dock and reorder.
     /// </summary>
     public class MonitoringTabTests : IDisposable
     {

@@ -24,7 +24,7 @@ using Xunit;
 namespace ObleMex.Tests.ViewModels
 {
     /// <summary>
-    /// Order monitoring and its order popups (jobs 22, 23, 25-28).
+    /// Order monitoring and its order popups.
     /// </summary>
     public class MonitoringTests
     {

@@ -11,7 +11,7 @@ using Xunit;
 namespace ObleMex.Tests.ViewModels
 {
     /// <summary>
-    /// Notices from the header (jobs 17-18): to the branch's stores and to its agents.
+    /// Notices from the header: to the branch's stores and to its agents.
     /// </summary>
     public class NoticeTests
     {

@@ -14,7 +14,7 @@ using Xunit;
 namespace ObleMex.Tests.ViewModels
 {
     /// <summary>
-    /// Order detail and its popups (jobs 29-33).
+    /// Order detail and its popups.
     /// </summary>
     public class OrderDetailTests
     {

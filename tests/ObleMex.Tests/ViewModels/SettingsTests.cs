@@ -16,7 +16,7 @@ using Xunit;
 namespace ObleMex.Tests.ViewModels
 {
     /// <summary>
-    /// Settings page: announcements (jobs 77-79), preferences (80) and informed terms (81).
+    /// Settings page: announcements, preferences and informed terms.
     /// </summary>
     public class SettingsTests
     {

@@ -18,7 +18,7 @@ using Xunit;
 namespace ObleMex.Tests.ViewModels
 {
     /// <summary>
-    /// Sign-in and session (jobs 1-7), from the view models as the container makes them.
+    /// Sign-in and session, from the view models as the container makes them.
     /// </summary>
     public class SignInTests
     {

@@ -15,7 +15,7 @@ using Xunit;
 namespace ObleMex.Tests.ViewModels
 {
     /// <summary>
-    /// A delivery requested for a store (job 19) and the address search it opens (job 20).
+    /// A delivery requested for a store and the address search it opens.
     /// </summary>
     public class StoreDeliveryRequestTests
     {

@@ -18,7 +18,7 @@ using Xunit;
 namespace ObleMex.Tests.ViewModels
 {
     /// <summary>
-    /// Surcharges (jobs 46-50): overload requests (search, approve, reject, detail and photos) and
+    /// Surcharges: overload requests (search, approve, reject, detail and photos) and
     /// the weather surcharge history.
     /// </summary>
     public class SurchargeTests
