@@ -189,7 +189,7 @@ namespace ObleMex.Helper
             }
             else
             {
-                var test = textBox.Text.Replace(",", string.Empty);
+                var textWithoutCommas = textBox.Text.Replace(",", string.Empty);
 
                 // 빈 문자열이면 null
                 if (textBox.Text == string.Empty)
@@ -201,7 +201,7 @@ namespace ObleMex.Helper
                 }
 
                 // 숫자타입의 값일 경우
-                if (int.TryParse(test, out int result))
+                if (int.TryParse(textWithoutCommas, out int result))
                 {
                     // 0 포함 정수는 0으로 리셋
                     if (textInputType == TextInputType.NoneZeroNumber && result == 0)

@@ -12,10 +12,10 @@ namespace ObleMex.Core.Presentation.Script
         /// backslash so the JSON survives being embedded in a script string. A null parameter
         /// passes null to listeners.
         /// </summary>
-        protected void ExecuteScript(string scriptName, object parmeter = null)
+        protected void ExecuteScript(string scriptName, object parameter = null)
         {
-            string serializedParameter = parmeter != null
-                ? JsonConvert.SerializeObject(parmeter, new JsonSerializerSettings
+            string serializedParameter = parameter != null
+                ? JsonConvert.SerializeObject(parameter, new JsonSerializerSettings
                 {
                     DefaultValueHandling = DefaultValueHandling.Include,
                     StringEscapeHandling = StringEscapeHandling.EscapeHtml

@@ -264,17 +264,14 @@ namespace ObleMex.Core.Presentation.ViewModel.Page.SubPage
         /// </summary>
         private void NavigateMcashHistory(PartnerStats partnerStats)
         {
-            var param1 = new Partner
+            var partner = new Partner
             {
                 Id = partnerStats.PartnerId,
                 Name = partnerStats.PartnerName,
                 User = new User{Id = partnerStats.UserId}
             };
 
-            var param2 = StartDate;
-            var param3 = EndDate;
-
-            _navigationService.NavigateTo(ViewModelType.McashHistory, param1, param2, param3);
+            _navigationService.NavigateTo(ViewModelType.McashHistory, partner, StartDate, EndDate);
         }
 
         /// <summary>
