@@ -1,4 +1,4 @@
-// Stand-in for the MethodDecorator.Fody weaver, written for this project. It weaves the methods that 003 marks
+// Stand-in for the MethodDecorator.Fody weaver, written for this project. It weaves the methods that ObleMexCore marks
 // with an attribute implementing IMethodDecorator (global namespace), which are all of one kind: [Auth] without
 // constructor arguments on instance methods of non-generic classes that return Task or Task<T> and take their
 // parameters by value. Each gets: new attribute(), Init(this, method, args), OnEntry(), then its own body in

@@ -13,7 +13,7 @@ using Xunit;
 namespace ObleMex.Tests.Core
 {
     /// <summary>
-    /// 003's services as the program joins them, with 001's clients calling Flurl's HttpTest.
+    /// ObleMexCore's services as the program joins them, with TorviVexModel's clients calling Flurl's HttpTest.
     /// </summary>
     public class ServiceTests
     {

@@ -12,7 +12,7 @@ using Xunit;
 namespace ObleMex.Tests.TorviVex
 {
     /// <summary>
-    /// 001's REST clients against Flurl's HttpTest, which stands in for the back end.
+    /// TorviVexModel's REST clients against Flurl's HttpTest, which stands in for the back end.
     /// </summary>
     public class ApiClientTests
     {
