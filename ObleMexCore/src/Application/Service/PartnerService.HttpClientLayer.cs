@@ -146,7 +146,8 @@ public partial class PartnerService : IPartnerService
             var result = await response.Content.ReadAsAsync<dynamic>();
             
             // A 2xx status alone does not mean success; only a body whose result equals 1 does. A
-            // null body or any other value goes to the error branch with the body's resultMessage.
+            // null body or any other value goes to the error branch, with the body's resultMessage
+            // when there is one.
             return result?.result == 1 ? ApiResponse<Announcement>.Success(null) : ApiResponse<Announcement>.Error(result?.resultMessage ?? Constant.CommonError.InternalServerError);
         }
 
