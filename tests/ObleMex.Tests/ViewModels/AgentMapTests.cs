@@ -11,6 +11,7 @@ using Flurl.Http.Testing;
 using ObleMex.Core.Application.Service.Interface;
 using ObleMex.Core.Domain.Enums;
 using ObleMex.Core.Domain.Model;
+using ObleMex.Core.Presentation.Helper;
 using ObleMex.Core.Presentation.Model;
 using ObleMex.Core.Presentation.Model.Enums;
 using ObleMex.Core.Presentation.ViewModel;
@@ -24,8 +25,8 @@ using Xunit;
 namespace ObleMex.Tests.ViewModels
 {
     /// <summary>
-    /// Agent monitoring map (jobs 34-38). Mono's WindowsBase has no Dispatcher.Invoke(Action), which
-    /// the map's refreshes of an agent's orders and of its agent list call: job 35 runs through its
+    /// Agent monitoring map. Mono's WindowsBase has no Dispatcher.Invoke(Action), which
+    /// the map's refreshes of an agent's orders and of its agent list call: an agent's orders are found through its
     /// service, and the tests assert what the map does before those refreshes.
     /// </summary>
     public class AgentMapTests : IDisposable
@@ -99,7 +100,12 @@ namespace ObleMex.Tests.ViewModels
             var vm = await AgentMap(http);
             var polling = CoreServices.Get<IPollingService>().Pollings.Single(p => p.PollingAction.Target == vm);
 
-            await Ui.Run(polling.PollingAction);
+            // The list update fails here (no dispatcher under test); polling must resume anyway.
+            var run = Ui.Run(polling.PollingAction);
+            for (var i = 0; i < 400 && !polling.IsPolling; i++) await Task.Delay(25);
+            Assert.True(polling.IsPolling);
+            polling.Stop();
+            await run;
 
             http.ShouldHaveCalled("*/agents-with-order-count").WithQueryParam("partnerId", 1).Times(2);
         }
@@ -146,6 +152,23 @@ namespace ObleMex.Tests.ViewModels
             http.ShouldHaveCalled("*/api/manager/v1/orders/assign-agent").WithVerb(HttpMethod.Post).WithRequestBody("*\"agentId\":7*\"orderId\":211*");
             Assert.Equal(new long?[] { 211 }, changed);
             Assert.Same(agent, vm.SelectedAgent);
+        }
+
+        [Fact]
+        public async Task SeveralOrdersDroppedOnAnAgentOpenTheMultiAssignment()
+        {
+            CoreServices.SignedIn();
+            using var http = new HttpTest();
+            var vm = OpenedMap();
+            var orders = new List<Order> { new Order { Id = 221, Status = OrderStatus.SUBMITTED }, new Order { Id = 222, Status = OrderStatus.SUBMITTED } };
+            var agent = Row(7, "홍길동", AgentStatus.ON_DUTY);
+
+            Assert.True(OrderAssignmentHelper.IsAssignableOrderWithAgent(orders, agent));
+            await Ui.Run(() => vm.AssignAgentCommand.Execute(OrderAssignmentHelper.AssignmentInfoConveter(orders, agent)));
+
+            var (type, parameters) = CoreServices.Navigation.Opened.Single();
+            Assert.Equal(ViewModelType.MultiOrdersAssignment, type);
+            Assert.Equal(new long?[] { 221, 222 }, ((IEnumerable<Order>)parameters[0]).Select(o => o.Id));
         }
 
         [Fact]

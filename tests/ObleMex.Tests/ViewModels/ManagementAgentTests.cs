@@ -21,8 +21,8 @@ using Xunit;
 namespace ObleMex.Tests.ViewModels
 {
     /// <summary>
-    /// Agents: search (58), add (59), edit with the manager's password (60), delete (61), unshared
-    /// stores (62) and the login id check (63).
+    /// Agents: search, add, edit with the manager's password, delete, unshared
+    /// stores and the login id check.
     /// </summary>
     public class ManagementAgentTests
     {
@@ -195,6 +195,20 @@ namespace ObleMex.Tests.ViewModels
             http.ShouldHaveCalled("*/oauth/token").WithRequestBody("*password=manager-pw*");
             http.ShouldHaveCalled("*/api/manager/v1/agents/7").WithVerb(HttpMethod.Delete);
             Assert.True(closed);
+        }
+
+        [Fact]
+        public async Task AgentOfAnAiDispatchBranchAskedForItsUnsharedStoresOpensOnItsBasicPart()
+        {
+            Screen.SignedIn();
+            using var http = AgentServer();
+            var rider = Rider();
+            rider.Partner.IsAiDispatchEnabled = true;
+
+            var popup = await Screen.Open<AgentManagementViewModel>(typeof(ManagementAgentViewModel), AgentManagementPart.UnsharedStores, rider);
+
+            Assert.IsType<AgentBasicViewModel>(popup.SelectedPart);
+            Assert.DoesNotContain(AgentManagementPart.UnsharedStores, popup.ManagementParts.Keys);
         }
 
         [Fact]

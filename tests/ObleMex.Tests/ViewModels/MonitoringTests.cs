@@ -24,7 +24,7 @@ using Xunit;
 namespace ObleMex.Tests.ViewModels
 {
     /// <summary>
-    /// Order monitoring and its order popups (jobs 22, 23, 25-28).
+    /// Order monitoring and its order popups.
     /// </summary>
     public class MonitoringTests
     {
@@ -291,6 +291,23 @@ namespace ObleMex.Tests.ViewModels
             Assert.Equal("한결", e.UserName);
             Assert.Equal($"{Resources.agent}: 홍길동(01012345678)", e.After.Single());
             Assert.False(vm.IsUpdating);
+        }
+
+        [Fact]
+        public async Task HistoryShowsEventsThatCarryOnlyOneSideOfAChange()
+        {
+            CoreServices.SignedIn();
+            using var http = new HttpTest();
+            http.RespondWith("[{\"type\":\"PAYMENT_CANCELLED\",\"paymentsBefore\":[{\"payMethod\":\"CARD\",\"amount\":12000}]}," +
+                             "{\"type\":\"OTHER\",\"requestedPickUpAtAfter\":\"2026-12-14T12:30:00\"}]");
+            var vm = CoreServices.Get<OrderHistoryViewModel>();
+            vm.SetParameters(new Order { Id = 303, Number = "N-303" });
+
+            await Ui.Run(() => vm.RefreshCommand.Execute(null));
+
+            Assert.Equal(2, vm.OrderEventList.Count);
+            Assert.Equal($"{Resources.payment_history}: {Resources.empty}", vm.OrderEventList[0].After.Single());
+            Assert.Equal($"{Resources.pickup_delay_at}: 12:30", vm.OrderEventList[1].After.Single());
         }
 
         /// <summary>

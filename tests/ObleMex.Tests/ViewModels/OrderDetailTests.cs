@@ -14,7 +14,7 @@ using Xunit;
 namespace ObleMex.Tests.ViewModels
 {
     /// <summary>
-    /// Order detail and its popups (jobs 29-33).
+    /// Order detail and its popups.
     /// </summary>
     public class OrderDetailTests
     {
@@ -188,6 +188,41 @@ namespace ObleMex.Tests.ViewModels
                 .WithRequestBody("*\"rawAddress\":\"서울 강남구 역삼동 1\"*").WithRequestBody("*\"detailAddress\":\"3층\",\"addressSearchType\":\"POI_SEARCH\"*");
             Assert.Equal(Resources.confirm_dest_address_change_guide, CoreServices.Alerts.LastMessage);
             Assert.Equal(1, CoreServices.Navigation.Removed);
+        }
+
+        [Fact]
+        public async Task DestinationUpdateTheServerFailsKeepsThePopupOpen()
+        {
+            CoreServices.SignedIn();
+            using var http = new HttpTest();
+            http.ForCallsTo("*/geo/search-address*").RespondWith("{\"success\":true,\"totalItems\":1,\"totalPages\":1,\"data\":{\"addressList\":[" +
+                "{\"legalAddress\":{\"rawAddress\":\"서울 강남구 역삼동 1\",\"latitude\":37.498,\"longitude\":127.028}}]}}");
+            http.ForCallsTo("*/geo/distance-within*").RespondWith("{\"success\":true,\"distanceWithin\":true}");
+            http.RespondWith("", 500);
+            var vm = DestAddressChange();
+            vm.SearchKeyword = "강남역";
+            await Ui.Run(() => vm.SearchAddressCommand.Execute(null));
+            await Ui.Run(() => vm.SelectedAddress = vm.SearchedAddresses.Single());
+            vm.ChangedDetailAddress = "3층";
+
+            await Ui.Run(() => vm.ChangeAddressCommand.Execute(null));
+
+            http.ShouldHaveCalled("*/api/manager/v1/orders/402/update-destination").WithVerb(HttpMethod.Post);
+            Assert.Equal(0, CoreServices.Navigation.Removed);
+        }
+
+        [Fact]
+        public async Task ApplyingBeforeAnyAddressIsChosenSendsNothing()
+        {
+            CoreServices.SignedIn();
+            using var http = new HttpTest();
+            var vm = DestAddressChange();
+            vm.ChangedDetailAddress = "3층";
+
+            await Ui.Run(() => vm.ChangeAddressCommand.Execute(null));
+
+            http.ShouldNotHaveCalled("*/update-destination");
+            Assert.Equal(0, CoreServices.Navigation.Removed);
         }
 
         [Fact]
