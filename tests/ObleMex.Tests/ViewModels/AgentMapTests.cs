@@ -102,7 +102,7 @@ namespace ObleMex.Tests.ViewModels
 
             // The list update fails here (no dispatcher under test); polling must resume anyway.
             var run = Ui.Run(polling.PollingAction);
-            for (var i = 0; i < 400 && !polling.IsPolling; i++) await Task.Delay(25);
+            await Ui.Until(() => polling.IsPolling);
             Assert.True(polling.IsPolling);
             polling.Stop();
             await run;

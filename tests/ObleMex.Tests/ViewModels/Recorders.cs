@@ -71,6 +71,14 @@ namespace ObleMex.Tests.Core
             if (ui._error != null) throw ui._error;
         }
 
+        /// <summary>
+        /// Waits for work a screen starts without handing back (SetParameters loading its data).
+        /// </summary>
+        public static async Task Until(Func<bool> condition)
+        {
+            for (var i = 0; i < 400 && !condition(); i++) await Task.Delay(25);
+        }
+
         public override void OperationStarted() => Interlocked.Increment(ref _running);
 
         public override void OperationCompleted()

@@ -29,13 +29,7 @@ namespace ObleMex.Tests.ViewModels
             "{\"success\":true,\"data\":{\"id\":5,\"orderId\":50,\"storeName\":\"김밥천국\",\"status\":\"" + status + "\"," +
             "\"decisionReason\":\"사진과 다른 물품\",\"overloadPhotoUrlList\":[\"a.jpg\",\"b.jpg\",\"c.jpg\"]}}";
 
-        /// <summary>
-        /// Waits for work a screen starts without handing back (SetParameters loading its data).
-        /// </summary>
-        private static async Task Until(Func<bool> condition)
-        {
-            for (var i = 0; i < 400 && !condition(); i++) await Task.Delay(25);
-        }
+
 
         [Fact]
         public async Task OverloadSearchSendsTickedStatusAndTrimmedStoreNameAndKeepsTheStatusList()
@@ -144,7 +138,7 @@ namespace ObleMex.Tests.ViewModels
             http.RespondWith(Ok);
 
             vm.SetParameters(5L);
-            await Until(() => vm.OverloadDetail != null);
+            await Ui.Until(() => vm.OverloadDetail != null);
             Assert.True(vm.ProcessDecisionCommand.CanExecute(null));
             vm.Approved = true;
             await Ui.Run(() => vm.ProcessDecisionCommand.Execute(null));
@@ -163,7 +157,7 @@ namespace ObleMex.Tests.ViewModels
             using var http = new HttpTest();
             http.RespondWith(Request("APPROVED"));
             detail.SetParameters(5L);
-            await Until(() => detail.OverloadDetail != null);
+            await Ui.Until(() => detail.OverloadDetail != null);
 
             detail.NavigateToPhotosCommand.Execute("b.jpg");
             var opened = Assert.Single(CoreServices.Navigation.Opened);
