@@ -247,10 +247,9 @@ namespace ObleMex.Core.Infrastructure
         }
 
         /// <summary>
-        /// Unlike GetWindowsName, this reads major and minor from Environment.OSVersion. On a
-        /// process where those numbers are reported differently, a major version of 10 matches
-        /// neither case and the result is empty. Returns an empty string when nothing matches, and
-        /// FullName then leaves the edition out.
+        /// Unlike GetWindowsName, this reads major and minor from Environment.OSVersion, which a
+        /// process may see as 6.2 or as 10.0 on Windows 10 and 11; both look the product up.
+        /// Returns an empty string when nothing matches, and FullName then leaves the edition out.
         /// </summary>
         private static string GetProductEdition(OSVERSIONINFOEXW info)
         {
@@ -278,7 +277,8 @@ namespace ObleMex.Core.Infrastructure
                     }
                     break;
                 case 6:
-                    // Product info is looked up only for major version 6, and only when
+                case 10:
+                    // Product info is looked up only for major versions 6 and 10, and only when
                     // GetProductInfo returns true. Product numbers with no case here fall through
                     // to the empty string.
                     if (GetProductInfo(majorVersion, minorVersion, info.wServicePackMajor, info.wServicePackMinor, out int productTypeNumber))

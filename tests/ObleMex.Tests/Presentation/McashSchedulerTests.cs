@@ -126,5 +126,17 @@ namespace ObleMex.Tests.Presentation
             Assert.Equal(Validation.Day(first), firstAt);
             Assert.Equal(Validation.Day(last), lastAt);
         }
+
+        [Fact]
+        public void ClearingTheScheduleOfANewAdjustmentClearsItsDates()
+        {
+            var scheduler = Filled();
+            Assert.NotNull(scheduler.LastExecutesAt);
+
+            scheduler.Schedule = null;
+
+            Assert.Null(scheduler.FirstExecutesAt);
+            Assert.Null(scheduler.LastExecutesAt);
+        }
     }
 }

@@ -18,10 +18,11 @@ namespace ObleMex.Tests.ViewModels
     /// </summary>
     public class OrderDetailTests
     {
-        private static async Task<OrderDetailViewModel> OpenedDetail(HttpTest http, long monitoringPartnerId = 1, string regionalPolicy = null)
+        private static async Task<OrderDetailViewModel> OpenedDetail(HttpTest http, long monitoringPartnerId = 1, string regionalPolicy = null, bool reloadFails = false)
         {
-            http.ForCallsTo("*/orders/401/detail").RespondWith("{\"success\":true,\"order\":{\"id\":401,\"orderNumber\":\"N-401\"," +
+            var detail = http.ForCallsTo("*/orders/401/detail").RespondWith("{\"success\":true,\"order\":{\"id\":401,\"orderNumber\":\"N-401\"," +
                 $"\"status\":\"ASSIGNED\",\"monitoringPartnerId\":{monitoringPartnerId},\"deliveryClass\":\"B\",\"notes\":\"문 앞\",\"dest\":{{\"companyName\":\"옛 상호\"}}}}}}");
+            if (reloadFails) detail.RespondWith("", 500);
             http.ForCallsTo("*/orders/401/regional-fixed-pricing-policy-info").RespondWith(regionalPolicy == null ? "{\"success\":true}"
                 : $"{{\"success\":true,\"regionalFixedPricingPolicyOrderInfo\":{{\"pricingPolicyName\":\"{regionalPolicy}\"}}}}");
             http.ForCallsTo("*/orders/pricing-plan").RespondWith("{\"success\":true,\"pricingPlanDtoList\":[" +
@@ -121,6 +122,26 @@ namespace ObleMex.Tests.ViewModels
             http.ShouldHaveCalled("*/api/manager/v1/orders/update-order").WithVerb(HttpMethod.Put)
                 .WithRequestBody("*\"dest\":{\"value\":{*\"companyName\":\"새 상호\"*");
             Assert.Null(CoreServices.Alerts.LastMessage);
+        }
+
+        [Theory]
+        [InlineData("UpdateNotesCommand")]
+        [InlineData("UpdateDestCompanyNameCommand")]
+        [InlineData("UpdateDestAddressCommand")]
+        public async Task EditAfterAFailedReloadShowsTheErrorAndKeepsTheScreenUsable(string command)
+        {
+            CoreServices.SignedIn();
+            using var http = new HttpTest();
+            var vm = await OpenedDetail(http, reloadFails: true);
+            await Ui.Run(() => CommunityToolkit.Mvvm.Messaging.WeakReferenceMessenger.Default.Send(
+                new ObleMex.Core.Presentation.ViewModel.Message.IdMessage(401), nameof(OrderDetailViewModel)));
+            CoreServices.Alerts.LastMessage = null;
+
+            await Ui.Run(() => ((System.Windows.Input.ICommand)typeof(OrderDetailViewModel).GetProperty(command).GetValue(vm)).Execute(null));
+
+            Assert.Null(vm.Order);
+            Assert.NotNull(CoreServices.Alerts.LastMessage);
+            Assert.False(vm.IsLoading);
         }
 
         [Fact]

@@ -187,6 +187,20 @@ namespace ObleMex.Tests.ViewModels
             Assert.Equal("홍길동", Assert.Single(vm.WeatherExtraCharges).EnabledBy.Name);
         }
 
+        [Fact]
+        public async Task WeatherHistoryTheServerRefusesShowsItsMessage()
+        {
+            CoreServices.SignedIn();
+            var vm = CoreServices.Get<ExtraChargeWeatherViewModel>();
+            using var http = new HttpTest();
+            http.RespondWith("{\"success\":false,\"error\":{\"errorCode\":\"FAILED\",\"displayMessage\":\"조회할 수 없습니다\"}}", 400);
+
+            await Ui.Run(() => vm.SearchWeatherExtraChargeListCommand.Execute(null));
+
+            Assert.Equal("조회할 수 없습니다", CoreServices.Alerts.LastMessage);
+            Assert.Empty(vm.WeatherExtraCharges);
+        }
+
         [Theory]
         [InlineData(-100, 0, -100, -8)]
         [InlineData(0, -3, -3, -3)]

@@ -59,7 +59,7 @@ namespace ObleMex.Core.Application.Service
         [Auth]
         public async Task<IApiResponse<ItemList<WeatherExtraCharge>>> FindWeatherExtraChargeHistoryAsync(DateTime? fromDate, DateTime? toDate, long? partnerId, int? page, int? size)
         {
-            var response = await _restClient.GetAsync("/api/v2/partner/store/list.page", null, new
+            var response = await _restClient.GetAsync("/api/v2/partner/weather/extracharge/history", null, new
             {
                 fromDate,
                 toDate,

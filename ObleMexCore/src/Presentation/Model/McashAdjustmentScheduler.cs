@@ -98,8 +98,8 @@ namespace ObleMex.Core.Presentation.Model
                 {
                     // Only a schedule that has not been saved yet (no status) gets its selection
                     // reset to the schedule's defaults; a loaded schedule keeps the intervals it
-                    // came with.
-                    if (Status is null)
+                    // came with, and a cleared one (null) has no defaults, so only its dates clear.
+                    if (Status is null && _schedule is not null)
                     {
                         var items = new ObservableCollection<KeyValuePair<string, string>>();
                         // The defaults are copied into a new list so that later edits to the

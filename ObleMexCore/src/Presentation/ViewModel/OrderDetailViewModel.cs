@@ -294,83 +294,114 @@ namespace ObleMex.Core.Presentation.ViewModel
 
         private async void UpdateDestAddress()
         {
-            // An expired destination blocks the change before any server call is made.
-            if (Order.DestInfoExpired == true)
+            try
             {
-                _alertService.ShowError(Resources.dest_info_expired_guide);
-                return;
-            }
-            // Orders that came in through an applicant channel with one of the two express display
-            // types cannot have their destination changed here. The user gets a message naming the
-            // type instead. Any other display type falls through to the server availability check.
-            if (Order.ApplicantOrderChannel != null)
-            {
-                var displayDeliveryType = Order.DisplayDeliveryType;
-                string displayDeliveryName = null;
-                if (displayDeliveryType == DisplayDeliveryType.RalvavioExpress)
+                // An expired destination blocks the change before any server call is made.
+                if (Order.DestInfoExpired == true)
                 {
-                    displayDeliveryName = Resources.ralvavio_express;
+                    _alertService.ShowError(Resources.dest_info_expired_guide);
+                    return;
                 }
-                else
+                // Orders that came in through an applicant channel with one of the two express display
+                // types cannot have their destination changed here. The user gets a message naming the
+                // type instead. Any other display type falls through to the server availability check.
+                if (Order.ApplicantOrderChannel != null)
                 {
-                    if (displayDeliveryType == DisplayDeliveryType.RalvavioExpressDirect)
+                    var displayDeliveryType = Order.DisplayDeliveryType;
+                    string displayDeliveryName = null;
+                    if (displayDeliveryType == DisplayDeliveryType.RalvavioExpress)
                     {
-                        displayDeliveryName = EnumExtension.GetLocalizedDescription(displayDeliveryType);
+                        displayDeliveryName = Resources.ralvavio_express;
+                    }
+                    else
+                    {
+                        if (displayDeliveryType == DisplayDeliveryType.RalvavioExpressDirect)
+                        {
+                            displayDeliveryName = EnumExtension.GetLocalizedDescription(displayDeliveryType);
+                        }
+                    }
+
+                    if (!string.IsNullOrEmpty(displayDeliveryName))
+                    {
+                        _alertService.ShowMessage(
+                            string.Format(Resources.order_destination_unmodified_message_format, displayDeliveryName));
+                        return;
                     }
                 }
 
-                if (!string.IsNullOrEmpty(displayDeliveryName))
+                // The server has the final say. When it refuses, it supplies its own message, shown
+                // inside the check, so nothing more is shown here.
+                var isAvailable = await CheckDestAddressUpdateAvailableAsync();
+                if (!isAvailable)
                 {
-                    _alertService.ShowMessage(
-                        string.Format(Resources.order_destination_unmodified_message_format, displayDeliveryName));
                     return;
                 }
-            }
 
-            // The server has the final say. When it refuses, it supplies its own message, shown
-            // inside the check, so nothing more is shown here.
-            var isAvailable = await CheckDestAddressUpdateAvailableAsync();
-            if (!isAvailable)
+                // The whole Order object is passed, not just its id, so the change screen works on
+                // this instance.
+                _navigationService.NavigateTo(ViewModelType.DestAddressChange, Order);
+            }
+            catch (Exception ex)
             {
-                return;
+                _alertService.ShowError(ex);
+                _logger.Error(ex);
             }
-
-            // The whole Order object is passed, not just its id, so the change screen works on
-            // this instance.
-            _navigationService.NavigateTo(ViewModelType.DestAddressChange, Order);
         }
 
         private async void UpdateNotes()
         {
             IsLoading = true;
-            // A missing id is sent as 0.
-            var response = await _orderService.UpdateNotesAsync(Order.Id.GetValueOrDefault(), Order.Notes);
-            if (!response.IsSuccess)
+            try
             {
-                _apiErrorService.ShowMessage(response.Error);
-            }
+                // A missing id is sent as 0.
+                var response = await _orderService.UpdateNotesAsync(Order.Id.GetValueOrDefault(), Order.Notes);
+                if (!response.IsSuccess)
+                {
+                    _apiErrorService.ShowMessage(response.Error);
+                }
 
-            // The refresh steps below run even when the update failed, so the screen reloads the
-            // server's value and discards the unsaved edit.
-            WeakReferenceMessenger.Default.Send(MainMenuMessage.Monitoring, nameof(MainViewModel));
-            RefreshAfterUpdate("배송메시지");
-            IsLoading = false;
+                // The refresh steps below run even when the update failed, so the screen reloads the
+                // server's value and discards the unsaved edit.
+                WeakReferenceMessenger.Default.Send(MainMenuMessage.Monitoring, nameof(MainViewModel));
+                RefreshAfterUpdate("배송메시지");
+            }
+            catch (Exception ex)
+            {
+                // Order is null after a failed reload; the error is shown and logged as on load.
+                _alertService.ShowError(ex);
+                _logger.Error(ex);
+            }
+            finally
+            {
+                IsLoading = false;
+            }
         }
         private async void UpdateDestCompanyName()
         {
             IsLoading = true;
-            // The name is read from the bound DestLocation, which holds whatever the user typed.
-            var destCompanyName = Order.DestLocation.CompanyName;
-
-            var response = await _orderService.UpdateDestCompanyNameAsync(Order.Id.GetValueOrDefault(), destCompanyName);
-            if (!response.IsSuccess)
+            try
             {
-                _apiErrorService.ShowMessage(response.Error);
-            }
+                // The name is read from the bound DestLocation, which holds whatever the user typed.
+                var destCompanyName = Order.DestLocation.CompanyName;
 
-            WeakReferenceMessenger.Default.Send(MainMenuMessage.Monitoring, nameof(MainViewModel));
-            RefreshAfterUpdate("도착지명");
-            IsLoading = false;
+                var response = await _orderService.UpdateDestCompanyNameAsync(Order.Id.GetValueOrDefault(), destCompanyName);
+                if (!response.IsSuccess)
+                {
+                    _apiErrorService.ShowMessage(response.Error);
+                }
+
+                WeakReferenceMessenger.Default.Send(MainMenuMessage.Monitoring, nameof(MainViewModel));
+                RefreshAfterUpdate("도착지명");
+            }
+            catch (Exception ex)
+            {
+                _alertService.ShowError(ex);
+                _logger.Error(ex);
+            }
+            finally
+            {
+                IsLoading = false;
+            }
         }
 
         /// <summary>

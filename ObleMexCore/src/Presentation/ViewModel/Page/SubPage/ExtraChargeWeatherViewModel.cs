@@ -22,6 +22,7 @@ namespace ObleMex.Core.Presentation.ViewModel.Page.SubPage
         private readonly IPartnerService _partnerService;
         private readonly IUserSettingsService _userSettingsService;
         private readonly INotificationService _notificationService;
+        private readonly IApiErrorService _apiErrorService;
 
         /// <summary>
         /// Longest allowed search range in days; ValidateSearchDate pulls EndDate back to StartDate
@@ -69,11 +70,12 @@ namespace ObleMex.Core.Presentation.ViewModel.Page.SubPage
         public ObservableCollection<WeatherExtraCharge> WeatherExtraCharges { get; } = new();
 
         public ExtraChargeWeatherViewModel(IPartnerService partnerService, IUserSettingsService userSettingsService,
-            INotificationService notificationService)
+            INotificationService notificationService, IApiErrorService apiErrorService)
         {
             _partnerService = partnerService;
             _userSettingsService = userSettingsService;
             _notificationService = notificationService;
+            _apiErrorService = apiErrorService;
 
             // Both dates start on today's server date, so the first search covers a single day.
             StartDate = ServerDateTime.Today;
@@ -203,6 +205,10 @@ namespace ObleMex.Core.Presentation.ViewModel.Page.SubPage
                 _pageCount = response.Data.TotalPages;
                 _totalItemCount = response.Data.TotalItems;
                 response.Data.Items.ForEach(charge => { WeatherExtraCharges.Add(charge); });
+            }
+            else
+            {
+                _apiErrorService.ShowMessage(response.Error);
             }
 
             Loading(false);
