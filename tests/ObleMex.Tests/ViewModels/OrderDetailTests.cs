@@ -2,10 +2,13 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
+using System.Windows.Input;
+using CommunityToolkit.Mvvm.Messaging;
 using Flurl.Http.Testing;
 using ObleMex.Core.Domain.Enums;
 using ObleMex.Core.Domain.Model;
 using ObleMex.Core.Presentation.ViewModel;
+using ObleMex.Core.Presentation.ViewModel.Message;
 using ObleMex.Core.Presentation.ViewModel.Popup;
 using ObleMex.Core.Properties;
 using ObleMex.Tests.Core;
@@ -125,19 +128,18 @@ namespace ObleMex.Tests.ViewModels
         }
 
         [Theory]
-        [InlineData("UpdateNotesCommand")]
-        [InlineData("UpdateDestCompanyNameCommand")]
-        [InlineData("UpdateDestAddressCommand")]
+        [InlineData(nameof(OrderDetailViewModel.UpdateNotesCommand))]
+        [InlineData(nameof(OrderDetailViewModel.UpdateDestCompanyNameCommand))]
+        [InlineData(nameof(OrderDetailViewModel.UpdateDestAddressCommand))]
         public async Task EditAfterAFailedReloadShowsTheErrorAndKeepsTheScreenUsable(string command)
         {
             CoreServices.SignedIn();
             using var http = new HttpTest();
             var vm = await OpenedDetail(http, reloadFails: true);
-            await Ui.Run(() => CommunityToolkit.Mvvm.Messaging.WeakReferenceMessenger.Default.Send(
-                new ObleMex.Core.Presentation.ViewModel.Message.IdMessage(401), nameof(OrderDetailViewModel)));
+            await Ui.Run(() => WeakReferenceMessenger.Default.Send(new IdMessage(401), nameof(OrderDetailViewModel)));
             CoreServices.Alerts.LastMessage = null;
 
-            await Ui.Run(() => ((System.Windows.Input.ICommand)typeof(OrderDetailViewModel).GetProperty(command).GetValue(vm)).Execute(null));
+            await Ui.Run(() => ((ICommand)typeof(OrderDetailViewModel).GetProperty(command).GetValue(vm)).Execute(null));
 
             Assert.Null(vm.Order);
             Assert.NotNull(CoreServices.Alerts.LastMessage);
